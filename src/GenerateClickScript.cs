@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GenerateClickScript : MonoBehaviour {
+
+    void OnClick()
+    {
+        GameObject.Find("Panel_Generator").GetComponent<GenerateController>().processClick(this.gameObject);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Reflection;
+
+namespace LitJson
+{
+	internal enum Condition
+	{
+		InArray,
+		InObject,
+		NotAProperty,
+		Property,
+		Value
+	}
+
+	internal delegate void ExporterFunc(object obj, JsonWriter writer);
+	public delegate void ExporterFunc<T>(T obj, JsonWriter writer);
+
+	internal delegate object ImporterFunc(object input);
+	public delegate TValue ImporterFunc<TJson, TValue>(TJson input);
+
+	/// <summary>
+	/// Shared description of a field or property; IsField tells which kind Info is.
+	/// </summary>
+	internal struct PropertyMetadata
+	{
+		public MemberInfo Info;
+		public bool IsField;
+		public Type Type;
+	}
+
+	/// <summary>
+	/// Supplies a fresh wrapper whenever the reader needs a new node to fill.
+	/// </summary>
+	public delegate IJsonWrapper WrapperFactory();
+}

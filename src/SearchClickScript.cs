@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SearchClickScript : MonoBehaviour {
+
+    void OnClick()
+    {
+        GameObject.Find("Panel_Search").GetComponent<SearchController>().processClick(this.gameObject);
+    }
+}
