@@ -294,7 +294,7 @@ public class AudioController : MonoBehaviour
     /// <summary>
     /// Same routing as switchBGMBySet, but through the crossfading changeBGM.
     /// </summary>
-    public void changeBGMBySet(string aChangeBGM, string aClipName, string aClip2Name = "")
+    public void changeBGMBySet(string aChangeBGM, string aClipName = "", string aClip2Name = "")
     {
         if (aChangeBGM == "field")
         {

@@ -60,7 +60,8 @@ public enum GameState
 	Popup,
 	Settings,
 	StartScreen,
-	IntroScene
+	IntroScene,
+	DisasterStation
 };
 
 public enum GeneralWarningPopupType
@@ -197,3 +198,19 @@ public enum LanguageType
 	kLanguageTypeSpanish,
 	KLanguageTypePolish
 };
+
+public static class InventoryTab
+{
+	public const int Stations = 1;
+	public const int Starches = 2;
+}
+
+public enum ITEMV3TYPE
+{
+	STATION,
+	FACILITY
+}
+
+namespace ModelEnum
+{
+}

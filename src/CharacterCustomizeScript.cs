@@ -49,7 +49,7 @@ public class CharacterCustomizeScript : MonoBehaviour {
 		tempResult = tempFile.ToString();
 		
 		tempResult = tempResult.Remove(0, tempResult.Length % 4);
-		tempResult = CommonAPI.Decrypt(tempResult, "");
+		tempResult = CommonAPI.Decrypt(tempResult, Constants.ENCODE_KEY_REF_DATA);
 		ServerResponse response = JsonMapper.ToObject<ServerResponse>(tempResult);
 		ServerValue skinValue = response.value;
 

@@ -229,7 +229,7 @@ public class ChoiceEventResult
     /// <summary>
     /// No bounds check: a negative aCount lowers the count, and large sums can overflow int.
     /// </summary>
-    public void addResultCount(int aIndex, int aCount)
+    public void addResultCount(int aIndex, int aCount = 1)
     {
         if (aIndex == 1)
         {

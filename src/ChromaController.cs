@@ -37,7 +37,7 @@ public class ChromaController : MonoBehaviour {
 	public void stopChromaAnimSet(string animName) {
 	}
 
-	public void loopChromaAnim(string animName, bool isBase) {
+	public void loopChromaAnim(string animName, bool isBase = false) {
 	}
 
 	public void endCurrentLoopAnim(string animName) {

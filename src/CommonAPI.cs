@@ -963,7 +963,7 @@ public static class CommonAPI {
 	}
 
 	// Convert string to List<String>
-	public static List<string> convertStringToListString(string aListString, char delimiter) {
+	public static List<string> convertStringToListString(string aListString, char delimiter = '@') {
 		List<string> list = new List<string>();
 		if (aListString == string.Empty) {
 			return list;

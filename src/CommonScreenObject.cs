@@ -304,7 +304,7 @@ public class CommonScreenObject : MonoBehaviour {
 	/// Drains the list from the front, so it is empty afterwards; a delay of zero or less destroys
 	/// at once.
 	/// </summary>
-	public void clearPrefabList(List<GameObject> aList, float aDelay) {
+	public void clearPrefabList(List<GameObject> aList, float aDelay = 0f) {
 		while (aList.Count > 0) {
 			GameObject cur = aList[0];
 			aList.RemoveAt(0);
@@ -440,7 +440,7 @@ public class CommonScreenObject : MonoBehaviour {
 	}
 
 	// tween functions
-	public void tweenColor(TweenColor aTween, Color aStartColor, Color aEndColor, float aDuration, float aDelay, UITweener.Style tweenStyle, GameObject aTarget, string aCompletionHandler, bool isPlayForwards = true) {
+	public void tweenColor(TweenColor aTween, Color aStartColor, Color aEndColor, float aDuration, float aDelay = 0f, UITweener.Style tweenStyle = UITweener.Style.Once, GameObject aTarget = null, string aCompletionHandler = "", bool isPlayForwards = true) {
 		aTween.duration = aDuration;
 		aTween.delay = aDelay;
 		aTween.from = aStartColor;
@@ -451,7 +451,7 @@ public class CommonScreenObject : MonoBehaviour {
 		playTween(aTween, isPlayForwards);
 	}
 	
-	public void tweenAlpha(TweenAlpha aTween, float aStartAlpha, float aEndAlpha, float aDuration, float aDelay, UITweener.Style tweenStyle, GameObject aTarget, string aCompletionHandler, bool isPlayForwards = true) {
+	public void tweenAlpha(TweenAlpha aTween, float aStartAlpha, float aEndAlpha, float aDuration, float aDelay = 0f, UITweener.Style tweenStyle = UITweener.Style.Once, GameObject aTarget = null, string aCompletionHandler = "", bool isPlayForwards = true) {
 		aTween.duration = aDuration;
 		aTween.delay = aDelay;
 		aTween.from = aStartAlpha;
@@ -462,7 +462,7 @@ public class CommonScreenObject : MonoBehaviour {
 		playTween(aTween, isPlayForwards);
 	}
 	
-	public void tweenPosition(TweenPosition aTween, Vector3 aStartPosition, Vector3 aEndPosition, float aDuration, float aDelay, UITweener.Style tweenStyle, GameObject aTarget, string aCompletionHandler, bool isPlayForwards = true) {
+	public void tweenPosition(TweenPosition aTween, Vector3 aStartPosition, Vector3 aEndPosition, float aDuration, float aDelay = 0f, UITweener.Style tweenStyle = UITweener.Style.Once, GameObject aTarget = null, string aCompletionHandler = "", bool isPlayForwards = true) {
 		aTween.duration = aDuration;
 		aTween.delay = aDelay;
 		aTween.from = aStartPosition;
@@ -493,7 +493,7 @@ public class CommonScreenObject : MonoBehaviour {
 		playTween(aTween, isPlayForwards);
 	}
 	
-	public void tweenScale(TweenScale aTween, Vector3 aStartScale, Vector3 aEndScale, float aDuration, float aDelay, UITweener.Style tweenStyle, GameObject aTarget, string aCompletionHandler, bool isPlayForwards = true) {
+	public void tweenScale(TweenScale aTween, Vector3 aStartScale, Vector3 aEndScale, float aDuration, float aDelay = 0f, UITweener.Style tweenStyle = UITweener.Style.Once, GameObject aTarget = null, string aCompletionHandler = "", bool isPlayForwards = true) {
         aTween.duration = aDuration;
 		aTween.delay = aDelay;
 		aTween.from = aStartScale;
@@ -504,7 +504,7 @@ public class CommonScreenObject : MonoBehaviour {
 		playTween(aTween, isPlayForwards);
 	}
 	
-	public void tweenRotation(TweenRotation aTween, Vector3 aStartRot, Vector3 aEndRot, float aDuration, float aDelay, UITweener.Style tweenStyle, GameObject aTarget, string aCompletionHandler, bool isPlayForwards = true) {
+	public void tweenRotation(TweenRotation aTween, Vector3 aStartRot, Vector3 aEndRot, float aDuration, float aDelay = 0f, UITweener.Style tweenStyle = UITweener.Style.Once, GameObject aTarget = null, string aCompletionHandler = "", bool isPlayForwards = true) {
         aTween.duration = aDuration;
 		aTween.delay = aDelay;
 		aTween.from = aStartRot;
@@ -519,7 +519,7 @@ public class CommonScreenObject : MonoBehaviour {
 	/// Toggle first makes the tween's direction match the wanted direction before ResetToBeginning,
 	/// so the reset goes to the correct end.
 	/// </summary>
-	public void playTween(UITweener aTween, bool isPlayForwards) {
+	public void playTween(UITweener aTween, bool isPlayForwards = true) {
 		if (isPlayForwards) {
             if (aTween.direction == AnimationOrTween.Direction.Reverse) aTween.Toggle();
 			aTween.ResetToBeginning();

@@ -15,10 +15,10 @@ public class CreditsScript : MonoBehaviour {
 	private AudioController audioController;
 	private SteamStatsAndAchievements steamStatsController;
 
-	private Object creditsSectionNameObj;
-	private Object creditsTitleObj;
-	private Object creditsTextObj;
-	private Object creditsEndObj;
+	private UnityEngine.Object creditsSectionNameObj;
+	private UnityEngine.Object creditsTitleObj;
+	private UnityEngine.Object creditsTextObj;
+	private UnityEngine.Object creditsEndObj;
 
 	private List<CutsceneModel> cutsceneModelList;
 	private List<ModelAnim> animList;

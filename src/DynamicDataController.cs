@@ -72,7 +72,7 @@ public class DynamicDataController : MonoBehaviour
 				
 				string finalString = string.Empty;
 				string jsonString = JsonMapper.ToJson(serverResponse);
-				finalString = CommonAPI.Encrypt(jsonString, "ENCRYPTION_KEY_PLACEHOLDER");
+				finalString = CommonAPI.Encrypt(jsonString, Constants.ENCODE_KEY_DYN_DATA);
 				jsonFileController.saveContent("WTH_" + saveName + ".txt", finalString);
 				//set to new saveFileDir
 				saveFileDir(saveName + "Load", aPlayer.getSaveString());
@@ -625,7 +625,7 @@ public class DynamicDataController : MonoBehaviour
 		{
 			string contents = string.Empty;
 			contents = jsonFileController.readContent("WTH_" + saveName + ".txt");
-			contents = CommonAPI.Decrypt(contents, "");
+			contents = CommonAPI.Decrypt(contents, Constants.ENCODE_KEY_DYN_DATA);
 			
 			if(contents.Length > 0)
 			{
@@ -979,7 +979,7 @@ public class DynamicDataController : MonoBehaviour
 			if(aPlayer.sinnerCrimeList != string.Empty)
 			{
 				string[] crimeArray = aPlayer.sinnerCrimeList.Split('@');
-				Crime aCrime = new Crime(crimeArray[0], gameData.getActionByRefId(crimeArray[1]), gameData.getTargetByRefId(crimeArray[2]), gameData.getAdjectiveByRefId(crimeArray[3]), gameData.getMotiveByRefId(crimeArray[4]));
+				Crime aCrime = new Crime(crimeArray[0], gameData.getActionByRefId(crimeArray[1]), gameData.getTargetByRefId(crimeArray[2]), gameData.getAdjectiveByRefId(crimeArray[4]), gameData.getMotiveByRefId(crimeArray[3]));
 				sinnerCrimeList.Add(aCrime);
 			}
 			
@@ -1338,7 +1338,7 @@ public class DynamicDataController : MonoBehaviour
 			if(aDynSinner.sinnerCrimeList != null)
 			{
 				string[] crimeArray = aDynSinner.sinnerCrimeList.Split('@');
-				Crime aCrime = new Crime(crimeArray[0], gameData.getActionByRefId(crimeArray[1]), gameData.getTargetByRefId(crimeArray[2]), gameData.getAdjectiveByRefId(crimeArray[3]), gameData.getMotiveByRefId(crimeArray[4]));
+				Crime aCrime = new Crime(crimeArray[0], gameData.getActionByRefId(crimeArray[1]), gameData.getTargetByRefId(crimeArray[2]), gameData.getAdjectiveByRefId(crimeArray[4]), gameData.getMotiveByRefId(crimeArray[3]));
 				crimeList.Add(aCrime);
 			}
 			

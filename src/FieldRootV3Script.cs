@@ -183,6 +183,21 @@ public class FieldRootV3Script : MonoBehaviour {
 		Vector3 objPos = envData.getAssetPosition ();
 	}
 
+	public void upgradeRange() {
+		Facility range = player.getFacilityByFacilityType (FacilityType.Range);
+		Transform modelRoot = commonScreenObject.findChild (stoveModel, "StoveModelRoot");
+		Transform oldStove = commonScreenObject.findChild (modelRoot.gameObject, "stove");
+
+		if (oldStove != null) {
+			commonScreenObject.destroyPrefabImmediate (oldStove.gameObject);
+		}
+
+		// Stove art is loaded per facility level, like the pit's.
+		GameObject stoveObj = commonScreenObject.createPrefab (modelRoot.gameObject, "stove", "Models/Stages/Level-" + range.getLevel() + "/stove");
+		setStoveMaterial (stoveObj);
+		stoveObj.AddComponent (typeof(GlowObject));
+	}
+
 	public void upgradePit() {
 		Facility pit = player.getFacilityByFacilityType (FacilityType.Pit);
 		Transform modelRoot = commonScreenObject.findChild (pitModel, "PitModelRoot");

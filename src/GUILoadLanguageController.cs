@@ -21,6 +21,10 @@ public class GUILoadLanguageController : MonoBehaviour {
 		commonScreenObject.tweenAlpha(tAlpha, 0f, 1f, 1f, 0f, UITweener.Style.Once, this.gameObject, "loadLang", true);
 	}
 	
+	public void loadLang(){
+		GameObject.Find("RefDataController").GetComponent<RefDataController>().getRefDataFromFile(true);
+	}
+
 	/// <summary>
 	/// Fades out, then "close" hands back to ViewController.
 	/// </summary>

@@ -878,7 +878,7 @@ public class GameDataV3 {
 		return new StarchItem();
 	}
 	
-	public List<StarchItem> getStarchItemListByType(string aType, int currLevel, bool aIncludeOwned, bool aIncludeUnowned)
+	public List<StarchItem> getStarchItemListByType(string aType, int currLevel, bool aIncludeOwned = true, bool aIncludeUnowned = true)
     {
 		List<StarchItem> templist = new List<StarchItem>();
 		foreach(StarchItem c in this.starchItemList)

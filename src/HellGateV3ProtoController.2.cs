@@ -776,7 +776,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 
                 case "CutsceneTest_button":
                     string cutsceneSetId = GameObject.Find("CutsceneTest_inputField").GetComponent<UILabel>().text;
-                    List<string> setList = gameData.getCutsceneListBySetId(cutsceneSetId);
+                    Dictionary<string, CutsceneLine> setList = gameData.getCutsceneListBySetId(cutsceneSetId);
                     // An unknown set id falls back to queueing every cutscene in
                     // game.cutsceneTestRefId, and the queue is shown either way.
                     if (setList.Count > 0)

@@ -189,7 +189,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 		bool used = temp_module_picked.tryUseItem();
 		if(used) {
 			audioController.playPowerUpAudio();
-			if(facilityType == FacilityType.Stove) {
+			if(facilityType == FacilityType.Range) {
 				fieldRootScript.showStoveModuleParticles();
 			} else if(facilityType == FacilityType.Pit) {
 				fieldRootScript.showPitModuleParticles();

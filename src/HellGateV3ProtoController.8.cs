@@ -635,7 +635,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
 		return paused;
 	}
 	
-	public void setPause(bool aPause, bool isAutoPause, bool allowUnpause, bool overrideStateChange=true) {
+	public void setPause(bool aPause, bool isAutoPause = false, bool allowUnpause = false, bool overrideStateChange=true) {
 		if(isAutoPause) {
 			int autoPauseSetting = gameData.getSettingsByPlayerPrefName("autoPause").getAssignedInt();
 			if(autoPauseSetting!=0) {

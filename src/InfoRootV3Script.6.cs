@@ -359,7 +359,7 @@ public partial class InfoRootV3Script : MonoBehaviour {
 
 				itemDurability.text = currStation.getDurability().ToString();
 
-				Dictionary<string, int> mainRequirement = baseStation.getMainRequirement();
+				Dictionary<string, string> mainRequirement = baseStation.getMainRequirement();
 				string mainRequirementIcon = displayStationMainRequirement(mainRequirement, commonScreenObject.findChild(stationObj, "Req_root").gameObject);
 				
 				switch (baseStation.getModePrefabName())

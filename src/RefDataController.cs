@@ -51,7 +51,7 @@ public class RefDataController : MonoBehaviour {
 				TextAsset aTextAsset = (TextAsset)Resources.Load("Data/" + langFileName, typeof(TextAsset));
 				refData = aTextAsset.ToString();
 				refData = refData.Remove(0, refData.Length % 4);
-				refData = CommonAPI.Decrypt(refData);
+				refData = CommonAPI.Decrypt(refData, Constants.ENCODE_KEY_REF_DATA);
 
 				ServerResponse aResponse = JsonMapper.ToObject<ServerResponse>(refData);
 				ServerValue aValue = aResponse.value;
@@ -82,7 +82,7 @@ public class RefDataController : MonoBehaviour {
 			TextAsset aTextAsset = (TextAsset)Resources.Load("Data/" + langFileName, typeof(TextAsset));
 			refData = aTextAsset.ToString();
 			refData = refData.Remove(0, refData.Length % 4);
-			refData = CommonAPI.Decrypt(refData);
+			refData = CommonAPI.Decrypt(refData, Constants.ENCODE_KEY_REF_DATA);
 
 			ServerResponse aResponse = JsonMapper.ToObject<ServerResponse>(refData);
 			langVal = aResponse.value;

@@ -379,7 +379,7 @@ public class SettingsController : MonoBehaviour {
 		}
 		mainPanelSlideIn();
 		if(mainController.getGameState() != GameState.Settings) {
-			mainController.setGameState(GameState.Settings);
+			mainController.setGameState(GameState.Settings, false);
 		}
 		currentSettingsPage = "MAIN";
 		// Going back to main drops the slot choice, so the next Save or Load panel picks its

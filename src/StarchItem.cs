@@ -335,7 +335,7 @@ public class StarchItem
 	/// deduction. For example, owning 2 and using 5 with aUseAnyway gives -3, or 0 if aClampZero is
 	/// set, and returns false. The clamp is applied even when nothing was deducted.
 	/// </summary>
-	public bool tryUseItem(int aCount, bool aUseAnyway, bool aClampZero)
+	public bool tryUseItem(int aCount = 1, bool aUseAnyway = false, bool aClampZero = true)
 	{
 		bool result = this.checkOwnCount(aCount);
 		if (result || aUseAnyway)

@@ -436,8 +436,8 @@ public class StarchShopScript : MonoBehaviour
 					component9.normalSprite = "button-active";
 				}
 				component9.UpdateColor(true);
-				UILabel[] componentsInChildren = component9.GetComponentsInChildren<UILabel>();
-				foreach (UILabel uILabel3 in componentsInChildren)
+				UILabel[] priceLabels = component9.GetComponentsInChildren<UILabel>();
+				foreach (UILabel uILabel3 in priceLabels)
 				{
 					uILabel3.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(starchItem.getPrice()));
 				}

@@ -681,7 +681,7 @@ public class StationV3 {
     }
 
     //returns TRUE if STARCHITEM expires
-    public bool reduceModuleLifespan(int aReduce) {
+    public bool reduceModuleLifespan(int aReduce = 1) {
         // An empty slot is detected by its empty ref id and is never counted down.
         if (this.stationModule.getStarchItemRefId() != string.Empty) {
             this.moduleLifespan -= aReduce;
@@ -750,7 +750,7 @@ public class StationV3 {
     /// Counts down matching effects and drops those that reach zero or below. Matching effects with
     /// no count key are dropped at once. Effects of other types are kept.
     /// </summary>
-    public void reduceCountOnChoiceEventEffect(string aType, int aCount) {
+    public void reduceCountOnChoiceEventEffect(string aType, int aCount = 1) {
         List<Hashtable> tempList = new List<Hashtable>();
         foreach (Hashtable tempHT in this.choiceEventEffectList) {
             string tempType = tempHT["type"].ToString();

@@ -368,10 +368,10 @@ public class TutorialScript : MonoBehaviour {
 				break;
 			case "401":
 				//Wear out the station sent over from the shop
-				StationV3 firstStation = currTutorial.getStationByIndex(1); //Sent over in the reward list of the previous tutorial
+				StationV3 firstStation = fieldScript.getStationByIndex(1); //Sent over in the reward list of the previous tutorial
 				// Takes off the station's whole maximum durability.
 				firstStation.reduceDurability(firstStation.getMaxDurability());
-				currTutorial.updateStationGrid();
+				fieldScript.updateStationGrid();
 				break;
 			case "406":
 				//Allow free clicks
@@ -393,10 +393,10 @@ public class TutorialScript : MonoBehaviour {
 				break;
 			case "410":
 				//Maintenance the station (which should be the first gotten from the Shop)
-				StationV3 maintainStation = currTutorial.getStationByIndex(1);
+				StationV3 maintainStation = fieldScript.getStationByIndex(1);
 				maintainStation.resetDurability();
 				maintainStation.setUnderMaintenance(false);
-				currTutorial.updateStationGrid();
+				fieldScript.updateStationGrid();
 				break;
 			case "412":
 				//Go to the shop

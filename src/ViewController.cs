@@ -105,7 +105,7 @@ public class ViewController : MonoBehaviour
     /// popup under the parent chosen by the same test. The state should therefore not change while
     /// the popup is open.
     /// </summary>
-    public void showGeneralWarningPopup(GeneralWarningPopupType aType, string aParam1, System.Collections.Generic.Dictionary<string, int> aParam2 = null)
+    public void showGeneralWarningPopup(GeneralWarningPopupType aType, string aParam1 = "", System.Collections.Generic.Dictionary<string, int> aParam2 = null)
     {
         // Camera pan and zoom stay off until closeGeneralWarningPopup turns them back on.
         disableCamPan();
@@ -211,14 +211,14 @@ public class ViewController : MonoBehaviour
         commonScreenObject.destroyPrefabImmediate(GameObject.Find("Panel_Credits"));
     }
 
-    public void showScreenTransition(string aScreen, string aTextureName, bool aRotate, float aDelay, string aParam)
+    public void showScreenTransition(string aScreen, string aTextureName, bool aRotate = false, float aDelay = 0f, string aParam = "")
     {
         GameObject screenTransition = GameObject.Find("CameraTargetTransition");
         // Only one transition object is kept: a new one is created only when none exists. A call
         // made while a transition is running replaces that transition's parameters.
         if (screenTransition == null)
         {
-            screenTransition = commonScreenObject.createPrefab(null, "CameraTargetTransition", "Prefabs/V3/CameraTargetTransition", new Vector3(10000, 10000, 10000));
+            screenTransition = commonScreenObject.createPrefab(null, "CameraTargetTransition", "Prefabs/V3/CameraTargetTransition", new Vector3(10000, 10000, 10000), Vector3.one, Vector3.zero);
             screenTransition.GetComponentInChildren<ScreenTransitionScript>().showTransition(aScreen, aTextureName, aRotate, aDelay, aParam);
         }
         else if (screenTransition != null)

@@ -1,0 +1,145 @@
+// Stand-in for NGUI's controls (UIWidgetContainer, UIButtonColor, UIButton, UIInput, UIPopupList,
+// UIProgressBar, UISlider, UIGrid, UIDraggableCamera, UISpriteAnimation, UICamera), written for
+// this project: they hold their state and run their onChange delegates. The host delivers the
+// input messages (OnClick, OnPress, OnHover, OnDrag) itself.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWidgetContainer : MonoBehaviour {
+	// The first component of type T on this object, without adding one.
+	internal T Find<T>() where T : Component { T[] c = GetComponents<T>(); return c.Length > 0 ? c[0] : null; }
+}
+
+public class UIButtonColor : UIWidgetContainer {
+	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+	public Color disabledColor = Color.grey;
+	bool mInit, mIsEnabled = true;
+	Color mDefaultColor;
+
+	// Until set, the default color is the widget's color.
+	public Color defaultColor {
+		get { if (!mInit) { mInit = true; UIWidget w = Find<UIWidget>(); mDefaultColor = w != null ? w.color : Color.white; } return mDefaultColor; }
+		set { mInit = true; mDefaultColor = value; }
+	}
+	public bool isEnabled {
+		get { return enabled && mIsEnabled; }
+		set { if (mIsEnabled == value) return; mIsEnabled = value; UpdateColor(true); }
+	}
+	// Puts the widget in the color (and a button's sprite) of its state.
+	public void UpdateColor(bool instant) {
+		UIWidget w = Find<UIWidget>();
+		if (w != null) w.color = isEnabled ? defaultColor : disabledColor;
+		OnState();
+	}
+	protected virtual void OnState() { }
+}
+
+public class UIButton : UIButtonColor {
+	string mNormal;
+	public string hoverSprite, pressedSprite, disabledSprite;
+	public string normalSprite { get { return mNormal; } set { mNormal = value; if (isEnabled) OnState(); } }
+	protected override void OnState() {
+		string s = isEnabled || string.IsNullOrEmpty(disabledSprite) ? mNormal : disabledSprite;
+		UISprite sprite = Find<UISprite>();
+		if (sprite != null && !string.IsNullOrEmpty(s)) sprite.spriteName = s;
+	}
+}
+
+public class UIInput : MonoBehaviour {
+	UILabel mLabel;
+	// The field's label, made as the child "Label" when the scene gave none.
+	public UILabel label {
+		get { if (mLabel == null) mLabel = transform.Find("Label").GetComponent<UILabel>(); return mLabel; }
+		set { mLabel = value; }
+	}
+	public string defaultText = string.Empty;
+	public Color activeTextColor = Color.white;
+	public bool isSelected;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string mValue = string.Empty;
+
+	public string value {
+		get { return mValue; }
+		set { if (value == null) value = string.Empty; if (mValue == value) return; mValue = value; UpdateLabel(); EventDelegate.Execute(onChange); }
+	}
+	// The label shows the value, or the default text while empty and not selected.
+	public void UpdateLabel() {
+		if (mValue.Length == 0 && !isSelected) label.text = defaultText;
+		else { label.text = mValue; label.color = activeTextColor; }
+	}
+}
+
+public class UIPopupList : UIWidgetContainer {
+	public List<string> items = new List<string>();
+	public List<object> itemData = new List<object>();
+	public bool separatePanel = true;
+	public Font trueTypeFont { get; set; }
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string mSelected;
+
+	public string value { get { return mSelected; } set { Set(value, true); } }
+	public void AddItem(string text) { items.Add(text); itemData.Add(null); }
+	public void Set(string value, bool notify = true) {
+		if (mSelected == value) return;
+		mSelected = value;
+		if (notify) EventDelegate.Execute(onChange);
+	}
+}
+
+public class UIProgressBar : UIWidgetContainer {
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	float mValue = 1f;
+	public float value {
+		get { return mValue; }
+		set { float v = Mathf.Clamp01(value); if (mValue == v) return; mValue = v; EventDelegate.Execute(onChange); }
+	}
+}
+
+public class UISlider : UIProgressBar { }
+
+public class UIGrid : UIWidgetContainer {
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	public int maxPerLine;
+
+	// Active children in hierarchy order, in a row (wrapping after maxPerLine when set) from the
+	// grid's origin rightwards and down.
+	public void Reposition() {
+		List<Transform> list = GetChildList();
+		for (int i = 0; i < list.Count; i++) {
+			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
+			list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, list[i].localPosition.z);
+		}
+	}
+	public List<Transform> GetChildList() {
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < transform.childCount; i++) {
+			Transform t = transform.GetChild(i);
+			if (t.gameObject.activeSelf) list.Add(t);
+		}
+		return list;
+	}
+	public Transform GetChild(int index) {
+		List<Transform> list = GetChildList();
+		return index >= 0 && index < list.Count ? list[index] : null;
+	}
+}
+
+public class UIDraggableCamera : MonoBehaviour {
+	public float momentumAmount = 35f;
+}
+
+public class UISpriteAnimation : MonoBehaviour {
+	public string namePrefix = string.Empty;
+	// No atlas is loaded, so the frames are not listed: the first frame is shown by the prefix.
+	public void ResetToBeginning() {
+		UISprite[] s = GetComponents<UISprite>();
+		if (s.Length > 0 && !string.IsNullOrEmpty(namePrefix)) s[0].spriteName = namePrefix;
+	}
+}
+
+public class UICamera : MonoBehaviour {
+	// -1 for a left click, -2 for a right click; the host sets it before each message.
+	public static int currentTouchID = -1;
+}

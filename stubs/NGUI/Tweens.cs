@@ -1,0 +1,98 @@
+// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha, TweenColor,
+// TweenRotation), written for this project: linear tweens over game time that call their finished
+// callbacks. A tween added on demand does not run until it is played.
+using AnimationOrTween;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour {
+	public enum Style { Once, Loop, PingPong }
+
+	public Style style = Style.Once;
+	public float delay;
+	public float duration = 1f;
+	public GameObject eventReceiver { get; set; }
+	public string callWhenFinished;
+	float mFactor, mWaited;
+	int mSign = 1;
+	bool mPlayed, mInit;
+
+	public Direction direction { get { return mSign < 0 ? Direction.Reverse : Direction.Forward; } }
+
+	// A new tween goes from and to the object's current value (as NGUI's editor sets it), unless it
+	// was already reset or played (an inactive object's tween wakes late).
+	void Awake() { if (!mInit) { mInit = true; OnInit(); } }
+
+	public void PlayForward() { Play(true); }
+	public void PlayReverse() { Play(false); }
+	void Play(bool forward) { mInit = true; mSign = forward ? 1 : -1; mPlayed = true; enabled = true; }
+	// Plays the other way from where it is; from the very start that is forward.
+	public void Toggle() { Play(mFactor > 0f ? mSign < 0 : true); }
+	// Back to the start of the current direction, with the delay to wait again.
+	public void ResetToBeginning() { mInit = true; mWaited = 0f; mFactor = mSign < 0 ? 1f : 0f; OnUpdate(mFactor); }
+
+	void Update() {
+		if (!mPlayed) return;
+		float dt = Time.deltaTime;
+		if (mWaited < delay) { mWaited += dt; if (mWaited < delay) return; dt = mWaited - delay; }
+		mFactor += (duration > 0f ? dt / duration : 1f) * mSign;
+		if (style == Style.Loop) {
+			if (mFactor > 1f || mFactor < 0f) mFactor -= Mathf.FloorToInt(mFactor);
+		}
+		else if (style == Style.PingPong) {
+			if (mFactor > 1f) { mFactor = 2f - mFactor; mSign = -1; }
+			else if (mFactor < 0f) { mFactor = -mFactor; mSign = 1; }
+		}
+		else if (mSign > 0 ? mFactor >= 1f - 1e-4f : mFactor <= 1e-4f) {
+			mFactor = mSign > 0 ? 1f : 0f;
+			OnUpdate(mFactor);
+			enabled = false;
+			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this);
+			return;
+		}
+		OnUpdate(mFactor);
+	}
+
+	protected abstract void OnInit();
+	protected abstract void OnUpdate(float factor);
+}
+
+public class TweenPosition : UITweener {
+	public Vector3 from, to;
+	protected override void OnInit() { from = to = transform.localPosition; }
+	protected override void OnUpdate(float f) { transform.localPosition = Vector3.Lerp(from, to, f); }
+}
+
+public class TweenScale : UITweener {
+	public Vector3 from = Vector3.one, to = Vector3.one;
+	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
+	protected override void OnInit() { from = to = value; }
+	protected override void OnUpdate(float f) { value = Vector3.Lerp(from, to, f); }
+}
+
+public class TweenRotation : UITweener {
+	public Vector3 from, to;
+	protected override void OnInit() { from = to = transform.localEulerAngles; }
+	protected override void OnUpdate(float f) { transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, f)); }
+}
+
+// Acts on the alpha of the object's widget or panel when it has one.
+public class TweenAlpha : UITweener {
+	public float from = 1f, to = 1f;
+	float mValue = 1f;
+	public float value {
+		get { UIRect[] r = GetComponents<UIRect>(); return r.Length > 0 ? r[0].alpha : mValue; }
+		set { mValue = value; foreach (UIRect r in GetComponents<UIRect>()) r.alpha = value; }
+	}
+	protected override void OnInit() { from = to = value; }
+	protected override void OnUpdate(float f) { value = Mathf.Lerp(from, to, f); }
+}
+
+// Acts on the color of the object's widgets.
+public class TweenColor : UITweener {
+	public Color from = Color.white, to = Color.white;
+	protected override void OnInit() { UIWidget[] w = GetComponents<UIWidget>(); from = to = w.Length > 0 ? w[0].color : Color.white; }
+	protected override void OnUpdate(float f) {
+		Color c = new Color(Mathf.Lerp(from.r, to.r, f), Mathf.Lerp(from.g, to.g, f), Mathf.Lerp(from.b, to.b, f), Mathf.Lerp(from.a, to.a, f));
+		foreach (UIWidget w in GetComponents<UIWidget>()) w.color = c;
+	}
+}
