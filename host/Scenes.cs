@@ -26,16 +26,15 @@ public static class Scenes {
 		"PositionObj",
 		"Directional light Light",
 		"NGUICameraGUI UIRoot Camera",
-		"NGUICameraScene Camera GUICameraController",
-		"NGUICameraScene/Camera Camera GlowPrePass",
+		"BackgroundCollider BoxCollider",
+		"Scene_Root/NGUICameraScene Camera UIDraggableCamera GUICameraController",
+		"Scene_Root/NGUICameraScene/Camera Camera GlowPrePass",
 	};
 
 	private static readonly Dictionary<string, string[]> SCENES = new Dictionary<string, string[]> {
 		{ SPLASH, new string[] {
 			"CommonScreenObject CommonScreenObject",
 			"SplashScreenController SplashScreenController",
-			"ZalleliaSplashVideo UITexture AudioSource VideoController",
-			"DaylightSplashVideo UITexture AudioSource VideoController",
 			"ScreenBlackCover UITexture TweenAlpha",
 		} },
 		{ GAME, new string[] {
@@ -45,6 +44,7 @@ public static class Scenes {
 			"Pantheon_root PantheonRootV3Script",
 			"Event_root EventTextScript",
 			"Scene_Root/StageRoot StageGridController",
+			"Panel_OverHUD",
 			"Deity_DropDown UIPopupList",
 			"Ing_DropDown UIPopupList",
 		} },
@@ -58,21 +58,45 @@ public static class Scenes {
 		} },
 	};
 
-	// Prefab path -> the scripts on the prefab's root.
+	// Scene content that is more than objects and scripts.
+	private static readonly Dictionary<string, Action> SETUP = new Dictionary<string, Action> {
+		{ SPLASH, () => {
+			SplashScreenController splash = GameObject.Find("SplashScreenController").GetComponent<SplashScreenController>();
+			splash.zalleliaSplashObj = video("Prefabs/Splash/ZalleliaSplashVideo");
+			splash.daylightSplashObj = video("Prefabs/Splash/DaylightSplashVideo");
+		} },
+	};
+
+	// A splash video prefab: its texture's material plays a movie.
+	private static GameObject video(string aPath) {
+		Resources.prefabComponents[aPath] = new Type[] { typeof(UITexture), typeof(AudioSource), typeof(VideoController) };
+		GameObject prefab = (GameObject)Resources.Load(aPath);
+		prefab.GetComponent<UITexture>().material = new Material { mainTexture = new MovieTexture() };
+		return prefab;
+	}
+
+	// Prefab path -> the scripts on the prefab's root ("path>child" for a child).
 	private static readonly Dictionary<string, string[]> PREFABS = new Dictionary<string, string[]> {
 		{ "Prefabs/Loading/Panel_LoadingScreen", new string[] { "GUILoadingController" } },
 		{ "Prefabs/Loading/Panel_StartScreen", new string[] { "StartScreenScript" } },
+		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition", new string[] { "ScreenTransitionScript" } },
+		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition/Mask_texture", new string[] { "UITexture", "TweenRotation", "TweenScale" } },
 	};
 
 	public static void register() {
 		foreach (KeyValuePair<string, string[]> scene in SCENES) {
 			string[] objects = scene.Value;
+			string sceneName = scene.Key;
 			bool withManagers = scene.Key != SPLASH;
 			SceneManager.sceneBuilders[scene.Key] = () => {
 				if (withManagers) {
 					build(MANAGERS);
 				}
 				build(objects);
+				Action setup;
+				if (SETUP.TryGetValue(sceneName, out setup)) {
+					setup();
+				}
 			};
 		}
 		foreach (KeyValuePair<string, string[]> prefab in PREFABS) {

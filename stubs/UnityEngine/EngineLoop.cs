@@ -116,6 +116,12 @@ namespace UnityEngine {
 			PlayerPrefs.Forget();
 			Resources.cache.Clear();
 			Application.quitRequested = false;
+			Application.targetFrameRate = -1;
+			Screen.SetResolution(1920, 1080, true);
+			QualitySettings.SetQualityLevel(2);
+			QualitySettings.vSyncCount = 1;
+			Cursor.visible = true;
+			RenderTexture.active = null;
 			SceneManagement.SceneManager.pending = null;
 			SceneManagement.SceneManager.current = "";
 		}

@@ -71,6 +71,9 @@ namespace UnityEngine {
 		}
 
 		public static float GetAxis(string axisName) {
+			if (axisName == null) {
+				throw new ArgumentException("Input Axis  is not setup.");
+			}
 			float v;
 			return axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
@@ -216,7 +219,7 @@ namespace UnityEngine {
 				return dataPath;
 			}
 			set {
-				dataPath = Path.GetFullPath(value);
+				dataPath = Path.TrimEndingDirectorySeparator(Path.GetFullPath(value));
 				Directory.CreateDirectory(dataPath);
 				PlayerPrefs.Forget();
 			}
@@ -269,10 +272,13 @@ namespace UnityEngine {
 			string assetName = path.Substring(path.LastIndexOf('/') + 1);
 			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) {
 				GameObject g = new GameObject(assetName, true);
-				Type[] types;
-				if (prefabComponents.TryGetValue(path, out types)) {
-					foreach (Type t in types) {
-						g.AddRaw(t);
+				// "path" lists the scripts on the prefab's root, "path>child/path" those on a child.
+				foreach (KeyValuePair<string, Type[]> entry in prefabComponents) {
+					if (entry.Key == path || entry.Key.StartsWith(path + ">")) {
+						GameObject holder = entry.Key == path ? g : g.transform.Find(entry.Key.Substring(path.Length + 1)).gameObject;
+						foreach (Type t in entry.Value) {
+							holder.AddRaw(t);
+						}
 					}
 				}
 				found = type == typeof(GameObject) ? (Object)g : g.GetComponent(type);

@@ -30,17 +30,17 @@ namespace UnityEngine.SceneManagement {
 		// Destroys what is not DontDestroyOnLoad, then builds the scene; Awake/OnEnable run
 		// once all of its objects exist.
 		internal static void Load(string sceneName) {
+			Action build;
+			if (!sceneBuilders.TryGetValue(sceneName, out build)) {
+				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: the host has no builder for it.");
+				return;
+			}
 			foreach (GameObject g in EngineLoop.objects.ToArray()) {
 				if (!g.destroyed && (object)g.transform.parent == null && !g.dontDestroy) {
 					EngineLoop.DestroyNow(g);
 				}
 			}
 			current = sceneName;
-			Action build;
-			if (!sceneBuilders.TryGetValue(sceneName, out build)) {
-				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: the host has no builder for it.");
-				return;
-			}
 			loading = true;
 			EngineLoop.suspend++;
 			try {
