@@ -61,7 +61,14 @@ public class Runner {
 			if (field == null) {
 				return true;
 			}
-			field.GetComponent<UIInput>().value = rest ?? "";
+			// A popup list takes the entry, a slider the number; any other field is a text input.
+			if (field.GetComponents<UIPopupList>().Length > 0) {
+				field.GetComponent<UIPopupList>().value = rest ?? "";
+			} else if (field.GetComponents<UISlider>().Length > 0) {
+				field.GetComponent<UISlider>().value = float.Parse(rest ?? "0", CultureInfo.InvariantCulture);
+			} else {
+				field.GetComponent<UIInput>().value = rest ?? "";
+			}
 			EngineLoop.Step();
 			output.WriteLine("typed " + arg);
 			return true;

@@ -45,6 +45,7 @@ public static class Scenes {
 			"Event_root EventTextScript",
 			"Scene_Root/StageRoot StageGridController",
 			"Panel_OverHUD",
+			"NGUICameraGUI/Panel_StartScreenOverlay UIPanel",
 			"Deity_DropDown UIPopupList",
 			"Ing_DropDown UIPopupList",
 		} },
@@ -65,6 +66,9 @@ public static class Scenes {
 			splash.zalleliaSplashObj = video("Prefabs/Splash/ZalleliaSplashVideo");
 			splash.daylightSplashObj = video("Prefabs/Splash/DaylightSplashVideo");
 		} },
+		{ GAME, () => {
+			GameObject.Find("Field_root").GetComponent<FieldRootV3Script>().stageRoot = GameObject.Find("StageRoot");
+		} },
 	};
 
 	// A splash video prefab: its texture's material plays a movie.
@@ -79,6 +83,11 @@ public static class Scenes {
 	private static readonly Dictionary<string, string[]> PREFABS = new Dictionary<string, string[]> {
 		{ "Prefabs/Loading/Panel_LoadingScreen", new string[] { "GUILoadingController" } },
 		{ "Prefabs/Loading/Panel_StartScreen", new string[] { "StartScreenScript" } },
+		{ "Prefabs/V3/Settings/Panel_Settings", new string[] { "SettingsController" } },
+		{ "Prefabs/V3/Settings/Panel_Language", new string[] { "GUILanguageSelectionScript" } },
+		{ "Prefabs/GeneralPopup/GeneralWarningPopup", new string[] { "GeneralWarningPopupController" } },
+		{ "Prefabs/Panel_IntroScene", new string[] { "ComicSceneController" } },
+		{ "Prefabs/V3/Cutscene/CameraTargetDialogue", new string[] { "CutsceneController" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition", new string[] { "ScreenTransitionScript" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition/Mask_texture", new string[] { "UITexture", "TweenRotation", "TweenScale" } },
 	};

@@ -74,7 +74,8 @@ public class UIPopupList : UIWidgetContainer {
 	public List<string> items = new List<string>();
 	public List<object> itemData = new List<object>();
 	public bool separatePanel = true;
-	public Font trueTypeFont { get; set; }
+	// A popup list starts with the scene's font, as a label does.
+	public Font trueTypeFont { get; set; } = new Font { name = "Font" };
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	string mSelected;
 
@@ -85,6 +86,8 @@ public class UIPopupList : UIWidgetContainer {
 		mSelected = value;
 		if (notify) EventDelegate.Execute(onChange);
 	}
+	// Once set up, on its first frame, the list triggers the callbacks for the chosen entry.
+	void Start() { if (!string.IsNullOrEmpty(mSelected)) EventDelegate.Execute(onChange); }
 }
 
 public class UIProgressBar : UIWidgetContainer {

@@ -19,8 +19,9 @@ public abstract class UITweener : MonoBehaviour {
 	public Direction direction { get { return mSign < 0 ? Direction.Reverse : Direction.Forward; } }
 
 	// A new tween goes from and to the object's current value (as NGUI's editor sets it), unless it
-	// was already reset or played (an inactive object's tween wakes late).
-	void Awake() { if (!mInit) { mInit = true; OnInit(); } }
+	// was already reset or played (an inactive object's tween wakes late). Until it is played it is
+	// disabled, as a prefab's tween that does not play on start.
+	void Awake() { if (!mInit) { mInit = true; OnInit(); } if (!mPlayed) enabled = false; }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }

@@ -341,6 +341,10 @@ namespace UnityEngine {
 				GameObject g = Child(owner, fieldName);
 				return ft == typeof(Transform) ? (Component)g.transform : g.AddRaw(ft);
 			}
+			// A field of the base type holds a prefab: an asset the host may give scripts as "Fields/<field>".
+			if (ft == typeof(Object)) {
+				return Resources.Load("Fields/" + fieldName, typeof(GameObject));
+			}
 			if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) {
 				return null;
 			}

@@ -146,10 +146,11 @@ namespace UnityEngine {
 			return list.ToArray();
 		}
 
+		// Like GetComponent, a missing T is what the prefab would hold: it is added here.
 		public T GetComponentInChildren<T>() {
 			List<T> list = new List<T>();
 			Collect(this, true, false, list);
-			return list.Count > 0 ? list[0] : default(T);
+			return list.Count > 0 ? list[0] : GetComponent<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>() {
