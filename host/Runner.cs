@@ -20,6 +20,8 @@ public class Runner {
 		EngineLoop.Reset();
 		Steamworks.SteamUserStats.Reset();
 		Application.persistentDataPath = aDataDir;
+		// Each start is a new process to the game's statics: the language is read from this data folder.
+		typeof(Constants).TypeInitializer.Invoke(null, null);
 		Scenes.register();
 		SceneManager.LoadScene(aScene);
 		EngineLoop.Step();
@@ -50,12 +52,14 @@ public class Runner {
 			Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
 			return deliver(arg, null, -1, "OnDrag", null);
 		case "send":
-			return deliver(arg, null, -1, rest, null);
+			// An onClick wired with an object parameter: "send PATH METHOD OBJECTPATH".
+			string[] call = (rest ?? "").Split(' ');
+			return deliver(arg, null, -1, call[0], call.Length > 1 ? find(call[1]) : null);
 		case "key":
 			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 			EngineLoop.Step();
 			output.WriteLine("key " + arg);
-			return true;
+			return !Application.quitRequested;
 		case "type":
 			GameObject field = find(arg);
 			if (field == null) {

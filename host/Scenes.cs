@@ -45,17 +45,30 @@ public static class Scenes {
 			"Event_root EventTextScript",
 			"Scene_Root/StageRoot StageGridController",
 			"Panel_OverHUD",
+			"SinnerRoom",
 			"NGUICameraGUI/Panel_StartScreenOverlay UIPanel",
 			"Deity_DropDown UIPopupList",
 			"Ing_DropDown UIPopupList",
 		} },
+		// The managers load the reference data; when it is loaded RefDataController fills the game
+		// panel's debug dropdowns and the start screen opens over the tools.
 		{ TOOLS, new string[] {
+			"Panel_HellFieldProtoV3 HellGateV3ProtoController",
+			"Deity_DropDown UIPopupList",
+			"Ing_DropDown UIPopupList",
 			"SentenceGeneratorController SentenceGeneratorController",
+			"NGUICameraGUI/tab_search GenButtonClickScript",
+			"NGUICameraGUI/tab_generate GenButtonClickScript",
+			"NGUICameraGUI/tab_event GenButtonClickScript",
 		} },
+		// No managers: the customizer reads the hair table from the data file itself.
 		{ CUSTOMIZER, new string[] {
+			"Game GameV3",
+			"CommonScreenObject CommonScreenObject",
 			"CustomizeController CharacterCustomizeScript",
 			"Canvas",
-			"Hair",
+			"Canvas/Hair UI.Button CustomizeButtonClickScript",
+			"Canvas/Hair/Text UI.Text",
 		} },
 	};
 
@@ -69,7 +82,25 @@ public static class Scenes {
 		{ GAME, () => {
 			GameObject.Find("Field_root").GetComponent<FieldRootV3Script>().stageRoot = GameObject.Find("StageRoot");
 		} },
+		{ TOOLS, () => {
+			// The search panel's table dropdown shows its selection in its label.
+			Transform dropdown = ((GameObject)Resources.Load("Prefabs/Panel_Search")).transform.Find("SearchRoot/TableDropdown_bg");
+			dropdown.GetComponent<UIPopupList>().onChange.Add(new EventDelegate(dropdown.Find("TableDropdown_label").GetComponent<UILabel>(), "SetCurrentSelection"));
+		} },
+		{ CUSTOMIZER, () => {
+			CharacterCustomizeScript customize = GameObject.Find("CustomizeController").GetComponent<CharacterCustomizeScript>();
+			customize.WeightSlider = slider("Canvas/WeightSlider", customize);
+			customize.HeightSlider = slider("Canvas/HeightSlider", customize);
+			customize.AgeSlider = slider("Canvas/AgeSlider", customize);
+		} },
 	};
+
+	// A customizer slider: a change calls onSliderChange.
+	private static UnityEngine.UI.Slider slider(string aPath, CharacterCustomizeScript aCustomize) {
+		UnityEngine.UI.Slider slider = makePath(aPath).AddComponent<UnityEngine.UI.Slider>();
+		slider.onValueChanged.AddListener(delegate { aCustomize.onSliderChange(); });
+		return slider;
+	}
 
 	// A splash video prefab: its texture's material plays a movie.
 	private static GameObject video(string aPath) {
@@ -84,19 +115,30 @@ public static class Scenes {
 		{ "Prefabs/Loading/Panel_LoadingScreen", new string[] { "GUILoadingController" } },
 		{ "Prefabs/Loading/Panel_StartScreen", new string[] { "StartScreenScript" } },
 		{ "Prefabs/V3/Settings/Panel_Settings", new string[] { "SettingsController" } },
+		{ "Prefabs/V3/Settings/SettingKeyCodeObj>Setting_button/Setting_label", new string[] { "UILabel" } },
 		{ "Prefabs/V3/Settings/Panel_Language", new string[] { "GUILanguageSelectionScript" } },
 		{ "Prefabs/GeneralPopup/GeneralWarningPopup", new string[] { "GeneralWarningPopupController" } },
 		{ "Prefabs/Panel_IntroScene", new string[] { "ComicSceneController" } },
 		{ "Prefabs/V3/Cutscene/CameraTargetDialogue", new string[] { "CutsceneController" } },
+		{ "Prefabs/V3/Panel_NamePopup>nameFieldLabel", new string[] { "UILabel", "UIInput" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition", new string[] { "ScreenTransitionScript" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition/Mask_texture", new string[] { "UITexture", "TweenRotation", "TweenScale" } },
+		{ "Prefabs/Panel_Generator", new string[] { "GenerateController" } },
+		{ "Prefabs/Panel_Generator>GenerateRoot/GenerateResultText", new string[] { "UILabel" } },
+		{ "Prefabs/Panel_Search", new string[] { "SearchController" } },
+		{ "Prefabs/Panel_Search>SearchRoot/InputText", new string[] { "UIInput" } },
+		{ "Prefabs/Panel_Search>SearchRoot/TableDropdown_bg", new string[] { "UIPopupList" } },
+		{ "Prefabs/Panel_Search>SearchRoot/TableDropdown_bg/TableDropdown_label", new string[] { "UILabel" } },
+		{ "Prefabs/Panel_Search>SearchRoot/ResultGrid", new string[] { "UIGrid" } },
+		{ "Prefabs/Panel_Event", new string[] { "EventController" } },
+		{ "Prefabs/Panel_Event>EventRoot/GenerateResultText", new string[] { "UILabel" } },
 	};
 
 	public static void register() {
 		foreach (KeyValuePair<string, string[]> scene in SCENES) {
 			string[] objects = scene.Value;
 			string sceneName = scene.Key;
-			bool withManagers = scene.Key != SPLASH;
+			bool withManagers = scene.Key != SPLASH && scene.Key != CUSTOMIZER;
 			SceneManager.sceneBuilders[scene.Key] = () => {
 				if (withManagers) {
 					build(MANAGERS);

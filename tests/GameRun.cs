@@ -37,6 +37,42 @@ public class GameRun : IDisposable {
 		return game;
 	}
 
+	// A new game with the tutorial finished before (skipped at stage 10000): its first day at
+	// level "101", running.
+	public static GameRun toFirstDay(string aDataDir = null) {
+		GameRun run = toStartScreen(aDataDir);
+		PlayerPrefs.SetInt("tutorialCompletedIndex", 8);
+		PlayerPrefs.SetInt("tutorialSkip", 1);
+		run.run("send Panel_StartScreen startGame", "wait 5", "key Escape", "wait 5");
+		run.talkUntil("Panel_StartInputPopup");
+		run.run("type Panel_StartInputPopup/restaurantInput Hellfire Grill", "send Panel_StartInputPopup ProcessConfirmation", "wait 2");
+		run.talkUntil("Panel_NamePopup");
+		run.run("send Panel_NamePopup processNameConfirmation", "wait 2");
+		run.talkUntil("Panel_GeneralWarningPopup");
+		run.run("click Panel_GeneralWarningPopup/PopupBase/Button_Right GeneralWarningPopupClickScript", "wait 10");
+		run.talkUntil(null);
+		return run;
+	}
+
+	// Goes through the running cutscene (Space, the first choice where there is one) until the
+	// object aShown appears, or with null until the cutscene ends.
+	public void talkUntil(string aShown) {
+		for (int i = 0; i < 60; i++) {
+			if (aShown != null ? GameObject.Find(aShown) != null : GameObject.Find("CameraTargetDialogue") == null) {
+				return;
+			}
+			Transform choice = null;
+			foreach (GameObject root in EngineLoop.RootObjects()) {
+				foreach (Transform t in root.GetComponentsInChildren<Transform>()) {
+					if (choice == null && t.name.StartsWith("ChoiceButton_")) {
+						choice = t;
+					}
+				}
+			}
+			run(choice != null ? "click " + Runner.pathOf(choice) + " CutsceneClickScript" : "key Space", "wait 1");
+		}
+	}
+
 	public GameV3 game {
 		get { return GameObject.Find("Game").GetComponent<GameV3>(); }
 	}

@@ -11,4 +11,12 @@ public class StartTests {
 			Assert.Contains("disabled", run.run("click Panel_StartScreen/StartMenu_root/GameContinue_button"));
 		}
 	}
+
+	[Fact]
+	public void newGameWithTutorialFinishedBeforeSkipsToLevel101() {
+		using (GameRun run = GameRun.toFirstDay()) {
+			Assert.Equal("101", run.game.getPlayer().getCurrentLevel().getLevelRefId());
+			Assert.Equal("Hellfire Grill", run.game.getPlayer().getRestaurantName());
+		}
+	}
 }

@@ -48,9 +48,10 @@ public class UIButton : UIButtonColor {
 
 public class UIInput : MonoBehaviour {
 	UILabel mLabel;
-	// The field's label, made as the child "Label" when the scene gave none.
+	// The field's label: the label on the field's own object when it has one, else the child
+	// "Label", made when the scene gave none.
 	public UILabel label {
-		get { if (mLabel == null) mLabel = transform.Find("Label").GetComponent<UILabel>(); return mLabel; }
+		get { if (mLabel == null) mLabel = (GetComponents<UILabel>().Length > 0 ? (Component)this : transform.Find("Label")).GetComponent<UILabel>(); return mLabel; }
 		set { mLabel = value; }
 	}
 	public string defaultText = string.Empty;
@@ -77,6 +78,8 @@ public class UIPopupList : UIWidgetContainer {
 	// A popup list starts with the scene's font, as a label does.
 	public Font trueTypeFont { get; set; } = new Font { name = "Font" };
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	// The list whose onChange delegates are running.
+	public static UIPopupList current;
 	string mSelected;
 
 	public string value { get { return mSelected; } set { Set(value, true); } }
@@ -84,7 +87,11 @@ public class UIPopupList : UIWidgetContainer {
 	public void Set(string value, bool notify = true) {
 		if (mSelected == value) return;
 		mSelected = value;
-		if (notify) EventDelegate.Execute(onChange);
+		if (!notify) return;
+		UIPopupList old = current;
+		current = this;
+		EventDelegate.Execute(onChange);
+		current = old;
 	}
 	// Once set up, on its first frame, the list triggers the callbacks for the chosen entry.
 	void Start() { if (!string.IsNullOrEmpty(mSelected)) EventDelegate.Execute(onChange); }

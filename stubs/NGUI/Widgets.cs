@@ -147,6 +147,8 @@ public class UILabel : UIWidget {
 	// a fully anchored label keeps its anchored width and wraps the text to it.
 	public override int width { get { return Printed(true, base.width); } set { base.width = value; } }
 	public override int height { get { return Printed(false, base.height); } set { base.height = value; } }
+	// A popup list's onChange delegate: the label shows the list's selection.
+	public void SetCurrentSelection() { if (UIPopupList.current != null) text = UIPopupList.current.value; }
 
 	int Printed(bool aWidth, int aDefault) {
 		if (string.IsNullOrEmpty(text)) return aDefault;

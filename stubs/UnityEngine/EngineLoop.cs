@@ -338,6 +338,13 @@ namespace UnityEngine {
 						}
 					}
 				}
+				// A child of the field's name that the prefab holds with that component.
+				foreach (Transform t in owner.transform.children) {
+					Component held = t.go.name == fieldName ? t.go.components.Find(ft.IsInstanceOfType) : null;
+					if ((object)held != null && !held.destroyed) {
+						return held;
+					}
+				}
 				GameObject g = Child(owner, fieldName);
 				return ft == typeof(Transform) ? (Component)g.transform : g.AddRaw(ft);
 			}

@@ -89,6 +89,22 @@ namespace UnityEngine.Events {
 			}
 		}
 	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0> {
+		private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) {
+			listeners.Add(call);
+		}
+
+		public void Invoke(T0 arg0) {
+			foreach (UnityAction<T0> a in listeners.ToArray()) {
+				a(arg0);
+			}
+		}
+	}
 }
 
 namespace UnityEngine.UI {
@@ -97,7 +113,23 @@ namespace UnityEngine.UI {
 	}
 
 	public class Slider : MonoBehaviour {
-		public float value;
+		public class SliderEvent : UnityEngine.Events.UnityEvent<float> {
+		}
+
+		public SliderEvent onValueChanged = new SliderEvent();
+		private float mValue;
+
+		// A changed value calls the onValueChanged listeners.
+		public float value {
+			get { return mValue; }
+			set {
+				if (mValue == value) {
+					return;
+				}
+				mValue = value;
+				onValueChanged.Invoke(value);
+			}
+		}
 	}
 
 	public class Text : MonoBehaviour {
