@@ -19,9 +19,13 @@ public class Runner {
 	public void start(string aScene, string aDataDir) {
 		EngineLoop.Reset();
 		Steamworks.SteamUserStats.Reset();
-		Application.persistentDataPath = aDataDir;
-		// Each start is a new process to the game's statics: the language is read from this data folder.
-		typeof(Constants).TypeInitializer.Invoke(null, null);
+		// The run's files go to its data folder, also those the game writes to a relative path.
+		Directory.CreateDirectory(aDataDir);
+		Directory.SetCurrentDirectory(aDataDir);
+		Application.persistentDataPath = Directory.GetCurrentDirectory();
+		// Each start is a new process to the game's statics: the language is read again, from this
+		// data folder, as Constants' initializer reads it.
+		Constants.LANGUAGE = CommonAPI.convertStringToLanguageType(PlayerPrefs.GetString("language", LanguageType.kLanguageTypeEnglish.ToString()));
 		Scenes.register();
 		SceneManager.LoadScene(aScene);
 		EngineLoop.Step();
@@ -41,16 +45,27 @@ public class Runner {
 		case "rclick":
 			return deliver(arg, rest, -2, "OnClick", null);
 		case "press":
+			Input.SetMouseButton(0, true);
 			return deliver(arg, null, -1, "OnPress", true);
 		case "release":
+			Input.SetMouseButton(0, false);
 			return deliver(arg, null, -1, "OnPress", false);
 		case "hover":
 			deliver(arg, null, -1, "OnHover", true);
 			return deliver(arg, null, -1, "OnTooltip", true);
 		case "drag":
 			string[] xy = (rest ?? "0 0").Split(' ');
-			Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+			Vector3 mouse = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+			// The mouse axes are the move in pixels at the player's default sensitivity (0.1).
+			Input.SetAxis("Mouse X", (mouse.x - Input.mousePosition.x) * 0.1f);
+			Input.SetAxis("Mouse Y", (mouse.y - Input.mousePosition.y) * 0.1f);
+			Input.mousePosition = mouse;
 			return deliver(arg, null, -1, "OnDrag", null);
+		case "wheel":
+			Input.SetAxis("Mouse ScrollWheel", float.Parse(arg, CultureInfo.InvariantCulture));
+			EngineLoop.Step();
+			output.WriteLine("wheel " + arg);
+			return true;
 		case "send":
 			// An onClick wired with an object parameter: "send PATH METHOD OBJECTPATH".
 			string[] call = (rest ?? "").Split(' ');
@@ -70,6 +85,8 @@ public class Runner {
 				field.GetComponent<UIPopupList>().value = rest ?? "";
 			} else if (field.GetComponents<UISlider>().Length > 0) {
 				field.GetComponent<UISlider>().value = float.Parse(rest ?? "0", CultureInfo.InvariantCulture);
+			} else if (field.GetComponents<UnityEngine.UI.Slider>().Length > 0) {
+				field.GetComponent<UnityEngine.UI.Slider>().value = float.Parse(rest ?? "0", CultureInfo.InvariantCulture);
 			} else {
 				field.GetComponent<UIInput>().value = rest ?? "";
 			}
@@ -112,6 +129,11 @@ public class Runner {
 		if (obj == null) {
 			return true;
 		}
+		// A hidden widget takes no input.
+		if (!obj.activeInHierarchy) {
+			output.WriteLine("inactive: " + aPath);
+			return true;
+		}
 		if (aScript != null) {
 			Type type = typeof(GameV3).Assembly.GetType(aScript);
 			if (type == null) {
@@ -134,6 +156,12 @@ public class Runner {
 			obj.SendMessage(aMessage, aArg);
 		}
 		UICamera.currentTouchID = -1;
+		// A Unity UI button answers a left click with its onClick listeners.
+		if (aMessage == "OnClick" && aTouchId == -1) {
+			foreach (UnityEngine.UI.Button uiButton in obj.GetComponents<UnityEngine.UI.Button>()) {
+				uiButton.onClick.Invoke();
+			}
+		}
 		EngineLoop.Step();
 		output.WriteLine(aMessage + " " + aPath);
 		return !Application.quitRequested;
@@ -155,6 +183,11 @@ public class Runner {
 			foreach (UILabel label in root.GetComponentsInChildren<UILabel>()) {
 				if (!string.IsNullOrEmpty(label.text)) {
 					output.WriteLine(pathOf(label.transform) + ": " + label.text.Replace("\n", "\\n"));
+				}
+			}
+			foreach (UnityEngine.UI.Text text in root.GetComponentsInChildren<UnityEngine.UI.Text>()) {
+				if (!string.IsNullOrEmpty(text.text)) {
+					output.WriteLine(pathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
 				}
 			}
 		}

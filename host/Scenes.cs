@@ -44,11 +44,19 @@ public static class Scenes {
 			"Pantheon_root PantheonRootV3Script",
 			"Event_root EventTextScript",
 			"Scene_Root/StageRoot StageGridController",
-			"Panel_OverHUD",
+			// A press on the field's background pans the scene camera.
+			"BackgroundCollider ProtoV3ClickScript",
+			"NGUICameraGUI/Panel_OverHUD UIPanel",
 			"SinnerRoom",
 			"NGUICameraGUI/Panel_StartScreenOverlay UIPanel",
 			"Deity_DropDown UIPopupList",
 			"Ing_DropDown UIPopupList",
+			// The world event banner and the popup its button shows on hover.
+			"Panel_HellFieldProtoV3/worldEventHud/WorldEvent_bg/WorldEvent_label UILabel",
+			"Panel_HellFieldProtoV3/worldEventHud/WorldEvent_bg/WorldEvent_button ProtoV3ClickScript",
+			"Panel_HellFieldProtoV3/worldEventHud/WorldEvent_bg/WorldEvent_button/WorldEventPopup_bg/WorldEventPopup_title UILabel",
+			"Panel_HellFieldProtoV3/worldEventHud/WorldEvent_bg/WorldEvent_button/WorldEventPopup_bg/WorldEventPopup_label UILabel",
+			"Panel_HellFieldProtoV3/worldEventHud/WorldEvent_bg/WorldEvent_button/WorldEventPopup_bg/WorldEventPopup_duration UILabel",
 		} },
 		// The managers load the reference data; when it is loaded RefDataController fills the game
 		// panel's debug dropdowns and the start screen opens over the tools.
@@ -80,7 +88,31 @@ public static class Scenes {
 			splash.daylightSplashObj = video("Prefabs/Splash/DaylightSplashVideo");
 		} },
 		{ GAME, () => {
-			GameObject.Find("Field_root").GetComponent<FieldRootV3Script>().stageRoot = GameObject.Find("StageRoot");
+			FieldRootV3Script fieldRoot = GameObject.Find("Field_root").GetComponent<FieldRootV3Script>();
+			fieldRoot.stageRoot = GameObject.Find("StageRoot");
+			// The stage's pit and stove are the field's pit and stove models, and the stage lies on
+			// its x-z plane facing the scene camera, which pans over it.
+			fieldRoot.pitModel = fieldRoot.stageRoot.transform.Find("ThePit").gameObject;
+			fieldRoot.stoveModel = fieldRoot.stageRoot.transform.Find("Stove").gameObject;
+			fieldRoot.stageRoot.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+			GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>().overHudPanel = GameObject.Find("Panel_OverHUD").GetComponent<UIPanel>();
+			GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>().SceneCamera = GameObject.Find("NGUICameraScene").GetComponent<Camera>();
+			// The showdown's three judges and their score boards.
+			GameObject showdownPrefab = (GameObject)Resources.Load("Prefabs/V3/Showdown/ShowdownObj");
+			CookingShowdownScript showdown = showdownPrefab.GetComponent<CookingShowdownScript>();
+			showdown.judgeRoot = showdownPrefab.transform.Find("judgeRoot").gameObject;
+			showdown.judgePosTweenList = new List<TweenPosition>();
+			showdown.judgeScoreObjList = new List<GameObject>();
+			for (int i = 1; i <= 3; i++) {
+				showdown.judgePosTweenList.Add(showdown.judgeRoot.transform.Find("Judge_" + i).GetComponent<TweenPosition>());
+				showdown.judgeScoreObjList.Add(showdown.judgeRoot.transform.Find("JudgeScore_" + i).gameObject);
+			}
+			// The player's two catchphrase buttons show only when a choice is offered.
+			Transform phrases = showdownPrefab.transform.Find("playerPosTween").GetComponent<TweenPosition>().transform.Find("PlayerText_bg");
+			phrases.Find("Catchphrase_1").gameObject.SetActive(false);
+			phrases.Find("Catchphrase_2").gameObject.SetActive(false);
+			// The logo designer's second colour swatch.
+			((GameObject)Resources.Load("Prefabs/V3/LogoDesignV3Obj")).transform.Find("Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_2").GetComponent<UISprite>().color = Color.red;
 		} },
 		{ TOOLS, () => {
 			// The search panel's table dropdown shows its selection in its label.
@@ -121,6 +153,7 @@ public static class Scenes {
 		{ "Prefabs/Panel_IntroScene", new string[] { "ComicSceneController" } },
 		{ "Prefabs/V3/Cutscene/CameraTargetDialogue", new string[] { "CutsceneController" } },
 		{ "Prefabs/V3/Panel_NamePopup>nameFieldLabel", new string[] { "UILabel", "UIInput" } },
+		{ "Prefabs/V3/Tutorial/Panel_Tutorial>Tutorial_arrow", new string[] { "TutorialClickScript" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition", new string[] { "ScreenTransitionScript" } },
 		{ "Prefabs/V3/CameraTargetTransition>Panel_ScreenTransition/Mask_texture", new string[] { "UITexture", "TweenRotation", "TweenScale" } },
 		{ "Prefabs/Panel_Generator", new string[] { "GenerateController" } },
@@ -132,9 +165,101 @@ public static class Scenes {
 		{ "Prefabs/Panel_Search>SearchRoot/ResultGrid", new string[] { "UIGrid" } },
 		{ "Prefabs/Panel_Event", new string[] { "EventController" } },
 		{ "Prefabs/Panel_Event>EventRoot/GenerateResultText", new string[] { "UILabel" } },
+		// The day report's title and its starch reward, labels the code finds among the children.
+		{ "Prefabs/V3/ResultObj>Result_bg/Result_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ResultObj>Reward_bg/RewardStarch_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/StarchShopObjNEW", new string[] { "StarchShopScript" } },
+		{ "Prefabs/V3/Showdown/ShowdownObj", new string[] { "CookingShowdownScript" } },
+		{ "Prefabs/V3/LogoDesignV3Obj", new string[] { "LogoDesignerScript" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/canvas_root/logoCanvas", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/canvas_root/logoCanvas_mask/canvas_bg", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorIcon", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_1", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_2", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoItemPlacedObj", new string[] { "UISprite", "BoxCollider", "LogoDesignClickScript" } },
+		{ "Prefabs/V3/LogoItemPlacedObj>outline", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoTextPlacedObj", new string[] { "UILabel", "UIInput", "BoxCollider", "InputValidator", "LogoDesignClickScript" } },
+		{ "Prefabs/V3/LogoTextPlacedObj>outline", new string[] { "UISprite" } },
+		{ "Prefabs/V3/ProgressionObj", new string[] { "ProgressionScript" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/PlayerName_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/ShopName_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/Progression_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/Progression_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/LevelProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/LevelProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/GameProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/GameProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/ResearchProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/ResearchProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/DishProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/DishProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/HeavenProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/HeavenProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/SinnerProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/SinnerProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/OrderProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/OrderProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/BaaleyProg_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/BaaleyProg_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/ProgressionObj>Progression_root/Starch_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/DishDoneObj>dishDone_bg/dishDone_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/DishDoneObj>dishDone_bg/dishDone_dishName", new string[] { "UILabel" } },
+		{ "Prefabs/V3/GodBlessingObj>blessing_bg/blessing_godName", new string[] { "UILabel" } },
+		{ "Prefabs/V3/GodBlessingObj>blessing_bg/blessing_desc_1", new string[] { "UILabel" } },
+		{ "Prefabs/V3/StationBasePrefab", new string[] { "GridClickScript" } },
+		// The logo reward popup's two sticker images.
+		{ "Prefabs/V3/LogoRewardObj>LogoReward_bg/LogoReward_images/LogoReward_image1", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoRewardObj>LogoReward_bg/LogoReward_images/LogoReward_image2", new string[] { "UISprite" } },
+		// The wanted sinner's room: its model is the child the pit's room names.
+		{ "Prefabs/SinnerRoom>Common Potato", new string[] { "CharacterController" } },
+		// The reward, penalty and wanted-sinner result popups: title, amount and text.
+		{ "Prefabs/V3/RewardObj>Reward_bg/Reward_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/RewardObj>Reward_bg/RewardStarch_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/RewardObj>Reward_bg/Reward_desc", new string[] { "UILabel" } },
+		{ "Prefabs/V3/PenaltyObj>Reward_bg/Reward_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/PenaltyObj>Reward_bg/RewardStarch_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/PenaltyObj>Reward_bg/Reward_desc", new string[] { "UILabel" } },
+		{ "Prefabs/V3/WantedResultObj>Result_bg/Reward_title", new string[] { "UILabel" } },
+		{ "Prefabs/V3/WantedResultObj>Result_bg/Reward_desc", new string[] { "UILabel" } },
+		{ "Prefabs/V3/WantedResultObj>Result_bg/RewardStarch_label", new string[] { "UILabel" } },
+		{ "Prefabs/V3/WantedResultObj>Result_bg/RewardFavor_label", new string[] { "UILabel" } },
+		// The pit window's wash tool is held (OnPress) through the HUD click script.
+		{ "Fields/baseInfoObj>Toolbar_root/Tool_1", new string[] { "ProtoV3ClickScript" } },
+		// A station model's sorting cloud puffs from its child emitters.
+		{ "Fields/baseStationModelObj>Cloud/Puff", new string[] { "ParticleSystem" } },
+	};
+
+	// Prefab path -> what its root does not hold: the popups name each label "x_part" and read
+	// the part, and their roots hold no label; a placed logo part is a sprite or a text field.
+	private static readonly Dictionary<string, string[]> PREFAB_LACKS = new Dictionary<string, string[]> {
+		{ "Prefabs/V3/DishDoneObj", new string[] { "UILabel" } },
+		{ "Prefabs/V3/GodBlessingObj", new string[] { "UILabel" } },
+		{ "Prefabs/V3/LogoItemPlacedObj", new string[] { "UILabel", "UIInput" } },
+		{ "Prefabs/V3/LogoTextPlacedObj", new string[] { "UISprite" } },
+	};
+
+	// Objects the code makes at run time and looks for by name (a station's open menu, a placement
+	// preview, the progression popup, the open kitchen panel, the level's station bases): no prefab
+	// holds them, so a lookup finds them only once made. Also a station's numbered output emitters, which the code probes
+	// until one is missing.
+	private static readonly string[] MADE_BY_CODE = { "MenuObj_", "PlacedStation_", "ProgressionObj", "Ingredient_particle (", "KitchenObj", "StationBase_" };
+
+	// "Script.field" -> the name of the object wired to it, where the code's clicks go by that name.
+	private static readonly Dictionary<string, string> FIELD_OBJECTS = new Dictionary<string, string> {
+		{ "TutorialScript.nextButton", "TutorialNext_button" },
+		{ "TutorialScript.uiArrow", "Tutorial_arrow" },
+		{ "TutorialScript.blackMask", "Tutorial_blackMask" },
+		{ "CutsceneController.nextLineCollider", "NextLineCollider" },
+		{ "CutsceneController.skipButton", "Skip_button" },
+		{ "CutsceneController.autoButton", "Auto_button" },
+		{ "CutsceneController.logButton", "Log_button" },
 	};
 
 	public static void register() {
+		Transform.madeByCode = new List<string>(MADE_BY_CODE);
+		foreach (KeyValuePair<string, string> field in FIELD_OBJECTS) {
+			Resources.fieldObjects[field.Key] = field.Value;
+		}
 		foreach (KeyValuePair<string, string[]> scene in SCENES) {
 			string[] objects = scene.Value;
 			string sceneName = scene.Key;
@@ -152,6 +277,9 @@ public static class Scenes {
 		}
 		foreach (KeyValuePair<string, string[]> prefab in PREFABS) {
 			Resources.prefabComponents[prefab.Key] = Array.ConvertAll(prefab.Value, typeNamed);
+		}
+		foreach (KeyValuePair<string, string[]> prefab in PREFAB_LACKS) {
+			Resources.prefabLacks[prefab.Key] = Array.ConvertAll(prefab.Value, typeNamed);
 		}
 	}
 

@@ -1795,7 +1795,10 @@ public class CutsceneController : MonoBehaviour
 						if (currentLineRefId != string.Empty && dialogueList.ContainsKey(currentLineRefId))
 						{
 							currentLine = dialogueList[currentLineRefId];
-							showLine(true);
+							if (checkCanSkip(currentLine))
+							{
+								showLine(true);
+							}
 						}
 						else
 						{

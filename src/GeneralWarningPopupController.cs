@@ -167,14 +167,17 @@ public class GeneralWarningPopupController : MonoBehaviour {
                         case GeneralWarningPopupType.cancelStationProcess:
                         case GeneralWarningPopupType.cancelStationMaintenace:
                         case GeneralWarningPopupType.cancelFacBuffDebuff: {
-                            // Only "Range" and "Pit" replace a facility effect. Any other
-                            // parameter just closes the popup.
+                            // "Range" and "Pit" replace a facility effect; a station's slot
+                            // index places the pending station there.
                             switch (currParams) {
                                 case "Range":
                                     mainController.replaceFacEffect(FacilityType.Range);
                                     break;
                                 case "Pit":
                                     mainController.replaceFacEffect(FacilityType.Pit);
+                                    break;
+                                default:
+                                    mainController.handlePlaceStation(CommonAPI.parseInt(currParams));
                                     break;
                             }
                             viewController.closeGeneralWarningPopup();

@@ -520,10 +520,10 @@ public partial class HellGateV3ProtoController : MonoBehaviour
                 case "ThePit":
                     if (enableHudFeatures)
                     {
-                        // When the pit is clicked from Idle, this branch plays the "no" sound and
-                        // resets to Idle. The pit opens only when another state is active and the
-                        // pit holds at least one sinner.
-                        if (gameState != GameState.Idle)
+                        // A click while the pit is open (Sort) closes it like the other windows:
+                        // the "no" sound and back to Idle. Otherwise the pit opens when it holds
+                        // at least one sinner.
+                        if (gameState != GameState.Sort)
                         {
                             if (player.getPitCapacity() > 0)
                             {

@@ -340,7 +340,9 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 				CommonAPI.debug("PIT EMPTY");
 				infoRootScript.closeInfoWindow();
 				infoRootScript.clearCurrentSinner();
-				setGameState(GameState.Idle, true);
+				if(getGameState() != GameState.Tutorial) {
+					setGameState(GameState.Idle, true);
+				}
 				// Unpausing is skipped when the wanted-sinner popup was raised, so the popup keeps
 				// the game paused.
 				if(paused && !shownEvent) {

@@ -21,7 +21,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 
 				hudTimerController.updateStageTimer (player, toAdd);
 
-				if (currGameState == GameState.Idle) {
+				if (currGameState == GameState.Sort) {
 					if (isWashing) {
 						// Washing runs at half the tick rate, raised by the washing-speed upgrade:
 						// a tick of 0.1 with an upgrade value of 0.5 removes 0.1 * 0.5 * 1.5 =
@@ -35,7 +35,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						}
 					}
 				} else {
-					// Leaving Idle drops any washing in progress without finishing it.
+					// Leaving the pit (Sort) drops any washing in progress without finishing it.
 					isWashing = false;
 				}
 

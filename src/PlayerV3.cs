@@ -454,14 +454,10 @@ public class PlayerV3 {
 	}
 
 	/// <summary>
-	/// Rewards (showdown wins, completed objectives) are also counted in the STARCH_EARNED stat.
+	/// isReward marks showdown and objective rewards; nothing counts them apart yet.
 	/// </summary>
 	public void addStarch(int aStarch, bool isReward = false) {
 		starch += aStarch;
-		if (isReward) {
-			addDayStat("STARCH_EARNED", aStarch);
-			addTotalStat("STARCH_EARNED", aStarch);
-		}
 	}
 
 	/// <summary>

@@ -499,8 +499,8 @@ public class StationV3 {
                         // gives multiplier Count - 1. Both index outside the list or its upper
                         // step below.
                         range_multiplier = Mathf.FloorToInt((compareStat - range_min) / range_step);
-                        range_min = range_step * range_multiplier;
-                        range_max = range_step * (range_multiplier + 1);
+                        range_min = min + range_step * range_multiplier;
+                        range_max = min + range_step * (range_multiplier + 1);
                     }
                     // With exactly two qualities the band is min to max itself. For example, min
                     // 0, max 10 and a stat of 3 give a 0.3 chance of the second quality. Equal min

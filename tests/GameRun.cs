@@ -58,7 +58,8 @@ public class GameRun : IDisposable {
 	// object aShown appears, or with null until the cutscene ends.
 	public void talkUntil(string aShown) {
 		for (int i = 0; i < 60; i++) {
-			if (aShown != null ? GameObject.Find(aShown) != null : GameObject.Find("CameraTargetDialogue") == null) {
+			// Between two queued cutscenes only the screen transition is up.
+			if (aShown != null ? GameObject.Find(aShown) != null : GameObject.Find("CameraTargetDialogue") == null && GameObject.Find("CameraTargetTransition") == null) {
 				return;
 			}
 			Transform choice = null;

@@ -312,7 +312,11 @@ namespace UnityEngine {
 						if (!typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) != null) {
 							continue;
 						}
-						Object v = Make(ft, f.Name, c.go);
+						string name;
+						if (!Resources.fieldObjects.TryGetValue(t.Name + "." + f.Name, out name)) {
+							name = f.Name;
+						}
+						Object v = Make(ft, name, c.go);
 						if ((object)v != null) {
 							f.SetValue(c, v);
 						}
@@ -328,7 +332,9 @@ namespace UnityEngine {
 				return null;
 			}
 			if (ft == typeof(GameObject)) {
-				return Child(owner, fieldName);
+				// A child of that name that the prefab holds.
+				Transform held = owner.transform.children.Find(t => t.go.name == fieldName && !t.go.destroyed);
+				return (object)held != null ? held.go : Child(owner, fieldName);
 			}
 			if (typeof(Component).IsAssignableFrom(ft)) {
 				if (ft.Assembly != typeof(Filler).Assembly) {

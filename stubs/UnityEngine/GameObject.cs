@@ -7,6 +7,8 @@ namespace UnityEngine {
 	public sealed class GameObject : Object {
 		internal List<Component> components = new List<Component>();
 		internal bool isActive = true, isAsset, dontDestroy, queued;
+		// Components the prefab is known not to hold: GetComponent finds none and adds none.
+		internal Type[] lacks;
 		private Transform tr;
 
 		public int layer;
@@ -133,6 +135,9 @@ namespace UnityEngine {
 				}
 			}
 			// What a prefab would hold; the engine's own base classes cannot be added.
+			if (lacks != null && Array.IndexOf(lacks, type) >= 0) {
+				return null;
+			}
 			if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters
 				|| type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) {
 				return null;

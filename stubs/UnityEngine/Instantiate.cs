@@ -48,6 +48,7 @@ namespace UnityEngine {
 			map[src.transform] = g.transform;
 			g.layer = src.layer;
 			g.isActive = src.isActive;
+			g.lacks = src.lacks;
 			Transform t = g.transform;
 			if ((object)parent != null) {
 				t.parentT = parent;

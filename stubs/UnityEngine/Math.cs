@@ -458,8 +458,10 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
+		internal Collider hit;
+
 		public Collider collider {
-			get { return null; }
+			get { return hit; }
 		}
 	}
 }

@@ -245,6 +245,11 @@ namespace UnityEngine {
 	public static class Resources {
 		public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static Dictionary<string, Type[]> prefabComponents = new Dictionary<string, Type[]>();
+		// "Script.field" -> the name of the object the scene or prefab wires to that field (the
+		// field's own name when not listed).
+		public static Dictionary<string, string> fieldObjects = new Dictionary<string, string>();
+		// Prefab path -> the components its root does not hold.
+		public static Dictionary<string, Type[]> prefabLacks = new Dictionary<string, Type[]>();
 		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path) {
@@ -272,6 +277,7 @@ namespace UnityEngine {
 			string assetName = path.Substring(path.LastIndexOf('/') + 1);
 			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) {
 				GameObject g = new GameObject(assetName, true);
+				prefabLacks.TryGetValue(path, out g.lacks);
 				// "path" lists the scripts on the prefab's root, "path>child/path" those on a child.
 				foreach (KeyValuePair<string, Type[]> entry in prefabComponents) {
 					if (entry.Key == path || entry.Key.StartsWith(path + ">")) {
@@ -405,14 +411,84 @@ namespace UnityEngine {
 		}
 	}
 
-	// No physics world is rebuilt: casts hit nothing.
+	// Casts test the enabled box colliders of active objects, each taken as an axis-aligned box in
+	// the world (the orientation is not read). An NGUI widget's collider covers the widget, as NGUI
+	// keeps it sized.
 	public static class Physics {
 		public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance) {
-			return new RaycastHit[0];
+			float[] c = Xyz(center), e = Xyz(halfExtents), d = Xyz(direction * maxDistance);
+			return Hits((min, max) => {
+				for (int i = 0; i < 3; i++) {
+					if (Mathf.Min(c[i], c[i] + d[i]) - e[i] > max[i] || Mathf.Max(c[i], c[i] + d[i]) + e[i] < min[i]) {
+						return false;
+					}
+				}
+				return true;
+			});
 		}
 
+		// The segment from the ray's origin over maxDistance (the direction is a unit vector), clipped
+		// to each box in turn.
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) {
-			return new RaycastHit[0];
+			float[] o = Xyz(ray.origin), d = Xyz(ray.direction * maxDistance);
+			return Hits((min, max) => {
+				float t0 = 0f, t1 = 1f;
+				for (int i = 0; i < 3; i++) {
+					if (Math.Abs(d[i]) < 1e-6f) {
+						if (o[i] < min[i] || o[i] > max[i]) {
+							return false;
+						}
+						continue;
+					}
+					float a = (min[i] - o[i]) / d[i], b = (max[i] - o[i]) / d[i];
+					t0 = Mathf.Max(t0, Mathf.Min(a, b));
+					t1 = Mathf.Min(t1, Mathf.Max(a, b));
+				}
+				return t0 <= t1;
+			});
+		}
+
+		private static float[] Xyz(Vector3 v) {
+			return new float[] { v.x, v.y, v.z };
+		}
+
+		// aTest gets each collider's world box as min and max corners.
+		private static RaycastHit[] Hits(Func<float[], float[], bool> aTest) {
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (GameObject g in EngineLoop.objects.ToArray()) {
+				if (g.destroyed || !g.activeInHierarchy) {
+					continue;
+				}
+				foreach (Component c in g.components) {
+					BoxCollider box = c as BoxCollider;
+					if ((object)box == null || box.destroyed || !box.enabled) {
+						continue;
+					}
+					Vector3 hi = box.center + box.size * 0.5f, lo = box.center - box.size * 0.5f;
+					UIWidget[] widget = g.GetComponents<UIWidget>();
+					if (widget.Length > 0) {
+						Bounds b = widget[0].CalculateBounds(g.transform);
+						hi = b.max;
+						lo = b.max - b.extents * 2f;
+					}
+					float[] min = null, max = null;
+					for (int i = 0; i < 8; i++) {
+						float[] p = Xyz(g.transform.TransformPoint(new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z)));
+						if (min == null) {
+							min = (float[])p.Clone();
+							max = p;
+						}
+						for (int k = 0; k < 3; k++) {
+							min[k] = Mathf.Min(min[k], p[k]);
+							max[k] = Mathf.Max(max[k], p[k]);
+						}
+					}
+					if (aTest(min, max)) {
+						hits.Add(new RaycastHit { hit = box });
+					}
+				}
+			}
+			return hits.ToArray();
 		}
 	}
 }

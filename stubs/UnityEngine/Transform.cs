@@ -99,6 +99,10 @@ namespace UnityEngine {
 			}
 		}
 
+		// Name beginnings of the objects the code makes itself at run time (no scene or prefab holds
+		// them): a missing child of such a name is not made, Find returns null as Unity does.
+		public static List<string> madeByCode = new List<string>();
+
 		// A missing child path is made as blank objects: the scene or prefab content is not written.
 		public Transform Find(string name) {
 			Transform cur = this;
@@ -112,6 +116,9 @@ namespace UnityEngine {
 						next = c;
 						break;
 					}
+				}
+				if ((object)next == null && madeByCode.Exists(p => part.StartsWith(p))) {
+					return null;
 				}
 				if ((object)next == null) {
 					GameObject g = new GameObject(part, cur.go.isAsset);
