@@ -29,7 +29,6 @@ public class SaveTests {
 		run.run("click StationObj_1 ProtoV3ClickScript", PLAY, "wait 10", "click StationObj_1 ProtoV3ClickScript", "wait 10",
 			"click StoveButton ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript", PLAY, "wait 10",
 			"click DishDoneObj/dishDoneContinue_button ProtoV3ClickScript", "click PitButton ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript", PLAY, "wait 8", "click StationObj_3 ProtoV3ClickScript", "wait 1");
-		File.WriteAllText("/tmp/save-scratch/" + (System.AppContext.BaseDirectory.Contains("/tmp/savet/") ? "" : "other-") + "mid.txt", run.output.ToString() + "\n" + snapshot(run));
 		return run;
 	}
 
@@ -45,6 +44,8 @@ public class SaveTests {
 	static string snapshot(GameRun aRun) {
 		PlayerV3 p = aRun.game.getPlayer();
 		List<string> lines = new List<string>();
+		lines.Add("player " + p.getPlayerName() + " " + p.getRestaurantName() + " " + p.getPetName() + " deities " + string.Join(",", p.getDeityList()));
+		lines.Add("events " + p.getCurrWorldEvent()?.getWorldEventRefId() + " " + p.getCurrSinnerEvent().getSinnerEventRefId() + " " + p.getSinnerEventCooldown() + " " + p.getChoiceEventCooldown());
 		lines.Add("day " + p.getCurrentLevel().getLevelRefId() + " " + p.getCurrentStage().getStageRefId() + " favor " + p.getFavor() + " starch " + p.getStarch() + " time " + p.getCurrentCycle() + "/" + p.getCycleTime() + " pit " + p.getPitCapacity());
 		foreach (StationSlotV3 slot in p.getStationSlotList().Values) {
 			StationV3 s = slot.getStation();
@@ -67,7 +68,7 @@ public class SaveTests {
 			lines.Add("dish " + d.getDishId() + " " + d.getRecipeRefId() + " " + d.getDishScore());
 		}
 		foreach (DeityV3 d in hellGate().pantheonRootScript.getDeityList().Values) {
-			lines.Add("deity " + d.getRefId() + " exp " + d.getExp() + " order " + d.getOrder().getDeityOrderId());
+			lines.Add("deity " + d.getRefId() + " exp " + d.getExp() + " order " + d.getOrder().getDeityOrderId() + " " + string.Join(",", d.getOrder().getOrderList()));
 		}
 		lines.Add("pit sinner " + sinner(hellGate().infoRootScript.getCurrentSinner()));
 		lines.Sort();
@@ -113,6 +114,15 @@ public class SaveTests {
 			Assert.Null(GameObject.Find("Panel_StartScreen"));
 			Assert.Equal(saved, snapshot(run));
 			Assert.True(hellGate().isPaused());
+			// The day goes on from there: station 3 finishes its sinner.
+			string trace = run.run(PLAY);
+			for (int i = 0; i < 8; i++) {
+				run.run("wait 1");
+				trace += run.game.getPlayer().getCycleTime() + " " + run.game.getPlayer().getStationSlotByIndex(3).getStation().getCurrentCooldownTime() + " " + hellGate().getGameState() + " " + hellGate().isPaused() + "\n";
+			}
+			File.WriteAllText("/tmp/save-scratch/trace.txt", trace);
+			File.WriteAllText("/tmp/save-scratch/" + (System.AppContext.BaseDirectory.Contains("/tmp/savet/") ? "" : "other-") + "cont.txt", snapshot(run) + string.Join("\n", EngineLoop.errors));
+			Assert.Contains("ingredient 30103", snapshot(run));
 			Assert.Empty(EngineLoop.errors);
 		}
 	}

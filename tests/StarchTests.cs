@@ -22,9 +22,9 @@ public class StarchTests {
 			bool typing = GameObject.Find("ShowdownObj").GetComponent<CookingShowdownScript>().emceeLabel.text.Contains("[00]");
 			if (phrase != null && !typing) {
 				run.run("wait 0.2", "click ShowdownObj/playerPosTween/PlayerText_bg/Catchphrase_2 ShowdownClickScript");
-			} else if (select != null) {
+			} else if (select != null && !typing) {
 				round++;
-				log(run.run("show " + SLIDES + "slideSelection(Clone)/Info_bg"));
+				log(run.run("wait 0.2", "show " + SLIDES + "slideSelection(Clone)/Info_bg"));
 				run.run("click " + SLIDES + "slideSelection(Clone)/Info_bg/ShowdownSelect_button ShowdownClickScript");
 			} else if (pig != null && round >= 0 && round < 2 && hits[round] < (round == 0 ? aLunchHits : aDinnerHits) && isFacingOpponent(pig)) {
 				// A hit sends the pig off towards the opponent.
@@ -35,7 +35,7 @@ public class StarchTests {
 					hits[round]++;
 				}
 			} else if (step % 10 == 0) {
-				log(run.run("key Space", "show ShowdownObj/emceeLabel", "show ShowdownObj/judgeRoot"));
+				log(run.run("key Space", "show ShowdownObj/emceeLabel"));
 			} else {
 				run.run("wait 0.05");
 			}
