@@ -97,6 +97,13 @@ public static class Scenes {
 			fieldRoot.stageRoot.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
 			GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>().overHudPanel = GameObject.Find("Panel_OverHUD").GetComponent<UIPanel>();
 			GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>().SceneCamera = GameObject.Find("NGUICameraScene").GetComponent<Camera>();
+			// The starch shop's three item slots, each buy button with its caption.
+			GameObject shopPrefab = (GameObject)Resources.Load("Prefabs/V3/StarchShopObjNEW");
+			StarchShopScript shop = shopPrefab.GetComponent<StarchShopScript>();
+			shop.pageRoot = shopPrefab.transform.Find("pageRoot").gameObject;
+			for (int i = 0; i < 3; i++) {
+				shop.pageRoot.transform.Find("ShopItem_" + i + "/Buy_button/Buy_label").GetComponent<UILabel>();
+			}
 			// The showdown's three judges and their score boards.
 			GameObject showdownPrefab = (GameObject)Resources.Load("Prefabs/V3/Showdown/ShowdownObj");
 			CookingShowdownScript showdown = showdownPrefab.GetComponent<CookingShowdownScript>();
@@ -170,12 +177,14 @@ public static class Scenes {
 		{ "Prefabs/V3/ResultObj>Reward_bg/RewardStarch_label", new string[] { "UILabel" } },
 		{ "Prefabs/V3/StarchShopObjNEW", new string[] { "StarchShopScript" } },
 		{ "Prefabs/V3/Showdown/ShowdownObj", new string[] { "CookingShowdownScript" } },
+		{ "Fields/slideReward>Showdown-rewardparticles/Showdown-rewardparticles_glow", new string[] { "ParticleSystem" } },
 		{ "Prefabs/V3/LogoDesignV3Obj", new string[] { "LogoDesignerScript" } },
 		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/canvas_root/logoCanvas", new string[] { "UISprite" } },
 		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/canvas_root/logoCanvas_mask/canvas_bg", new string[] { "UISprite" } },
 		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorIcon", new string[] { "UISprite" } },
 		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_1", new string[] { "UISprite" } },
 		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_2", new string[] { "UISprite" } },
+		{ "Prefabs/V3/LogoDesignV3Obj>Logo_root/Logo_bg/LogoTools_root/ScaleSlider_root/ScaleSlider", new string[] { "UISlider", "LogoDesignClickScript" } },
 		{ "Prefabs/V3/LogoItemPlacedObj", new string[] { "UISprite", "BoxCollider", "LogoDesignClickScript" } },
 		{ "Prefabs/V3/LogoItemPlacedObj>outline", new string[] { "UISprite" } },
 		{ "Prefabs/V3/LogoTextPlacedObj", new string[] { "UILabel", "UIInput", "BoxCollider", "InputValidator", "LogoDesignClickScript" } },
@@ -253,6 +262,9 @@ public static class Scenes {
 		{ "CutsceneController.skipButton", "Skip_button" },
 		{ "CutsceneController.autoButton", "Auto_button" },
 		{ "CutsceneController.logButton", "Log_button" },
+		{ "StarchShopScript.prevButton", "ShopPrev_button" },
+		{ "StarchShopScript.nextButton", "ShopNext_button" },
+		{ "StarchShopScript.closeButton", "StarchShopContinue_button" },
 	};
 
 	public static void register() {

@@ -1056,6 +1056,7 @@ public class DynamicDataController : MonoBehaviour
 			StationV3 station = new StationV3(stationId, baseStation.getRefId(), baseStation.getName(), baseStation.getDesc(), baseStation.getStationFlavor(), baseStation.getType(), baseStation.getLevel(), baseStation.getSfx(), baseStation.getOutputIngredientRefId(), baseStation.getCooldownTurns(), baseStation.getCooldownTime(), baseStation.getStationResultList(), baseStation.getMaxDurability(), baseStation.getBuildDuration(), baseStation.getBuildDurationRealTime(), baseStation.getModuleSlotNum());
 			station.setDurabilityBonus(durabilityBonus);
 			station.setBuildRealTimeDiscount(buildRealTimeDiscount);
+			station.forceBuildFinish();
 			station.setSortCount(sortCount);
 			station.setCurrentCooldownTime(currentCooldown);
 			station.setDurability(currentDurability);

@@ -22,13 +22,14 @@ public class SaveTests {
 		return run;
 	}
 
-	// The middle of the first day: two sinners sorted to station 1, their ingredients cooked into a
-	// dish, a third sinner in station 2 and the next one in the pit.
+	// The middle of the first day: two sinners from station 1 cooked into a dish, station 2's output
+	// in stock, a sinner in station 3, deity orders open and the next sinner in the pit.
 	static GameRun toMidDay() {
 		GameRun run = toDay();
 		run.run("click StationObj_1 ProtoV3ClickScript", PLAY, "wait 10", "click StationObj_1 ProtoV3ClickScript", "wait 10",
 			"click StoveButton ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript", PLAY, "wait 10",
-			"click DishDoneObj/dishDoneContinue_button ProtoV3ClickScript", "click PitButton ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript", PLAY, "wait 8", "click StationObj_3 ProtoV3ClickScript", "wait 1");
+			"click DishDoneObj/dishDoneContinue_button ProtoV3ClickScript", "click PitButton ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript",
+			PLAY, "wait 8", "click StationObj_3 ProtoV3ClickScript", "wait 1");
 		return run;
 	}
 
@@ -80,8 +81,10 @@ public class SaveTests {
 		using (GameRun run = toMidDay()) {
 			run.run(SETTINGS, "wait 1");
 			string saved = snapshot(run);
-			Assert.Contains("slot 2 10102 sorted 1", saved);
+			Assert.NotEqual("", run.game.getPlayer().getStationSlotByIndex(3).getStation().getProcessSinner().getId());
+			Assert.Contains("ingredient ", saved);
 			Assert.Contains("dish ", saved);
+			Assert.Contains("order 1", saved);
 			string slot = run.run(SAVE_PAGE, "wait 1", "click SlotObj_1 SettingsClickScript", SLOT_BUTTON, "wait 1", "show SlotObj_1");
 			Assert.Contains("PlayerName: Spud", slot);
 			Assert.Contains("RestaurantName: Hellfire Grill", slot);
@@ -110,18 +113,13 @@ public class SaveTests {
 			saved = snapshot(run);
 		}
 		using (GameRun run = GameRun.toStartScreen(dataDir)) {
+			Assert.True(GameObject.Find("Panel_StartScreen/StartMenu_root/GameContinue_button").GetComponent<UIButton>().isEnabled);
 			run.run("send Panel_StartScreen loadGame", "wait 1", "click SlotObj_2 SettingsClickScript", SLOT_BUTTON, "wait 5");
 			Assert.Null(GameObject.Find("Panel_StartScreen"));
 			Assert.Equal(saved, snapshot(run));
 			Assert.True(hellGate().isPaused());
 			// The day goes on from there: station 3 finishes its sinner.
-			string trace = run.run(PLAY);
-			for (int i = 0; i < 8; i++) {
-				run.run("wait 1");
-				trace += run.game.getPlayer().getCycleTime() + " " + run.game.getPlayer().getStationSlotByIndex(3).getStation().getCurrentCooldownTime() + " " + hellGate().getGameState() + " " + hellGate().isPaused() + "\n";
-			}
-			File.WriteAllText("/tmp/save-scratch/trace.txt", trace);
-			File.WriteAllText("/tmp/save-scratch/" + (System.AppContext.BaseDirectory.Contains("/tmp/savet/") ? "" : "other-") + "cont.txt", snapshot(run) + string.Join("\n", EngineLoop.errors));
+			run.run(PLAY, "wait 8");
 			Assert.Contains("ingredient 30103", snapshot(run));
 			Assert.Empty(EngineLoop.errors);
 		}
