@@ -1,6 +1,7 @@
 // Test helper: a run of the game from host/'s scene list in a fresh data folder, driven by the
 // host's typed commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,7 @@ public class GameRun : IDisposable {
 	// Goes through the running cutscene (Space, the first choice where there is one) until the
 	// object aShown appears, or with null until the cutscene ends.
 	public void talkUntil(string aShown) {
+		HashSet<string> chosen = new HashSet<string>();
 		for (int i = 0; i < 60; i++) {
 			// Between two queued cutscenes only the screen transition is up.
 			if (aShown != null ? GameObject.Find(aShown) != null : GameObject.Find("CameraTargetDialogue") == null && GameObject.Find("CameraTargetTransition") == null) {
@@ -65,10 +67,14 @@ public class GameRun : IDisposable {
 			Transform choice = null;
 			foreach (GameObject root in EngineLoop.RootObjects()) {
 				foreach (Transform t in root.GetComponentsInChildren<Transform>()) {
-					if (choice == null && t.name.StartsWith("ChoiceButton_")) {
+					// A chosen line's buttons stay; each choice is taken once.
+					if (choice == null && t.name.StartsWith("ChoiceButton_") && !chosen.Contains(t.name.Substring(0, t.name.LastIndexOf('_')))) {
 						choice = t;
 					}
 				}
+			}
+			if (choice != null) {
+				chosen.Add(choice.name.Substring(0, choice.name.LastIndexOf('_')));
 			}
 			run(choice != null ? "click " + Runner.pathOf(choice) + " CutsceneClickScript" : "key Space", "wait 1");
 		}

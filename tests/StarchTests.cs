@@ -87,20 +87,10 @@ public class StarchTests {
 		return shown;
 	}
 
-	// Goes through the running cutscene: Space, and its first choice once.
+	// Goes through the running cutscene: Space, and its choices once.
 	static void talkToEnd(GameRun run) {
 		run.talkUntil("CameraTargetDialogue");
-		bool chosen = false;
-		for (int i = 0; i < 60 && GameObject.Find("CameraTargetDialogue") != null; i++) {
-			Transform choice = null;
-			foreach (Transform t in GameObject.Find("CameraTargetDialogue").GetComponentsInChildren<Transform>()) {
-				if (choice == null && !chosen && t.name.StartsWith("ChoiceButton_")) {
-					choice = t;
-				}
-			}
-			chosen |= choice != null;
-			run.run(choice != null ? "click " + Runner.pathOf(choice) + " CutsceneClickScript" : "key Space", "wait 1");
-		}
+		run.talkUntil(null);
 	}
 
 	static bool facesOpponent(GameObject aPig) {
