@@ -212,7 +212,7 @@ public class KitchenTests {
 			Assert.Equal(0.1f, player.getUpgradeValueByType(UpgradeType.CookTime));
 			string blessing = run.run("show GodBlessingObj");
 			Assert.Contains("blessing_godName: Ira", blessing);
-			Assert.Contains("blessing_desc_1: A blessing from the gods.", blessing);
+			Assert.Contains("blessing_desc_1: Cooking time -10%.", blessing);
 			Assert.Empty(EngineLoop.errors);
 		}
 	}

@@ -122,7 +122,7 @@ public class NewGameTests {
 			Assert.Equal("EMPTY", popup.inputValidation(popup.nameInput));
 			Assert.Equal("FAIL", popup.inputValidation(popup.restaurantInput));
 			Assert.False(popup.confirmButton.isEnabled);
-			Assert.Contains("restaurantInput/warningText: Please enter a valid name.", run.run("show Panel_StartInputPopup"));
+			Assert.Contains("restaurantInput/warningText: This text is empty or has characters that are not allowed.", run.run("show Panel_StartInputPopup"));
 			run.run("send Panel_StartInputPopup ProcessConfirmation", "wait 2");
 			Assert.NotNull(GameObject.Find("Panel_StartInputPopup"));
 			Assert.NotEqual("A#B", run.game.getPlayer().getRestaurantName());
@@ -131,7 +131,7 @@ public class NewGameTests {
 			run.talkUntil("Panel_NamePopup");
 			run.run("type Panel_NamePopup/nameFieldLabel Bat/pig", "send Panel_NamePopup checkName", "send Panel_NamePopup processNameConfirmation", "wait 2");
 			Assert.NotNull(GameObject.Find("Panel_NamePopup"));
-			Assert.Contains("warningLabel: Please enter a valid name.", run.run("show Panel_NamePopup"));
+			Assert.Contains("warningLabel: This text is empty or has characters that are not allowed.", run.run("show Panel_NamePopup"));
 		}
 	}
 }

@@ -126,7 +126,7 @@ public class ShopTests {
 			run.run("click SideMenuTabItem_2 ProtoV3ClickScript", "click KitchenItem_1 ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript");
 			Assert.Equal("6001", slot(run, 2).getStationModule().getStarchItemRefId());
 			run.run("click KitchenItem_2 ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript");
-			Assert.Contains("Popup_label: A module is already installed. Replace it?", run.run("show Panel_GeneralWarningPopup"));
+			Assert.Contains("Popup_label: This station has an active effect or module. Replace it?", run.run("show Panel_GeneralWarningPopup"));
 			run.run("click " + POPUP + "Button_Left GeneralWarningPopupClickScript", "wait 1");
 			Assert.Equal("6002", slot(run, 2).getStationModule().getStarchItemRefId());
 			Assert.Equal(0, data.getStarchItemByRefId("6002").getOwnCount());
