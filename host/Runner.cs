@@ -114,8 +114,10 @@ public class Runner {
 		if (obj == null && aPath != null && aPath.Contains("/")) {
 			int cut = aPath.IndexOf('/');
 			GameObject root = GameObject.Find(aPath.Substring(0, cut));
-			if (root != null) {
-				obj = root.transform.Find(aPath.Substring(cut + 1)).gameObject;
+			// A child the code makes itself is not made blank: Find gives null while it is absent.
+			Transform child = root != null ? root.transform.Find(aPath.Substring(cut + 1)) : null;
+			if (child != null) {
+				obj = child.gameObject;
 			}
 		}
 		if (obj == null) {

@@ -683,8 +683,8 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 				case "STATION_TIME":
 					//get station and add choice effect
 					List<StationV3> tempEqpList = player.getEquippedStationList();
-					// instance stations are picked at random from the equipped list; station text
-					// adds a name per station, so later names land past the [targetName] slot.
+					// instance stations are picked at random from the equipped list; each station's
+					// name goes to the [targetName] slot of its own line.
 					List<int> rndStIndexList = CommonAPI.getRandomIntList(tempEqpList.Count, temp_instance);
 					
 					foreach(int tempStInt in rndStIndexList) {
@@ -692,7 +692,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						if(temp_choice_txt != string.Empty) {
 							temp_choice_txt = temp_choice_txt + "\n\n";
 						}
-						textValueList.Add(tempEqpList[tempStInt].getName());
+						textValueList.Insert(2, tempEqpList[tempStInt].getName());
 						if(temp_mult > 0) {
 							temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectProcessDurationText", textAttrList, textValueList);
 						} else if(temp_mult < 0) {
@@ -710,7 +710,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						if(temp_choice_txt != string.Empty) {
 							temp_choice_txt = temp_choice_txt + "\n\n";
 						}
-						textValueList.Add(tempEqpListQu[tempStInt].getName());
+						textValueList.Insert(2, tempEqpListQu[tempStInt].getName());
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectQualityIncText", textAttrList, textValueList);
 						isNegativeDynamic = true;
 					}
@@ -724,7 +724,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						if(temp_choice_txt != string.Empty) {
 							temp_choice_txt = temp_choice_txt + "\n\n";
 						}
-						textValueList.Add(tempEqpListQd[tempStInt].getName());
+						textValueList.Insert(2, tempEqpListQd[tempStInt].getName());
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectQualityDecText", textAttrList, textValueList);
 					}
 					break;

@@ -127,7 +127,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
 				}
 				// The multiplier is shown as a percentage, e.g. 0.25 becomes "+25%" and -0.1
 				// becomes "-10%".
-				valueLabel = valueLabel + (statList[key]*100).ToString() + "%"; 
+				valueLabel = valueLabel + CommonAPI.convertRatioToPercent2DP(statList[key]).ToString() + "%"; 
 				popupWrldEvtLabel.text = valueLabel;
 			}
 		}

@@ -174,6 +174,10 @@ public class PitTests {
 				+ player.getFacilityByFacilityType(FacilityType.Laboratory).getChoiceEventEffectList().Count;
 			for (int i = 1; i <= 5; i++) {
 				effects += station(i).getChoiceEventEffectList().Count;
+				// Each station the effect lands on is named in its own line.
+				if (station(i).getChoiceEventEffectList().Count > 0) {
+					Assert.Contains(station(i).getName() + ":", result);
+				}
 			}
 			Assert.True(effects > 0, result);
 			run.run("click ChoiceEventObj/ChoiceEvent_result/ChoiceContinue_button ProtoV3ClickScript", "wait 1");
@@ -243,6 +247,8 @@ public class PitTests {
 			Assert.Contains("WorldEvent_label: " + world.getWorldEventTitle(), hud);
 			Assert.Contains("WorldEventPopup_label: " + world.getWorldEventText(), hud);
 			Assert.Contains("WorldEventPopup_duration: Lasts " + world.getEffectDuration() + " days", hud);
+			// The multipliers show as whole percentages.
+			Assert.Matches(@"EffectStat1_label: [+-]\d+%", hud);
 			// The same roll with and without the event: each stat grows by its multiplier.
 			UnityEngine.Random.InitState(5);
 			SinnerV3 scaled = info.generateSinner("");
