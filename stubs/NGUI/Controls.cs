@@ -110,16 +110,12 @@ public class UISlider : UIProgressBar { }
 
 public class UIGrid : UIWidgetContainer {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public int maxPerLine;
 
-	// Active children in hierarchy order, in a row (wrapping after maxPerLine when set) from the
-	// grid's origin rightwards and down.
+	// Active children in hierarchy order, in a row from the grid's origin rightwards.
 	public void Reposition() {
 		List<Transform> list = GetChildList();
 		for (int i = 0; i < list.Count; i++) {
-			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
-			list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, list[i].localPosition.z);
+			list[i].localPosition = new Vector3(i * cellWidth, 0f, list[i].localPosition.z);
 		}
 	}
 	public List<Transform> GetChildList() {

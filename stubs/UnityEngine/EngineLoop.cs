@@ -90,7 +90,7 @@ namespace UnityEngine {
 			}
 		}
 
-		// Destroys everything (DontDestroyOnLoad objects too) and empties every queue and registry
+		// Destroys everything and empties every queue and registry
 		// of the engine; the host's sceneBuilders and prefabComponents are kept.
 		public static void Reset() {
 			foreach (GameObject g in objects.ToArray()) {

@@ -6,7 +6,7 @@ using System.Reflection;
 namespace UnityEngine {
 	public sealed class GameObject : Object {
 		internal List<Component> components = new List<Component>();
-		internal bool isActive = true, isAsset, dontDestroy, queued;
+		internal bool isActive = true, isAsset, queued;
 		// Components the prefab is known not to hold: GetComponent finds none and adds none.
 		internal Type[] lacks;
 		private Transform tr;

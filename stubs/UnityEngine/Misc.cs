@@ -18,10 +18,6 @@ namespace UnityEngine {
 			Console.Error.WriteLine(message);
 		}
 
-		public static void LogWarning(object message) {
-			Console.Error.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message) {
 			Console.Error.WriteLine("Error: " + message);
 		}
@@ -33,7 +29,7 @@ namespace UnityEngine {
 
 	// Key, mouse and axis state, set by the host for one frame.
 	public static class Input {
-		private static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+		private static HashSet<KeyCode> down = new HashSet<KeyCode>();
 		private static bool[] mouseHeld = new bool[3], mouseDown = new bool[3];
 		private static Dictionary<string, float> axes = new Dictionary<string, float>();
 
@@ -41,14 +37,6 @@ namespace UnityEngine {
 
 		public static void PressKey(KeyCode key) {
 			down.Add(key);
-		}
-
-		public static void SetKeyHeld(KeyCode key, bool value) {
-			if (value && held.Add(key)) {
-				down.Add(key);
-			} else if (!value) {
-				held.Remove(key);
-			}
 		}
 
 		public static void SetMouseButton(int button, bool value) {
@@ -67,7 +55,7 @@ namespace UnityEngine {
 		}
 
 		public static bool GetKey(KeyCode key) {
-			return held.Contains(key) || down.Contains(key);
+			return down.Contains(key);
 		}
 
 		public static float GetAxis(string axisName) {
@@ -83,7 +71,7 @@ namespace UnityEngine {
 		}
 
 		public static bool anyKey {
-			get { return held.Count > 0 || down.Count > 0 || Array.IndexOf(mouseHeld, true) >= 0 || anyKeyDown; }
+			get { return down.Count > 0 || Array.IndexOf(mouseHeld, true) >= 0 || anyKeyDown; }
 		}
 
 		public static bool anyKeyDown {
@@ -98,7 +86,6 @@ namespace UnityEngine {
 
 		internal static void Clear() {
 			EndFrame();
-			held.Clear();
 			mouseHeld = new bool[3];
 			mousePosition = Vector3.zero;
 		}
@@ -340,7 +327,7 @@ namespace UnityEngine {
 	}
 
 	public struct Resolution {
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen {
@@ -353,7 +340,7 @@ namespace UnityEngine {
 				int[] sizes = { 1280, 720, 1366, 768, 1600, 900, 1920, 1080 };
 				Resolution[] r = new Resolution[sizes.Length / 2];
 				for (int i = 0; i < r.Length; i++) {
-					r[i] = new Resolution { width = sizes[i * 2], height = sizes[i * 2 + 1], refreshRate = 60 };
+					r[i] = new Resolution { width = sizes[i * 2], height = sizes[i * 2 + 1] };
 				}
 				return r;
 			}

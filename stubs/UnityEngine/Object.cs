@@ -84,16 +84,6 @@ namespace UnityEngine {
 			EngineLoop.DestroyNow(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object target) {
-			GameObject g = target as GameObject;
-			if ((object)g == null && target is Component) {
-				g = ((Component)target).go;
-			}
-			if ((object)g != null) {
-				g.dontDestroy = true;
-			}
-		}
-
 		internal Object ShallowCopy() {
 			return (Object)MemberwiseClone();
 		}

@@ -27,7 +27,7 @@ namespace UnityEngine.SceneManagement {
 			}
 		}
 
-		// Destroys what is not DontDestroyOnLoad, then builds the scene; Awake/OnEnable run
+		// Destroys the scene's objects, then builds the next one; Awake/OnEnable run
 		// once all of its objects exist.
 		internal static void Load(string sceneName) {
 			Action build;
@@ -36,7 +36,7 @@ namespace UnityEngine.SceneManagement {
 				return;
 			}
 			foreach (GameObject g in EngineLoop.objects.ToArray()) {
-				if (!g.destroyed && (object)g.transform.parent == null && !g.dontDestroy) {
+				if (!g.destroyed && (object)g.transform.parent == null) {
 					EngineLoop.DestroyNow(g);
 				}
 			}
