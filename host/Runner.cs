@@ -23,9 +23,6 @@ public class Runner {
 		Directory.CreateDirectory(aDataDir);
 		Directory.SetCurrentDirectory(aDataDir);
 		Application.persistentDataPath = Directory.GetCurrentDirectory();
-		// Each start is a new process to the game's statics: the language is read again, from this
-		// data folder, as Constants' initializer reads it.
-		Constants.LANGUAGE = CommonAPI.convertStringToLanguageType(PlayerPrefs.GetString("language", LanguageType.kLanguageTypeEnglish.ToString()));
 		Scenes.register();
 		SceneManager.LoadScene(aScene);
 		EngineLoop.Step();
@@ -173,8 +170,10 @@ public class Runner {
 	public void show(string aPath) {
 		List<GameObject> roots = new List<GameObject>();
 		if (aPath != null) {
-			GameObject obj = find(aPath);
+			// Only read: a path that is absent is not made.
+			GameObject obj = GameObject.Find(aPath);
 			if (obj == null) {
+				output.WriteLine("not found: " + aPath);
 				return;
 			}
 			roots.Add(obj);

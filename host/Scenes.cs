@@ -39,7 +39,7 @@ public static class Scenes {
 		} },
 		{ GAME, new string[] {
 			"Panel_HellFieldProtoV3 HellGateV3ProtoController",
-			"Info_root InfoRootV3Script",
+			"Panel_HellFieldProtoV3/Field_bg/Info_root InfoRootV3Script",
 			"Field_root FieldRootV3Script",
 			"Pantheon_root PantheonRootV3Script",
 			"Event_root EventTextScript",
@@ -118,6 +118,12 @@ public static class Scenes {
 			Transform phrases = showdownPrefab.transform.Find("playerPosTween").GetComponent<TweenPosition>().transform.Find("PlayerText_bg");
 			phrases.Find("Catchphrase_1").gameObject.SetActive(false);
 			phrases.Find("Catchphrase_2").gameObject.SetActive(false);
+			// The name popups' fields run their check at each change.
+			Transform startInput = ((GameObject)Resources.Load("Prefabs/V3/Panel_StartInputPopup")).transform;
+			startInput.Find("nameInput").GetComponent<UIInput>().onChange.Add(new EventDelegate(startInput.GetComponent<StartInputPopupScript>(), "checkInput"));
+			startInput.Find("restaurantInput").GetComponent<UIInput>().onChange.Add(new EventDelegate(startInput.GetComponent<StartInputPopupScript>(), "checkInput"));
+			Transform namePopup = ((GameObject)Resources.Load("Prefabs/V3/Panel_NamePopup")).transform;
+			namePopup.Find("nameFieldLabel").GetComponent<UIInput>().onChange.Add(new EventDelegate(namePopup.GetComponent<NamePopupScript>(), "checkName"));
 			// The logo designer's second colour swatch.
 			((GameObject)Resources.Load("Prefabs/V3/LogoDesignV3Obj")).transform.Find("Logo_root/Logo_bg/LogoTools_root/ColorPicker/colorSelect_2").GetComponent<UISprite>().color = Color.red;
 		} },
@@ -248,12 +254,13 @@ public static class Scenes {
 	};
 
 	// Objects the code makes at run time and looks for by name (a station's open menu, a placement
-	// preview, the progression popup, the open kitchen panel, the level's station bases): no prefab
-	// holds them, so a lookup finds them only once made. Also a station's numbered output emitters, which the code probes
-	// until one is missing.
-	private static readonly string[] MADE_BY_CODE = { "MenuObj_", "PlacedStation_", "ProgressionObj", "Ingredient_particle (", "KitchenObj", "StationBase_" };
+	// preview, the progression popup, the open side-menu panel, the level's station bases, the
+	// cutscene's choice buttons): no prefab holds them, so a lookup finds them only once made. Also
+	// a station's numbered output emitters, which the code probes until one is missing.
+	private static readonly string[] MADE_BY_CODE = { "MenuObj_", "PlacedStation_", "ProgressionObj", "Ingredient_particle (", "KitchenObj", "LabObj", "TributeObj", "BarObj", "InfoObj", "StationShopObj", "InventoryMenuObj", "StationBase_", "ChoiceButton_" };
 
-	// "Script.field" -> the name of the object wired to it, where the code's clicks go by that name.
+	// "Script.field" -> the name (or path) of the object wired to it, where the code's clicks or
+	// lookups go by that name.
 	private static readonly Dictionary<string, string> FIELD_OBJECTS = new Dictionary<string, string> {
 		{ "TutorialScript.nextButton", "TutorialNext_button" },
 		{ "TutorialScript.uiArrow", "Tutorial_arrow" },
@@ -265,6 +272,11 @@ public static class Scenes {
 		{ "StarchShopScript.prevButton", "ShopPrev_button" },
 		{ "StarchShopScript.nextButton", "ShopNext_button" },
 		{ "StarchShopScript.closeButton", "StarchShopContinue_button" },
+		{ "StartScreenScript.moreGamesTween", "Panel_MoreGames" },
+		{ "StartScreenScript.HPWIS_Button", "Panel_MoreGames/MoreGamesBase/HPWIS_button" },
+		{ "StartScreenScript.HPAWS_Button", "Panel_MoreGames/MoreGamesBase/HPAWS_button" },
+		{ "StartInputPopupScript.confirmButton", "startInput_bg/submit_button" },
+		{ "StartInputPopupScript.logoCanvas", "startInput_bg/startInput_logoCanvas" },
 	};
 
 	public static void register() {

@@ -19,6 +19,10 @@ public class GameRun : IDisposable {
 		Directory.CreateDirectory(dataDir);
 		Console.SetOut(output);
 		runner = new Runner(output);
+		// Each start is a new process to the game's statics: the language is read again, from this
+		// data folder, as Constants' initializer reads it.
+		Application.persistentDataPath = dataDir;
+		Constants.LANGUAGE = CommonAPI.convertStringToLanguageType(PlayerPrefs.GetString("language", LanguageType.kLanguageTypeEnglish.ToString()));
 		runner.start(aScene, dataDir);
 	}
 

@@ -83,7 +83,7 @@ public class SettingsTests {
 	public void linksOpenPagesAndMoreGamesSlidesInAndOut() {
 		using (GameRun run = GameRun.toStartScreen()) {
 			Assert.Contains("OPEN URL: https://www.studio.example/", run.run("send Panel_StartScreen webButtonAction"));
-			Assert.Contains("OPEN URL: https://discord.me/examplegame", run.run("send Panel_StartScreen discordButtonAction"));
+			Assert.Contains("STEAM OVERLAY: https://discord.me/examplegame", run.run("send Panel_StartScreen discordButtonAction"));
 			StartScreenScript start = GameObject.Find("Panel_StartScreen").GetComponent<StartScreenScript>();
 			run.run("send Panel_StartScreen moreGameButtonAction", "wait 0.2");
 			float halfway = start.moreGamesTween.transform.localPosition.y;

@@ -185,6 +185,8 @@ public class StarchTests {
 			Assert.True(float.Parse(image[0]) > 0f && float.Parse(image[1]) > 0f);
 			Assert.Equal(new string[] { "315", "2", "1", "0", "0" }, new string[] { image[2], image[3], image[4], image[5], image[6] });
 			Assert.Contains("text~Hot Pot#Font~0#0#0#1.25#1#1#1", player.getLogoDesign());
+			// The HUD's chapter panel shows the saved logo.
+			Assert.Contains("Chapter_logoCanvas/LogoPlacedText_2_Chapter_logoCanvas: Hot Pot", run.run("show Info_root/ChapterInfo_root/ChapterPanel/ChapterIcon/Chapter_logoCanvas"));
 
 			openLogoDesigner(run);
 			run.run("rclick " + CANVAS + "/LogoPlacedItem_1_logoCanvas LogoDesignClickScript");

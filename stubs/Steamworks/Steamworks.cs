@@ -105,6 +105,6 @@ namespace Steamworks {
 	}
 
 	public static class SteamFriends {
-		public static void ActivateGameOverlayToWebPage(string pchURL) { Console.WriteLine("OPEN URL: " + pchURL); }
+		public static void ActivateGameOverlayToWebPage(string pchURL) { Console.WriteLine("STEAM OVERLAY: " + pchURL); }
 	}
 }

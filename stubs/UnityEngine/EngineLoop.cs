@@ -117,8 +117,6 @@ namespace UnityEngine {
 			Resources.cache.Clear();
 			Application.quitRequested = false;
 			Application.targetFrameRate = -1;
-			Screen.SetResolution(1920, 1080, true);
-			QualitySettings.SetQualityLevel(2);
 			QualitySettings.vSyncCount = 1;
 			Cursor.visible = true;
 			RenderTexture.active = null;
@@ -367,6 +365,10 @@ namespace UnityEngine {
 		}
 
 		private static GameObject Child(GameObject owner, string name) {
+			// A field wired to an object deeper in the prefab names its path.
+			if (name.Contains("/")) {
+				return owner.transform.Find(name).gameObject;
+			}
 			GameObject g = new GameObject(name);
 			g.transform.SetParent(owner.transform, false);
 			return g;

@@ -209,6 +209,7 @@ namespace UnityEngine {
 				dataPath = Path.TrimEndingDirectorySeparator(Path.GetFullPath(value));
 				Directory.CreateDirectory(dataPath);
 				PlayerPrefs.Forget();
+				Screen.Restore();
 			}
 		}
 
@@ -350,11 +351,30 @@ namespace UnityEngine {
 			width = w;
 			height = h;
 			fullScreen = full;
+			Keep();
+		}
+
+		// The player keeps the screen size, full-screen state and quality level between runs: here
+		// in the data folder, written at each change and read when the folder is set.
+		private static string FilePath {
+			get { return Path.Combine(Application.persistentDataPath, "screen.txt"); }
+		}
+
+		internal static void Keep() {
+			File.WriteAllText(FilePath, width + " " + height + " " + fullScreen + " " + QualitySettings.GetQualityLevel());
+		}
+
+		internal static void Restore() {
+			string[] kept = (File.Exists(FilePath) ? File.ReadAllText(FilePath) : "1920 1080 True 2").Split(' ');
+			width = int.Parse(kept[0]);
+			height = int.Parse(kept[1]);
+			fullScreen = bool.Parse(kept[2]);
+			QualitySettings.level = int.Parse(kept[3]);
 		}
 	}
 
 	public static class QualitySettings {
-		private static int level = 2;
+		internal static int level = 2;
 		public static int vSyncCount = 1;
 
 		public static string[] names {
@@ -367,6 +387,7 @@ namespace UnityEngine {
 
 		public static void SetQualityLevel(int index) {
 			level = Mathf.Clamp(index, 0, names.Length - 1);
+			Screen.Keep();
 		}
 	}
 
