@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Hover tooltips. Each Show puts its text on the tooltip label under the GUI camera; an empty text
-/// hides it. aIsLarge marks the longer, multi-line texts, which get the wider label.
+/// Hover tooltips. Each Show puts its text on the tooltip label under the GUI camera. aIsLarge marks
+/// the longer, multi-line texts, which get the wider label.
 /// </summary>
 public static class CustomTooltip {
 	public static void Show(string aText, bool aIsLarge, TooltipDirection aDirection = TooltipDirection.TooltipDirectionNone) {
-		GameObject aTooltip = GameObject.Find("NGUICameraGUI").transform.Find("Tooltip").gameObject;
-		aTooltip.SetActive(!string.IsNullOrEmpty(aText));
-		UILabel aLabel = aTooltip.GetComponent<UILabel>();
-		aLabel.text = aText;
-		aLabel.width = aIsLarge ? 400 : 200;
+		UILabel label = GameObject.Find("NGUICameraGUI").transform.Find("Tooltip").GetComponent<UILabel>();
+		label.text = aText;
+		label.width = aIsLarge ? 400 : 200;
 	}
 }
 
@@ -22,8 +20,8 @@ public static class StoveTooltip {
 
 public static class PitTooltip {
 	public static void Show(Facility aFacility, string aShortcut) {
-		PlayerV3 aPlayer = GameObject.Find("Game").GetComponent<GameV3>().getPlayer();
-		CustomTooltip.Show(aFacility.getName() + " " + aShortcut + "\n" + aPlayer.getPitCapacity() + "/" + aPlayer.getPitCapacityMax(), true);
+		PlayerV3 player = GameObject.Find("Game").GetComponent<GameV3>().getPlayer();
+		CustomTooltip.Show(aFacility.getName() + " " + aShortcut + "\n" + player.getPitCapacity() + "/" + player.getPitCapacityMax(), true);
 	}
 }
 

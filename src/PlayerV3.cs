@@ -453,9 +453,6 @@ public class PlayerV3 {
 		starch = aStarch;
 	}
 
-	/// <summary>
-	/// isReward marks showdown and objective rewards; nothing counts them apart yet.
-	/// </summary>
 	public void addStarch(int aStarch, bool isReward = false) {
 		starch += aStarch;
 	}

@@ -11,8 +11,7 @@ public class UIWidgetContainer : MonoBehaviour {
 }
 
 public class UIButtonColor : UIWidgetContainer {
-	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
-	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+	public Color hover, pressed;
 	public Color disabledColor = Color.grey;
 	bool mInit, mIsEnabled = true;
 	Color mDefaultColor;
@@ -58,35 +57,35 @@ public class UIInput : MonoBehaviour {
 	public Color activeTextColor = Color.white;
 	public bool isSelected;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	string mValue = string.Empty;
+	string typed = string.Empty;
 
 	public string value {
-		get { return mValue; }
-		set { if (value == null) value = string.Empty; if (mValue == value) return; mValue = value; UpdateLabel(); EventDelegate.Execute(onChange); }
+		get { return typed; }
+		set { if (value == null) value = string.Empty; if (typed == value) return; typed = value; UpdateLabel(); EventDelegate.Execute(onChange); }
 	}
 	// The label shows the value, or the default text while empty and not selected.
 	public void UpdateLabel() {
-		if (mValue.Length == 0 && !isSelected) label.text = defaultText;
-		else { label.text = mValue; label.color = activeTextColor; }
+		if (typed.Length == 0 && !isSelected) label.text = defaultText;
+		else { label.text = typed; label.color = activeTextColor; }
 	}
 }
 
 public class UIPopupList : UIWidgetContainer {
 	public List<string> items = new List<string>();
 	public List<object> itemData = new List<object>();
-	public bool separatePanel = true;
+	public bool separatePanel;
 	// A popup list starts with the scene's font, as a label does.
 	public Font trueTypeFont { get; set; } = new Font { name = "Font" };
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	// The list whose onChange delegates are running.
 	public static UIPopupList current;
-	string mSelected;
+	string chosen;
 
-	public string value { get { return mSelected; } set { Set(value, true); } }
+	public string value { get { return chosen; } set { Set(value, true); } }
 	public void AddItem(string text) { items.Add(text); itemData.Add(null); }
 	public void Set(string value, bool notify = true) {
-		if (mSelected == value) return;
-		mSelected = value;
+		if (chosen == value) return;
+		chosen = value;
 		if (!notify) return;
 		UIPopupList old = current;
 		current = this;
@@ -94,22 +93,22 @@ public class UIPopupList : UIWidgetContainer {
 		current = old;
 	}
 	// Once set up, on its first frame, the list triggers the callbacks for the chosen entry.
-	void Start() { if (!string.IsNullOrEmpty(mSelected)) EventDelegate.Execute(onChange); }
+	void Start() { if (!string.IsNullOrEmpty(chosen)) EventDelegate.Execute(onChange); }
 }
 
 public class UIProgressBar : UIWidgetContainer {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	float mValue = 1f;
+	float amount;
 	public float value {
-		get { return mValue; }
-		set { float v = Mathf.Clamp01(value); if (mValue == v) return; mValue = v; EventDelegate.Execute(onChange); }
+		get { return amount; }
+		set { float v = Mathf.Clamp01(value); if (amount == v) return; amount = v; EventDelegate.Execute(onChange); }
 	}
 }
 
 public class UISlider : UIProgressBar { }
 
 public class UIGrid : UIWidgetContainer {
-	public float cellWidth = 200f;
+	public float cellWidth;
 
 	// Active children in hierarchy order, in a row from the grid's origin rightwards.
 	public void Reposition() {
@@ -133,7 +132,7 @@ public class UIGrid : UIWidgetContainer {
 }
 
 public class UIDraggableCamera : MonoBehaviour {
-	public float momentumAmount = 35f;
+	public float momentumAmount;
 }
 
 public class UISpriteAnimation : MonoBehaviour {

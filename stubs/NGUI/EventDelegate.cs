@@ -9,21 +9,21 @@ public class EventDelegate {
 	public delegate void Callback();
 
 	Callback mCallback;
-	MonoBehaviour mTarget;
-	string mMethodName;
+	MonoBehaviour script;
+	string method;
 
 	public EventDelegate(Callback call) { mCallback = call; }
-	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+	public EventDelegate(MonoBehaviour target, string methodName) { script = target; method = methodName; }
 
 	// Calls the callback, or the target's method of that name without parameters (any visibility,
 	// declared on its class or a base). False when there is nothing to call.
 	public bool Execute() {
 		if (mCallback != null) { mCallback(); return true; }
-		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-		for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType) {
-			MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+		if (script == null || string.IsNullOrEmpty(method)) return false;
+		for (System.Type t = script.GetType(); t != null; t = t.BaseType) {
+			MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 			if (m == null) continue;
-			try { m.Invoke(mTarget, null); }
+			try { m.Invoke(script, null); }
 			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 			return true;
 		}

@@ -5,14 +5,14 @@ using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, Loop }
 
 	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
 	public GameObject eventReceiver { get; set; }
 	public string callWhenFinished;
-	float mFactor, mWaited;
+	float progress, mWaited;
 	int mSign = 1;
 	bool mPlayed, mInit;
 
@@ -27,30 +27,26 @@ public abstract class UITweener : MonoBehaviour {
 	public void PlayReverse() { Play(false); }
 	void Play(bool forward) { mInit = true; mSign = forward ? 1 : -1; mPlayed = true; enabled = true; }
 	// Plays the other way from where it is; from the very start that is forward.
-	public void Toggle() { Play(mFactor > 0f ? mSign < 0 : true); }
+	public void Toggle() { Play(progress > 0f ? mSign < 0 : true); }
 	// Back to the start of the current direction, with the delay to wait again.
-	public void ResetToBeginning() { mInit = true; mWaited = 0f; mFactor = mSign < 0 ? 1f : 0f; OnUpdate(mFactor); }
+	public void ResetToBeginning() { mInit = true; mWaited = 0f; progress = mSign < 0 ? 1f : 0f; OnUpdate(progress); }
 
 	void Update() {
 		if (!mPlayed) return;
 		float dt = Time.deltaTime;
 		if (mWaited < delay) { mWaited += dt; if (mWaited < delay) return; dt = mWaited - delay; }
-		mFactor += (duration > 0f ? dt / duration : 1f) * mSign;
+		progress += (duration > 0f ? dt / duration : 1f) * mSign;
 		if (style == Style.Loop) {
-			if (mFactor > 1f || mFactor < 0f) mFactor -= Mathf.FloorToInt(mFactor);
+			if (progress > 1f || progress < 0f) progress -= Mathf.FloorToInt(progress);
 		}
-		else if (style == Style.PingPong) {
-			if (mFactor > 1f) { mFactor = 2f - mFactor; mSign = -1; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mSign = 1; }
-		}
-		else if (mSign > 0 ? mFactor >= 1f - 1e-4f : mFactor <= 1e-4f) {
-			mFactor = mSign > 0 ? 1f : 0f;
-			OnUpdate(mFactor);
+		else if (mSign > 0 ? progress >= 1f - 1e-4f : progress <= 1e-4f) {
+			progress = mSign > 0 ? 1f : 0f;
+			OnUpdate(progress);
 			enabled = false;
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this);
 			return;
 		}
-		OnUpdate(mFactor);
+		OnUpdate(progress);
 	}
 
 	protected abstract void OnInit();
@@ -79,10 +75,10 @@ public class TweenRotation : UITweener {
 // Acts on the alpha of the object's widget or panel when it has one.
 public class TweenAlpha : UITweener {
 	public float from = 1f, to = 1f;
-	float mValue = 1f;
+	float ownAlpha = 1f;
 	public float value {
-		get { UIRect[] r = GetComponents<UIRect>(); return r.Length > 0 ? r[0].alpha : mValue; }
-		set { mValue = value; foreach (UIRect r in GetComponents<UIRect>()) r.alpha = value; }
+		get { UIRect[] r = GetComponents<UIRect>(); return r.Length > 0 ? r[0].alpha : ownAlpha; }
+		set { ownAlpha = value; foreach (UIRect r in GetComponents<UIRect>()) r.alpha = value; }
 	}
 	protected override void OnInit() { from = to = value; }
 	protected override void OnUpdate(float f) { value = Mathf.Lerp(from, to, f); }

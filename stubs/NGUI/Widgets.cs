@@ -11,7 +11,7 @@ public abstract class UIRect : MonoBehaviour {
 		public float relative;
 		public int absolute;
 		public AnchorPoint(float aRelative) { relative = aRelative; }
-		public void Set(float aRelative, float aAbsolute) { relative = aRelative; absolute = Mathf.FloorToInt(aAbsolute + 0.5f); }
+		public void Set(float aRelative, float aAbsolute) { relative = aRelative; absolute = Mathf.RoundToInt(aAbsolute); }
 	}
 
 	public AnchorPoint leftAnchor = new AnchorPoint(0f);
@@ -56,12 +56,13 @@ public class UIWidget : UIRect {
 	public virtual Material material { get; set; }
 	public virtual Texture mainTexture { get; set; }
 	Color mColor = Color.white;
+	// Scene widgets the code never sizes (the logo designer's canvas boundary) need a size.
 	int mWidth = 100, mHeight = 100;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-	public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
-	public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
+	public virtual int width { get { return mWidth; } set { mWidth = value; } }
+	public virtual int height { get { return mHeight; } set { mHeight = value; } }
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 	internal Vector2 pivotOffset {
 		get {
@@ -131,7 +132,8 @@ public class UILabel : UIWidget {
 	public string text = string.Empty;
 	public Color effectColor = Color.black;
 	public Color gradientTop = Color.white;
-	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
+	public Color gradientBottom;
+	// Labels size to their text by it, and most are never given one (the credits stack by height).
 	public int fontSize = 16;
 	public int spacingX;
 	public Modifier modifier = Modifier.None;
@@ -161,7 +163,7 @@ public class UILabel : UIWidget {
 			lines += wrap ? Mathf.Max(1, Mathf.CeilToInt(line.Length / (float)perLine)) : 1;
 			widest = Mathf.Max(widest, line.Length);
 		}
-		return aWidth ? Mathf.Max(2, Mathf.CeilToInt(widest * glyph)) : Mathf.Max(2, lines * fontSize);
+		return aWidth ? Mathf.CeilToInt(widest * glyph) : lines * fontSize;
 	}
 }
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace Steamworks {
-	public enum EResult { k_EResultOK = 1, k_EResultInvalidParam = 8 }
+	public enum EResult { k_EResultOK, k_EResultInvalidParam }
 
 	public struct AppId_t {
 		internal readonly uint m_AppId;
@@ -100,7 +100,7 @@ namespace Steamworks {
 	}
 
 	public static class SteamUtils {
-		public static AppId_t GetAppID() { return new AppId_t(480); }
+		public static AppId_t GetAppID() { return new AppId_t(1); }
 		public static bool IsOverlayEnabled() { return true; }
 	}
 

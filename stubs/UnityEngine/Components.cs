@@ -1,7 +1,12 @@
 // Stand-in for the Unity engine, written for this project (not Unity's code): cameras, lights,
 // renderers, physics, animation, particles, audio and assets. These hold what is set and
 // return it; no device or renderer is rebuilt.
+using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
 using UnityEngine.Audio;
 
 namespace UnityEngine {
@@ -33,7 +38,7 @@ namespace UnityEngine {
 	}
 
 	public enum LightType {
-		Spot, Directional, Point, Area
+		Point
 	}
 
 	public class Light : Behaviour {
@@ -132,7 +137,7 @@ namespace UnityEngine {
 	}
 
 	public enum TextureFormat {
-		Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5
+		RGB24
 	}
 
 	public class Texture2D : Texture {
@@ -147,9 +152,47 @@ namespace UnityEngine {
 		public void ReadPixels(Rect source, int destX, int destY) {
 		}
 
-		// A valid 1x1 grey PNG.
+		// Nothing is drawn, so the renderer's blank placeholder: a black RGB PNG of the texture's size.
 		public byte[] EncodeToPNG() {
-			return System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNoaGgAAAMEAYFL09IQAAAAAElFTkSuQmCC");
+			MemoryStream pixels = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Optimal)) {
+				// Each row: filter byte 0, then three zero bytes a pixel.
+				byte[] row = new byte[1 + 3 * width];
+				for (int y = 0; y < height; y++) {
+					z.Write(row, 0, row.Length);
+				}
+			}
+			byte[] header = new byte[13];
+			BinaryPrimitives.WriteInt32BigEndian(header, width);
+			BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+			header[8] = 8;
+			header[9] = 2;
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			Chunk(png, "IHDR", header);
+			Chunk(png, "IDAT", pixels.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		// A PNG chunk: length, type, data, and the CRC-32 of type and data.
+		private static void Chunk(MemoryStream png, string type, byte[] data) {
+			byte[] word = new byte[4];
+			BinaryPrimitives.WriteInt32BigEndian(word, data.Length);
+			png.Write(word, 0, 4);
+			byte[] body = new byte[4 + data.Length];
+			Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+			data.CopyTo(body, 4);
+			png.Write(body, 0, body.Length);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body) {
+				crc ^= b;
+				for (int k = 0; k < 8; k++) {
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+				}
+			}
+			BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
+			png.Write(word, 0, 4);
 		}
 	}
 
@@ -222,7 +265,7 @@ namespace UnityEngine {
 	}
 
 	public enum ParticleSystemStopBehavior {
-		StopEmittingAndClear, StopEmitting
+		StopEmittingAndClear
 	}
 
 	public class ParticleSystem : Component {
@@ -275,16 +318,14 @@ namespace UnityEngine {
 		}
 
 		public void Stop(bool withChildren = true) {
-			Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
+			playing = false;
+			paused = false;
+			ForChildren(withChildren, p => p.Stop(false));
 		}
 
 		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) {
-			playing = false;
-			paused = false;
-			if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) {
-				particleCount = 0;
-			}
-			ForChildren(withChildren, p => p.Stop(false, stopBehavior));
+			Stop(withChildren);
+			Clear(withChildren);
 		}
 
 		public void Pause(bool withChildren = true) {

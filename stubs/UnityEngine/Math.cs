@@ -78,8 +78,7 @@ namespace UnityEngine {
 		}
 
 		public static bool operator ==(Vector3 a, Vector3 b) {
-			Vector3 d = a - b;
-			return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f;
+			return Mathf.Near(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
 		public static bool operator !=(Vector3 a, Vector3 b) {
@@ -91,11 +90,11 @@ namespace UnityEngine {
 		}
 
 		public override int GetHashCode() {
-			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+			return HashCode.Combine(x, y, z);
 		}
 
 		public override string ToString() {
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")";
+			return "(" + x + ", " + y + ", " + z + ")";
 		}
 	}
 
@@ -182,26 +181,6 @@ namespace UnityEngine {
 				v.y + q.w * ty + (q.z * tx - q.x * tz),
 				v.z + q.w * tz + (q.x * ty - q.y * tx));
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) {
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b) {
-			return !(a == b);
-		}
-
-		public override bool Equals(object o) {
-			return o is Quaternion && this == (Quaternion)o;
-		}
-
-		public override int GetHashCode() {
-			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		}
-
-		public override string ToString() {
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ", " + w.ToString("F1") + ")";
-		}
 	}
 
 	public struct Color {
@@ -254,8 +233,7 @@ namespace UnityEngine {
 		}
 
 		public static bool operator ==(Color a, Color b) {
-			Color d = a - b;
-			return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 1e-10f;
+			return Mathf.Near(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
 		}
 
 		public static bool operator !=(Color a, Color b) {
@@ -267,11 +245,7 @@ namespace UnityEngine {
 		}
 
 		public override int GetHashCode() {
-			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-		}
-
-		public override string ToString() {
-			return "RGBA(" + r.ToString("F3") + ", " + g.ToString("F3") + ", " + b.ToString("F3") + ", " + a.ToString("F3") + ")";
+			return HashCode.Combine(r, g, b, a);
 		}
 	}
 
@@ -299,8 +273,6 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		private const float Infinity = float.PositiveInfinity;
-
 		public static int RoundToInt(float f) {
 			return (int)Math.Round(f, MidpointRounding.ToEven);
 		}
@@ -357,49 +329,32 @@ namespace UnityEngine {
 			return (float)Math.Log10(f);
 		}
 
+		// From one value to the other, slow at both ends (half a cosine wave).
 		public static float SmoothStep(float from, float to, float t) {
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
+			return Lerp(from, to, (1f - (float)Math.Cos(Clamp01(t) * Math.PI)) / 2f);
 		}
 
-		private static float Repeat(float t, float length) {
-			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
-
-		private static float DeltaAngle(float current, float target) {
-			float d = Repeat(target - current, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-
-		private static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target, originalTo = target, maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (originalTo - current > 0f == output > originalTo) {
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
-			}
-			return output;
-		}
-
+		// Turns the angle toward the target the shortest way round, each frame by the share of what is
+		// left that the frame's time is of smoothTime; the velocity is that step over the frame's time.
 		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime) {
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+			float left = (target - current) % 360f;
+			if (left > 180f) {
+				left -= 360f;
+			} else if (left < -180f) {
+				left += 360f;
+			}
+			float dt = Time.deltaTime, step = left * Clamp01(smoothTime > 0f ? dt / smoothTime : 1f);
+			currentVelocity = dt > 0f ? step / dt : 0f;
+			return current + step;
 		}
 
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed) {
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
+		// Whether the differences of two values' parts are all about zero.
+		internal static bool Near(params float[] d) {
+			float sum = 0f;
+			foreach (float f in d) {
+				sum += f * f;
+			}
+			return sum < 1e-10f;
 		}
 	}
 
