@@ -535,11 +535,16 @@ public partial class HellGateV3ProtoController : MonoBehaviour
                 //SETTINGS
                 else if (gstate2 == GameState.Settings && GameObject.Find("Panel_Settings") != null)
                 {
-                    dismissSettings(false);
-
-                    if (loadFromStartScreen)
+                    // As on the start screen: a general warning popup over the settings takes the
+                    // key itself.
+                    if (GameObject.Find("Panel_GeneralWarningPopup") == null)
                     {
-                        loadFromStartScreen = false;
+                        dismissSettings(false);
+
+                        if (loadFromStartScreen)
+                        {
+                            loadFromStartScreen = false;
+                        }
                     }
                 }
 

@@ -353,13 +353,13 @@ public class StarchShopScript : MonoBehaviour
 					else
 					{
 						component4.alpha = ((!starchItem.checkIsNew()) ? 0f : 1f);
+						component9.gameObject.SetActive(true);
 						component9.isEnabled = true;
 						UILabel[] componentsInChildren = component9.GetComponentsInChildren<UILabel>();
 						foreach (UILabel uILabel2 in componentsInChildren)
 						{
 							uILabel2.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(unlockValue));
 						}
-						component9.gameObject.SetActive(true);
 						// The buy button is disabled when the price exceeds the player's current
 						// starch.
 						if (unlockValue > starch)

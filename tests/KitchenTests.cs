@@ -98,6 +98,8 @@ public class KitchenTests {
 			Assert.Equal(DayPhase.Lunch, player.getCurrentPhase());
 			DeityOrder order = ira.getOrder();
 			Assert.NotEqual("", order.getDeityOrderId());
+			// The ingredient's lead-in, then the ingredient count's: each once.
+			Assert.Contains("OrderButton_1/Order_label: Made with\\nAny dish with\\n", run.run("show Pantheon_root/pantheonGrid/DeityObj_1"));
 			// The kitchen lists the recipes in the order the stage unlocked them.
 			List<Recipe> recipes = player.getFilteredRecipeList(new List<string>(), true);
 			string wanted = order.getOrderString("DISH"), ingredient = order.getOrderString("INGREDIENT");

@@ -72,8 +72,9 @@ public class SettingsTests {
 			run.run("key Escape", "wait 1");
 			Assert.Null(GameObject.Find("Panel_GeneralWarningPopup"));
 			Assert.Null(GameObject.Find("Panel_StartScreen"));
-			string start = run.run("click Info_root/Settings_button ProtoV3ClickScript", "wait 1",
-				"click Panel_Settings/settingsRoot/Settings_bg/BackToStart_button SettingsClickScript", "wait 1", "key Return", "wait 10", "show Panel_StartScreen");
+			// Escape answered the popup only: the settings stay open.
+			Assert.NotNull(GameObject.Find("Panel_Settings"));
+			string start = run.run("click Panel_Settings/settingsRoot/Settings_bg/BackToStart_button SettingsClickScript", "wait 1", "key Return", "wait 10", "show Panel_StartScreen");
 			Assert.Contains("GameStart_button/Menu_label: New Game", start);
 			Assert.Empty(EngineLoop.errors);
 		}

@@ -126,6 +126,8 @@ public class StarchTests {
 			Assert.Equal(4975, player.getStarch());
 			Assert.Equal(1, run.game.getGameData().getStarchItemByRefId("6004").getOwnCount());
 			Assert.Contains("ShopItem_imageBg/ShopItem_ownedBg: 1", run.run("show " + SHOP + "pageRoot/ShopItem_0"));
+			// A slot left empty on the page before shows the logo part's own price.
+			Assert.Contains("ShopItem_1/Buy_button/Buy_label: 80 $", run.run("click " + SHOP + "tabRoot/Tab_4 StarchShopClickScript", "show " + SHOP + "pageRoot"));
 
 			run.run("click " + SHOP + "StarchShopContinue_button StarchShopClickScript", "wait 2");
 			Assert.Null(GameObject.Find("StarchShopObj"));
