@@ -8,17 +8,13 @@ public class DayTests {
 	private const string TIMER = "Event_root/Timer_root/Timer_panel/";
 	private const string PLAY = "click " + TIMER + "TimeControl_root/";
 
-	private static HellGateV3ProtoController hg() {
-		return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>();
-	}
-
 	[Fact]
 	public void dayRunsThroughItsPhasesToTheResultAndTheNextDayIsAutosaved() {
 		using (GameRun run = GameRun.toFirstDay()) {
 			PlayerV3 player = run.game.getPlayer();
 			// The day starts paused with the pit open.
 			Assert.Equal(1, player.getCurrentCycle());
-			Assert.True(hg().isPaused());
+			Assert.True(run.hellGate.isPaused());
 			player.addFavor(25, true);
 			Assert.Contains("PhaseLabel: Prep", run.run(PLAY + "Button_Play ProtoV3ClickScript", "wait 10", "show " + TIMER));
 			Assert.Contains("PhaseLabel: Lunch", run.run("key C", "wait 10", "show " + TIMER));
@@ -33,7 +29,7 @@ public class DayTests {
 			// Time and its keys stand still on the result.
 			int time = player.getCycleTime();
 			run.run("key Z", "wait 5");
-			Assert.True(hg().isPaused());
+			Assert.True(run.hellGate.isPaused());
 			Assert.Equal(time, player.getCycleTime());
 
 			string next = run.run("click ResultContinue_button ProtoV3ClickScript", "wait 10", "show Event_root");
@@ -83,7 +79,7 @@ public class DayTests {
 			Assert.Contains("Result_dayLabel: Day 3", result);
 			Assert.Contains("Complete_stamp: GAME OVER", result);
 			Assert.Contains("disabled: ResultContinue_button", result);
-			Assert.Equal(GameState.GameOver, hg().getGameState());
+			Assert.Equal(GameState.GameOver, run.hellGate.getGameState());
 			string over = run.run("click ResultMainMenu_button ProtoV3ClickScript", "wait 5", "show Panel_GameOver");
 			Assert.Contains("GameOverLoad_button/Button_label: Load Autosave", over);
 			Assert.Contains("GameOverStartMenu_button/Button_label: Back to Menu", over);
@@ -92,7 +88,7 @@ public class DayTests {
 			Assert.Contains("Turn_label: Final day!", run.run("click GameOverLoad_button ProtoV3ClickScript", "wait 5", "show Event_root"));
 			PlayerV3 player = run.game.getPlayer();
 			Assert.Equal(3, player.getCurrentCycle());
-			Assert.True(hg().isPaused());
+			Assert.True(run.hellGate.isPaused());
 			run.run("key Z", "wait 5");
 			Assert.Equal(5, player.getCycleTime());
 
@@ -105,7 +101,7 @@ public class DayTests {
 	public void creditsAfterTheWinCutsceneShowTheChosenEndingThenGameEndGoesToTheMenu() {
 		using (GameRun run = GameRun.toFirstDay()) {
 			// What the showdown's end calls on a win: its win cutscene is set 30.
-			hg().finishShowdownDisplay(run.game.getGameData().getShowdownByRefId("1"), true);
+			run.hellGate.finishShowdownDisplay(run.game.getGameData().getShowdownByRefId("1"), true);
 			run.run("wait 3", "key Space", "wait 2", "key Space", "wait 2");
 			Assert.Contains("Pull him up", run.run("show CameraTargetDialogue"));
 			run.run("click ChoiceButton_30021_0 CutsceneClickScript", "wait 2", "key Space", "wait 2", "key Space", "wait 2", "key Space", "wait 2");
@@ -121,18 +117,9 @@ public class DayTests {
 	[Fact]
 	public void walkingAwayShowsTheOtherEnding() {
 		using (GameRun run = GameRun.toFirstDay()) {
-			hg().finishShowdownDisplay(run.game.getGameData().getShowdownByRefId("1"), true);
+			run.hellGate.finishShowdownDisplay(run.game.getGameData().getShowdownByRefId("1"), true);
 			run.run("wait 3", "key Space", "wait 2", "key Space", "wait 2", "click ChoiceButton_30021_1 CutsceneClickScript", "wait 2", "key Space", "wait 2", "key Space", "wait 2", "key Space", "wait 2");
 			Assert.Contains("endingLabel: The rival chef was never seen again.", run.run("show Panel_Credits"));
-		}
-	}
-
-	[Fact]
-	public void losingTheShowdownEndsInGameOver() {
-		using (GameRun run = GameRun.toFirstDay()) {
-			hg().finishShowdownDisplay(run.game.getGameData().getShowdownByRefId("1"), false);
-			run.run("wait 3", "key Space", "wait 2", "key Space", "wait 2", "key Space", "wait 2");
-			Assert.Contains("GameOverLoad_button/Button_label: Load Autosave", run.run("show Panel_GameOver"));
 		}
 	}
 

@@ -88,6 +88,10 @@ public class GameRun : IDisposable {
 		get { return GameObject.Find("Game").GetComponent<GameV3>(); }
 	}
 
+	public HellGateV3ProtoController hellGate {
+		get { return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>(); }
+	}
+
 	public void Dispose() {
 		Console.SetOut(consoleOut);
 	}

@@ -24,6 +24,22 @@ public class KitchenTests {
 		run.game.getPlayer().addIngredient(run.game.getGameData().getIngredientByRefId(aRefId), aQuality, aCount);
 	}
 
+	// The first day with the lab, recipes aRecipes to research and aCount of each Brimstone Stew
+	// ingredient; the pit is closed and the lab opened.
+	static GameRun toLab(int aCount, params string[] aRecipes) {
+		GameRun run = GameRun.toFirstDay();
+		GameDataV3 data = run.game.getGameData();
+		run.game.getPlayer().addFacility(data.getFacilityByRefId("2001"));
+		foreach (string refId in aRecipes) {
+			run.game.getPlayer().addRecipe(data.getRecipeByRefId(refId));
+		}
+		give(run, "30101", IngredientQuality.High, aCount);
+		give(run, "30104", IngredientQuality.High, aCount);
+		give(run, "30201", IngredientQuality.None, aCount);
+		run.run("click BackgroundCollider ProtoV3ClickScript", "click LabButton ProtoV3ClickScript");
+		return run;
+	}
+
 	static PantheonRootV3Script pantheon {
 		get { return GameObject.Find("Pantheon_root").GetComponent<PantheonRootV3Script>(); }
 	}
@@ -60,16 +76,9 @@ public class KitchenTests {
 
 	[Fact]
 	public void labResearchesTheChosenRecipeWhichTheKitchenThenOffers() {
-		using (GameRun run = GameRun.toFirstDay()) {
+		using (GameRun run = toLab(1, "20001")) {
 			PlayerV3 player = run.game.getPlayer();
-			GameDataV3 data = run.game.getGameData();
-			player.addFacility(data.getFacilityByRefId("2001"));
-			player.addRecipe(data.getRecipeByRefId("20001"));
-			give(run, "30101", IngredientQuality.High, 1);
-			give(run, "30104", IngredientQuality.High, 1);
-			give(run, "30201", IngredientQuality.None, 1);
-			run.run("click BackgroundCollider ProtoV3ClickScript");
-			string lab = run.run("click LabButton ProtoV3ClickScript", "show " + RESEARCH);
+			string lab = run.run("show " + RESEARCH);
 			Assert.Contains("Name_base/DishName: Brimstone Stew", lab);
 			// 20 turns, two High ingredients cut 40%.
 			Assert.Contains("Duration: 12", lab);
@@ -262,17 +271,7 @@ public class KitchenTests {
 
 	[Fact]
 	public void labRefusesTooManySecondariesMissingStockAndASecondResearch() {
-		using (GameRun run = GameRun.toFirstDay()) {
-			PlayerV3 player = run.game.getPlayer();
-			GameDataV3 data = run.game.getGameData();
-			player.addFacility(data.getFacilityByRefId("2001"));
-			foreach (string refId in new string[] { "20001", "20002", "20003" }) {
-				player.addRecipe(data.getRecipeByRefId(refId));
-			}
-			give(run, "30101", IngredientQuality.High, 2);
-			give(run, "30104", IngredientQuality.High, 2);
-			give(run, "30201", IngredientQuality.None, 2);
-			run.run("click BackgroundCollider ProtoV3ClickScript", "click LabButton ProtoV3ClickScript");
+		using (GameRun run = toLab(2, "20001", "20002", "20003")) {
 			string item = "click " + SIDE + "LabObj/SideMenu_Top_bg/KitchenItem_";
 			Assert.Contains("WarningLabel: Not enough ingredients!", run.run(item + "2 ProtoV3ClickScript", "show " + RESEARCH));
 			Assert.Contains("WarningLabel: Upgrade the laboratory to use more secondary ingredients.", run.run(item + "3 ProtoV3ClickScript", "show " + RESEARCH));

@@ -7,10 +7,6 @@ public class PitTests {
 	const string TOOLS = "Info_root/SideMenu_root/InfoObj/Toolbar_root/";
 	const string REPORT = "Info_root/SideMenu_root/InfoObj/SinnerPortrait/Report_button";
 
-	static HellGateV3ProtoController hg {
-		get { return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>(); }
-	}
-
 	static InfoRootV3Script info {
 		get { return GameObject.Find("Info_root").GetComponent<InfoRootV3Script>(); }
 	}
@@ -23,7 +19,7 @@ public class PitTests {
 	// starch shop and the logo reward are passed. Without aWanted no wanted sinner is drawn.
 	static GameRun toLevel(string aLevelRefId, bool aWanted = false) {
 		GameRun run = GameRun.toFirstDay();
-		hg.setPlayerLevel(run.game.getGameData().getLevelByRefId(aLevelRefId), false);
+		run.hellGate.setPlayerLevel(run.game.getGameData().getLevelByRefId(aLevelRefId), false);
 		if (!aWanted) {
 			run.game.getPlayer().setSinnerEventCooldown(2);
 		}
@@ -32,7 +28,7 @@ public class PitTests {
 	}
 
 	static void startDay(GameRun aRun) {
-		hg.startNewDay();
+		aRun.hellGate.startNewDay();
 		aRun.talkUntil("StarchShopObj");
 		aRun.run("click StarchShopObj/StarchShopContinue_button StarchShopClickScript", "wait 5");
 		aRun.talkUntil(null);
@@ -47,9 +43,9 @@ public class PitTests {
 			PlayerV3 player = run.game.getPlayer();
 			// The day starts with the pit open; its button closes and opens it like the other windows.
 			run.run("click PitButton ProtoV3ClickScript", "wait 1");
-			Assert.Equal(GameState.Idle, hg.getGameState());
+			Assert.Equal(GameState.Idle, run.hellGate.getGameState());
 			string pit = run.run("click PitButton ProtoV3ClickScript", "wait 1", "show Info_root/SideMenu_root");
-			Assert.Equal(GameState.Sort, hg.getGameState());
+			Assert.Equal(GameState.Sort, run.hellGate.getGameState());
 			SinnerV3 sinner = info.getCurrentSinner();
 			Assert.Contains("SinnerName: " + sinner.getName(), pit);
 			Assert.Contains("Malice/value: " + sinner.getMalice(), pit);
@@ -79,7 +75,7 @@ public class PitTests {
 			station(2).setUnderMaintenance(true);
 			station(3).setDurability(0);
 			StationV3 unbuilt = player.addStation(run.game.getGameData().getStationByRefId("10105"), 0f, 0f);
-			hg.placeStationInSlot(unbuilt.getId(), 5, "TUTORIAL");
+			run.hellGate.placeStationInSlot(unbuilt.getId(), 5, "TUTORIAL");
 			run.run("click StationObj_1 ProtoV3ClickScript", "click StationObj_2 ProtoV3ClickScript",
 				"click StationObj_3 ProtoV3ClickScript", "click StationObj_5 ProtoV3ClickScript", "wait 1");
 			Assert.Equal(waiting, info.getCurrentSinner().getId());
@@ -90,9 +86,9 @@ public class PitTests {
 			station(3).resetDurability();
 			run.run("click StationObj_2 ProtoV3ClickScript", "click StationObj_3 ProtoV3ClickScript", "click StationObj_4 ProtoV3ClickScript");
 			Assert.Equal(0, player.getPitCapacity());
-			Assert.Equal(GameState.Idle, hg.getGameState());
+			Assert.Equal(GameState.Idle, run.hellGate.getGameState());
 			run.run("click PitButton ProtoV3ClickScript");
-			Assert.Equal(GameState.Idle, hg.getGameState());
+			Assert.Equal(GameState.Idle, run.hellGate.getGameState());
 			Assert.True(info.checkIsNewSinner());
 		}
 	}
@@ -128,7 +124,7 @@ public class PitTests {
 			Assert.Equal(0.9f, info.getCurrentSinner().getDirt(), 3);
 			run.run("press " + TOOLS + "Tool_1", "wait 1", "release " + TOOLS + "Tool_1");
 			float plain = 0.9f - info.getCurrentSinner().getDirt();
-			Assert.True(hg.isPaused());
+			Assert.True(run.hellGate.isPaused());
 			player.addUpgrade(run.game.getGameData().getUpgradeByRefId("U7042"));
 			info.showSinnerInfo("9005");
 			run.run("press " + TOOLS + "Tool_1", "wait 1", "release " + TOOLS + "Tool_1");
@@ -151,13 +147,19 @@ public class PitTests {
 			Assert.Contains("RewardStarch_label: 34", reward);
 			Assert.Equal(favor + 34, player.getFavor());
 			run.run("click RewardObj/Reward_bg/RewardContinue_button ProtoV3ClickScript", "wait 2");
-			Assert.Equal(GameState.Sort, hg.getGameState());
+			Assert.Equal(GameState.Sort, run.hellGate.getGameState());
 			info.showSinnerInfo("9101");
 			string penalty = run.run("click " + TOOLS + "Tool_2 ProtoV3ClickScript", "wait 1", "show PenaltyObj");
 			Assert.Contains("RewardStarch_label: -18", penalty);
 			Assert.Contains("Reward_desc: Heaven does not want this one. Favor lost.", penalty);
 			Assert.Equal(favor + 34 - 18, player.getFavor());
 			Assert.Equal(2, player.getPitCapacity());
+			// A penalty above the favor held takes it to 0.
+			player.setFavor(10);
+			run.run("click PenaltyObj/Reward_bg/RewardContinue_button ProtoV3ClickScript", "wait 2");
+			info.showSinnerInfo("9101");
+			run.run("click " + TOOLS + "Tool_2 ProtoV3ClickScript", "wait 1");
+			Assert.Equal(0, player.getFavor());
 		}
 	}
 
@@ -166,7 +168,7 @@ public class PitTests {
 		using (GameRun run = toLevel("105")) {
 			PlayerV3 player = run.game.getPlayer();
 			string choice = run.run("click StationObj_1 ProtoV3ClickScript", "wait 1", "show ChoiceEventObj");
-			Assert.Equal(GameState.Choice, hg.getGameState());
+			Assert.Equal(GameState.Choice, run.hellGate.getGameState());
 			Assert.Contains("Choice2_button: No", choice);
 			string result = run.run("click ChoiceEventObj/ChoiceEvent_choice/Choice2_button ProtoV3ClickScript", "wait 1", "show ChoiceEventObj/ChoiceEvent_result");
 			Assert.Contains("ChoiceEvent_title: Result", result);
@@ -182,7 +184,7 @@ public class PitTests {
 			Assert.True(effects > 0, result);
 			run.run("click ChoiceEventObj/ChoiceEvent_result/ChoiceContinue_button ProtoV3ClickScript", "wait 1");
 			Assert.Null(GameObject.Find("ChoiceEventObj"));
-			Assert.Equal(GameState.Sort, hg.getGameState());
+			Assert.Equal(GameState.Sort, run.hellGate.getGameState());
 			Assert.Empty(EngineLoop.errors);
 		}
 	}
@@ -209,7 +211,7 @@ public class PitTests {
 			Assert.True(player.getStarch() > 0);
 			Assert.Equal("", player.getCurrSinnerEvent().getSinnerEventRefId());
 			run.run("click WantedResultObj/Result_bg/WantedResultContinue_button ProtoV3ClickScript", "wait 2");
-			Assert.Equal(GameState.Sort, hg.getGameState());
+			Assert.Equal(GameState.Sort, run.hellGate.getGameState());
 		}
 	}
 
@@ -235,7 +237,7 @@ public class PitTests {
 		using (GameRun run = GameRun.toFirstDay()) {
 			PlayerV3 player = run.game.getPlayer();
 			Assert.Null(player.getCurrWorldEvent());
-			hg.setPlayerLevel(run.game.getGameData().getLevelByRefId("104"), false);
+			run.hellGate.setPlayerLevel(run.game.getGameData().getLevelByRefId("104"), false);
 			player.setSinnerEventCooldown(9);
 			player.setWorldEventCooldown(2);
 			startDay(run);

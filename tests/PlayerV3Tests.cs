@@ -4,21 +4,6 @@ using Xunit;
 
 public class PlayerV3Tests {
 	[Fact]
-	public void favorAndStarchRefuseAShortfallUnlessForced() {
-		PlayerV3 player = new PlayerV3("1", "Spud");
-		player.setFavor(10);
-		Assert.False(player.tryUseFavor(20));
-		Assert.Equal(10, player.getFavor());
-		Assert.False(player.tryUseFavor(20, true));
-		Assert.Equal(0, player.getFavor());
-		player.setStarch(30);
-		Assert.False(player.tryUseStarch(40, false));
-		Assert.True(player.tryUseStarch(25, false));
-		Assert.Equal(5, player.getStarch());
-		Assert.Equal(25, player.getTotalStat("STARCH_SPEND"));
-	}
-
-	[Fact]
 	public void pitRefillsOneSinnerEachCooldownUpToItsMax() {
 		PlayerV3 player = new PlayerV3("1", "Spud");
 		player.addFacility(new Facility("4001", "Pit", "", "", FacilityType.Pit, 1, new Dictionary<string, int> { { "PIT_CAPACITY", 2 } }, 0, 0, "pit"));

@@ -33,10 +33,6 @@ public class SaveTests {
 		return run;
 	}
 
-	static HellGateV3ProtoController hellGate() {
-		return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>();
-	}
-
 	static string sinner(SinnerV3 aSinner) {
 		return aSinner.getName() + " " + aSinner.getCrimeListString() + " " + aSinner.getMalice() + "/" + aSinner.getPride() + "/" + aSinner.getGreed() + "/" + aSinner.getApathy() + " " + aSinner.getDirt();
 	}
@@ -68,10 +64,10 @@ public class SaveTests {
 		foreach (Dish d in p.getDishList(true, false)) {
 			lines.Add("dish " + d.getDishId() + " " + d.getRecipeRefId() + " " + d.getDishScore());
 		}
-		foreach (DeityV3 d in hellGate().pantheonRootScript.getDeityList().Values) {
+		foreach (DeityV3 d in aRun.hellGate.pantheonRootScript.getDeityList().Values) {
 			lines.Add("deity " + d.getRefId() + " exp " + d.getExp() + " order " + d.getOrder().getDeityOrderId() + " " + string.Join(",", d.getOrder().getOrderList()));
 		}
-		lines.Add("pit sinner " + sinner(hellGate().infoRootScript.getCurrentSinner()));
+		lines.Add("pit sinner " + sinner(aRun.hellGate.infoRootScript.getCurrentSinner()));
 		lines.Sort();
 		return string.Join("\n", lines);
 	}
@@ -97,7 +93,7 @@ public class SaveTests {
 			Assert.Contains("Overwrite this save slot?", run.run(SETTINGS, "wait 1", SAVE_PAGE, "wait 1", "click SlotObj_1 SettingsClickScript", SLOT_BUTTON, "wait 1", "show Panel_GeneralWarningPopup"));
 			run.run(NO, "wait 1", "key Escape", "wait 1", LOAD_PAGE, "wait 1", "click SlotObj_1 SettingsClickScript", SLOT_BUTTON, "wait 1", YES, "wait 5");
 			Assert.Equal(saved, snapshot(run));
-			Assert.True(hellGate().isPaused());
+			Assert.True(run.hellGate.isPaused());
 			Assert.Null(GameObject.Find("Panel_Settings"));
 			Assert.Empty(EngineLoop.errors);
 		}
@@ -117,7 +113,7 @@ public class SaveTests {
 			run.run("send Panel_StartScreen loadGame", "wait 1", "click SlotObj_2 SettingsClickScript", SLOT_BUTTON, "wait 5");
 			Assert.Null(GameObject.Find("Panel_StartScreen"));
 			Assert.Equal(saved, snapshot(run));
-			Assert.True(hellGate().isPaused());
+			Assert.True(run.hellGate.isPaused());
 			// The day goes on from there: station 3 finishes its sinner.
 			run.run(PLAY, "wait 8");
 			Assert.Contains("ingredient 30103", snapshot(run));
@@ -141,7 +137,7 @@ public class SaveTests {
 			PlayerV3 player = run.game.getPlayer();
 			for (int i = 0; i < 200 && player.getTotalStat("SORTED") < 11; i++) {
 				Assert.Equal(player.getTotalStat("SORTED") >= 10, output.Contains("ACHIEVEMENT ACH_SORT_10"));
-				if (hellGate().getGameState() == GameState.Idle) {
+				if (run.hellGate.getGameState() == GameState.Idle) {
 					output += run.run("click PitButton ProtoV3ClickScript");
 				}
 				output += run.run("click StationObj_" + (i % 4 + 1) + " ProtoV3ClickScript", "wait 2");

@@ -8,10 +8,6 @@ using Xunit;
 public class ShopTests {
 	private const string POPUP = "Panel_GeneralWarningPopup/PopupBase/";
 
-	private static HellGateV3ProtoController hg() {
-		return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>();
-	}
-
 	private static StationV3 slot(GameRun aRun, int aIndex) {
 		return aRun.game.getPlayer().getStationSlotByIndex(aIndex).getStation();
 	}
@@ -20,7 +16,7 @@ public class ShopTests {
 	private static GameRun toLevel2() {
 		GameRun run = GameRun.toFirstDay();
 		run.run("click BackgroundCollider");
-		hg().setPlayerLevel(run.game.getGameData().getLevelByRefId("102"), true);
+		run.hellGate.setPlayerLevel(run.game.getGameData().getLevelByRefId("102"), true);
 		return run;
 	}
 
@@ -52,11 +48,11 @@ public class ShopTests {
 			Assert.Contains("ItemName: Heavy Roller", shop);
 			Assert.Contains("FavorIcon/Favor: 40", shop);
 			run.run("click KitchenItem_1 ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript");
-			Assert.Equal(GameState.PlaceStation, hg().getGameState());
+			Assert.Equal(GameState.PlaceStation, run.hellGate.getGameState());
 			run.run("click StationBase_6 ProtoV3ClickScript");
 			Assert.Equal("10105", slot(run, 6).getRefId());
 			Assert.Contains("FavorLabel: 20", run.run("show Info_root/GlobalMenu_root"));
-			Assert.Equal(GameState.StationShop, hg().getGameState());
+			Assert.Equal(GameState.StationShop, run.hellGate.getGameState());
 
 			// Lab 40, bar 40, range 80, pit 90; with 20 favor the lab is refused.
 			run.run("click SideMenuTabItem_2 ProtoV3ClickScript", "click KitchenItem_1 ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript");
@@ -82,7 +78,7 @@ public class ShopTests {
 			PlayerV3 player = run.game.getPlayer();
 			Assert.Contains("disabled: ShopButton", run.run("click BackgroundCollider", "click ShopButton ProtoV3ClickScript"));
 			run.run("click PitButton ProtoV3ClickScript", "click StationObj_1 ProtoV3ClickScript", "click BackgroundCollider");
-			hg().setPlayerStage(run.game.getGameData().getStageByRefId("10102"), true);
+			run.hellGate.setPlayerStage(run.game.getGameData().getStageByRefId("10102"), true);
 			// 40 favor: the sieve (60) is refused, the roller (40) is given to place.
 			run.run("click ShopButton ProtoV3ClickScript", "click KitchenItem_2 ProtoV3ClickScript", "click Kitchen_button ProtoV3ClickScript");
 			Assert.Contains("Popup_label: Not enough Favor!", run.run("show Panel_GeneralWarningPopup"));
@@ -104,7 +100,7 @@ public class ShopTests {
 			run.run("click StationObj_1 ProtoV3ClickScript", "click " + POPUP + "Button_Left GeneralWarningPopupClickScript", "wait 1");
 			Assert.Equal("10105", slot(run, 1).getRefId());
 			Assert.Equal(0, player.getFavor());
-			Assert.Equal(GameState.StationShop, hg().getGameState());
+			Assert.Equal(GameState.StationShop, run.hellGate.getGameState());
 		}
 	}
 
@@ -148,7 +144,7 @@ public class ShopTests {
 			Transform grinder = GameObject.Find("StationBase_1").transform;
 			StageGridController grid = GameObject.Find("StageRoot").GetComponent<StageGridController>();
 			run.run("click BackgroundCollider", "rclick StationObj_1 ProtoV3ClickScript", "click LayoutButton ProtoV3ClickScript", "key PageDown", "key PageDown", "key PageDown");
-			Assert.Equal(GameState.Layout, hg().getGameState());
+			Assert.Equal(GameState.Layout, run.hellGate.getGameState());
 			// Zoomed out (35) a pixel is 70/1080 of a unit and the screen centre shows the camera's
 			// point: (400, 540) is cell (-36, 0).
 			run.run("drag StationBase_1 400 540");
@@ -164,7 +160,7 @@ public class ShopTests {
 			Assert.Equal(new Vector3(12f, 0f, -36f), grinder.localPosition);
 
 			run.run("click GlobalCloseButton ProtoV3ClickScript");
-			Assert.Equal(GameState.Idle, hg().getGameState());
+			Assert.Equal(GameState.Idle, run.hellGate.getGameState());
 			Assert.Equal(new Vector3(12f, 0f, -36f), grid.getStationPosList()[1]);
 			GameObject.Find("DynamicDataController").GetComponent<DynamicDataController>().saveData("save0");
 			string save = CommonAPI.Decrypt(File.ReadAllText(Application.persistentDataPath + Constants.PATH_SAVE_DATA_NEW + "WTH_save0.txt"), Constants.ENCODE_KEY_DYN_DATA);

@@ -9,17 +9,13 @@ public class StarchTests {
 	const string CANVAS = LOGO + "canvas_root/logoCanvas";
 	const string SLIDES = "ShowdownObj/slideRoot/";
 
-	static HellGateV3ProtoController hellGate {
-		get { return GameObject.Find("Panel_HellFieldProtoV3").GetComponent<HellGateV3ProtoController>(); }
-	}
-
 	// The first day of the last level ("106", which ends in showdown "1"), set through the game's
 	// level setter on the running first day: the day start goes through the level intro to the
 	// starch shop.
 	static GameRun toLastLevelShop() {
 		GameRun run = GameRun.toFirstDay();
-		hellGate.setPlayerLevel(run.game.getGameData().getLevelByRefId("106"), true);
-		hellGate.startNewDay();
+		run.hellGate.setPlayerLevel(run.game.getGameData().getLevelByRefId("106"), true);
+		run.hellGate.startNewDay();
 		run.talkUntil("StarchShopObj");
 		return run;
 	}
@@ -114,7 +110,7 @@ public class StarchTests {
 			Assert.Contains("tabRoot/Tab_4: Logo items", shop);
 			Assert.Contains("pageRoot/ShopItem_0/ShopItem_name: Turbo Grease", shop);
 			Assert.Contains("pageNumLabel: 1/2", shop);
-			Assert.Equal(GameState.StarchShop, hellGate.getGameState());
+			Assert.Equal(GameState.StarchShop, run.hellGate.getGameState());
 
 			run.run("click Info_root/AddFavor_button ProtoV3ClickScript");
 			Assert.Contains("pageRoot/ShopItem_1/ShopItem_name: Halo", run.run("click " + SHOP + "tabRoot/Tab_4 StarchShopClickScript", "show " + SHOP + "pageRoot"));
@@ -131,7 +127,7 @@ public class StarchTests {
 
 			run.run("click " + SHOP + "StarchShopContinue_button StarchShopClickScript", "wait 2");
 			Assert.Null(GameObject.Find("StarchShopObj"));
-			Assert.NotEqual(GameState.StarchShop, hellGate.getGameState());
+			Assert.NotEqual(GameState.StarchShop, run.hellGate.getGameState());
 			Assert.Empty(EngineLoop.errors);
 		}
 	}
@@ -141,7 +137,7 @@ public class StarchTests {
 	public void chapterPanelShowsProgressionAndOpensTheLogoDesigner() {
 		using (GameRun run = GameRun.toFirstDay()) {
 			string view = run.run("click Info_root/ChapterInfo_root/ChapterPanel ProtoV3ClickScript", "wait 2", "show ProgressionObj");
-			Assert.Equal(GameState.Progression, hellGate.getGameState());
+			Assert.Equal(GameState.Progression, run.hellGate.getGameState());
 			Assert.Contains("Progression_label: Circle I - Part 1", view);
 			Assert.Contains("LevelProg_label: 0%", view);
 			Assert.Contains("GameProg_label: 0%", view);
@@ -151,7 +147,7 @@ public class StarchTests {
 
 			run.run("click ProgressionObj/Progression_root/ShopName_label/Progression_banner/Progression_logoCanvas ProtoV3ClickScript", "wait 1");
 			Assert.NotNull(GameObject.Find("LogoDesignObj"));
-			Assert.Equal(GameState.Logo, hellGate.getGameState());
+			Assert.Equal(GameState.Logo, run.hellGate.getGameState());
 			run.run("key Escape", "wait 1", "click ProgressionObj/Progression_root/Progression_close ProtoV3ClickScript", "wait 1");
 			Assert.Null(GameObject.Find("LogoDesignObj"));
 			Assert.Null(GameObject.Find("ProgressionObj"));
@@ -259,7 +255,7 @@ public class StarchTests {
 			Assert.False(player.CheckOwnLogoPart(run.game.getGameData().getLogoPartByRefId("LP301")));
 			Assert.Equal(1, player.getTotalStat("SHOWDOWN_LOSE"));
 			talkToEnd(run);
-			Assert.NotNull(GameObject.Find("Panel_GameOver"));
+			Assert.Contains("GameOverLoad_button/Button_label: Load Autosave", run.run("show Panel_GameOver"));
 		}
 	}
 
@@ -276,6 +272,7 @@ public class StarchTests {
 
 			run.run("click " + SHOP + "pageRoot/ShopItem_0/Buy_button StarchShopClickScript");
 			Assert.Equal(10, player.getStarch());
+			Assert.Equal(50, player.getTotalStat("STARCH_SPEND"));
 			player.addStarch(100, false);
 			string owned = run.run("click " + SHOP + "tabRoot/Tab_1 StarchShopClickScript", "click " + SHOP + "tabRoot/Tab_4 StarchShopClickScript",
 				"show " + SHOP + "pageRoot/ShopItem_0", "click " + SHOP + "pageRoot/ShopItem_0/Buy_button StarchShopClickScript");
