@@ -13,17 +13,17 @@ public class UIWidgetContainer : MonoBehaviour {
 public class UIButtonColor : UIWidgetContainer {
 	public Color hover, pressed;
 	public Color disabledColor = Color.grey;
-	bool mInit, mIsEnabled = true;
-	Color mDefaultColor;
+	bool colorRead, buttonEnabled = true;
+	Color startColor;
 
 	// Until set, the default color is the widget's color.
 	public Color defaultColor {
-		get { if (!mInit) { mInit = true; UIWidget w = Find<UIWidget>(); mDefaultColor = w != null ? w.color : Color.white; } return mDefaultColor; }
-		set { mInit = true; mDefaultColor = value; }
+		get { if (!colorRead) { colorRead = true; UIWidget w = Find<UIWidget>(); startColor = w != null ? w.color : Color.white; } return startColor; }
+		set { colorRead = true; startColor = value; }
 	}
 	public bool isEnabled {
-		get { return enabled && mIsEnabled; }
-		set { if (mIsEnabled == value) return; mIsEnabled = value; UpdateColor(true); }
+		get { return enabled && buttonEnabled; }
+		set { if (buttonEnabled == value) return; buttonEnabled = value; UpdateColor(true); }
 	}
 	// Puts the widget in the color (and a button's sprite) of its state.
 	public void UpdateColor(bool instant) {
@@ -35,23 +35,23 @@ public class UIButtonColor : UIWidgetContainer {
 }
 
 public class UIButton : UIButtonColor {
-	string mNormal;
+	string normalName;
 	public string hoverSprite, pressedSprite, disabledSprite;
-	public string normalSprite { get { return mNormal; } set { mNormal = value; if (isEnabled) OnState(); } }
+	public string normalSprite { get { return normalName; } set { normalName = value; if (isEnabled) OnState(); } }
 	protected override void OnState() {
-		string s = isEnabled || string.IsNullOrEmpty(disabledSprite) ? mNormal : disabledSprite;
+		string s = isEnabled || string.IsNullOrEmpty(disabledSprite) ? normalName : disabledSprite;
 		UISprite sprite = Find<UISprite>();
 		if (sprite != null && !string.IsNullOrEmpty(s)) sprite.spriteName = s;
 	}
 }
 
 public class UIInput : MonoBehaviour {
-	UILabel mLabel;
+	UILabel ownLabel;
 	// The field's label: the label on the field's own object when it has one, else the child
 	// "Label", made when the scene gave none.
 	public UILabel label {
-		get { if (mLabel == null) mLabel = (GetComponents<UILabel>().Length > 0 ? (Component)this : transform.Find("Label")).GetComponent<UILabel>(); return mLabel; }
-		set { mLabel = value; }
+		get { if (ownLabel == null) ownLabel = (GetComponents<UILabel>().Length > 0 ? (Component)this : transform.Find("Label")).GetComponent<UILabel>(); return ownLabel; }
+		set { ownLabel = value; }
 	}
 	public string defaultText = string.Empty;
 	public Color activeTextColor = Color.white;

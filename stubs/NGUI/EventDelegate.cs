@@ -8,17 +8,17 @@ using UnityEngine;
 public class EventDelegate {
 	public delegate void Callback();
 
-	Callback mCallback;
+	Callback function;
 	MonoBehaviour script;
 	string method;
 
-	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate(Callback call) { function = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { script = target; method = methodName; }
 
 	// Calls the callback, or the target's method of that name without parameters (any visibility,
 	// declared on its class or a base). False when there is nothing to call.
 	public bool Execute() {
-		if (mCallback != null) { mCallback(); return true; }
+		if (function != null) { function(); return true; }
 		if (script == null || string.IsNullOrEmpty(method)) return false;
 		for (System.Type t = script.GetType(); t != null; t = t.BaseType) {
 			MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);

@@ -12,35 +12,35 @@ public abstract class UITweener : MonoBehaviour {
 	public float duration = 1f;
 	public GameObject eventReceiver { get; set; }
 	public string callWhenFinished;
-	float progress, mWaited;
-	int mSign = 1;
-	bool mPlayed, mInit;
+	float progress, waited;
+	int sign = 1;
+	bool played, started;
 
-	public Direction direction { get { return mSign < 0 ? Direction.Reverse : Direction.Forward; } }
+	public Direction direction { get { return sign < 0 ? Direction.Reverse : Direction.Forward; } }
 
 	// A new tween goes from and to the object's current value (as NGUI's editor sets it), unless it
 	// was already reset or played (an inactive object's tween wakes late). Until it is played it is
 	// disabled, as a prefab's tween that does not play on start.
-	void Awake() { if (!mInit) { mInit = true; OnInit(); } if (!mPlayed) enabled = false; }
+	void Awake() { if (!started) { started = true; OnInit(); } if (!played) enabled = false; }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
-	void Play(bool forward) { mInit = true; mSign = forward ? 1 : -1; mPlayed = true; enabled = true; }
+	void Play(bool forward) { started = true; sign = forward ? 1 : -1; played = true; enabled = true; }
 	// Plays the other way from where it is; from the very start that is forward.
-	public void Toggle() { Play(progress > 0f ? mSign < 0 : true); }
+	public void Toggle() { Play(progress > 0f ? sign < 0 : true); }
 	// Back to the start of the current direction, with the delay to wait again.
-	public void ResetToBeginning() { mInit = true; mWaited = 0f; progress = mSign < 0 ? 1f : 0f; OnUpdate(progress); }
+	public void ResetToBeginning() { started = true; waited = 0f; progress = sign < 0 ? 1f : 0f; OnUpdate(progress); }
 
 	void Update() {
-		if (!mPlayed) return;
+		if (!played) return;
 		float dt = Time.deltaTime;
-		if (mWaited < delay) { mWaited += dt; if (mWaited < delay) return; dt = mWaited - delay; }
-		progress += (duration > 0f ? dt / duration : 1f) * mSign;
+		if (waited < delay) { waited += dt; if (waited < delay) return; dt = waited - delay; }
+		progress += (duration > 0f ? dt / duration : 1f) * sign;
 		if (style == Style.Loop) {
 			if (progress > 1f || progress < 0f) progress -= Mathf.FloorToInt(progress);
 		}
-		else if (mSign > 0 ? progress >= 1f - 1e-4f : progress <= 1e-4f) {
-			progress = mSign > 0 ? 1f : 0f;
+		else if (sign > 0 ? progress >= 1f - 1e-4f : progress <= 1e-4f) {
+			progress = sign > 0 ? 1f : 0f;
 			OnUpdate(progress);
 			enabled = false;
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this);

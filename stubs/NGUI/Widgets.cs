@@ -55,14 +55,14 @@ public class UIWidget : UIRect {
 	public Pivot pivot = Pivot.Center;
 	public virtual Material material { get; set; }
 	public virtual Texture mainTexture { get; set; }
-	Color mColor = Color.white;
+	Color ownColor = Color.white;
 	// Scene widgets the code never sizes (the logo designer's canvas boundary) need a size.
-	int mWidth = 100, mHeight = 100;
+	int ownWidth = 100, ownHeight = 100;
 
-	public Color color { get { return mColor; } set { mColor = value; } }
-	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-	public virtual int width { get { return mWidth; } set { mWidth = value; } }
-	public virtual int height { get { return mHeight; } set { mHeight = value; } }
+	public Color color { get { return ownColor; } set { ownColor = value; } }
+	public override float alpha { get { return ownColor.a; } set { ownColor.a = value; } }
+	public virtual int width { get { return ownWidth; } set { ownWidth = value; } }
+	public virtual int height { get { return ownHeight; } set { ownHeight = value; } }
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 	internal Vector2 pivotOffset {
 		get {
@@ -138,10 +138,10 @@ public class UILabel : UIWidget {
 	public int spacingX;
 	public Modifier modifier = Modifier.None;
 	// A label starts with the scene's bitmap font; a true type font given replaces it.
-	UIFont mFont = new UIFont();
-	Font mTrueType;
-	public UIFont bitmapFont { get { return mFont; } set { mFont = value; if (value != null) mTrueType = null; } }
-	public Font trueTypeFont { get { return mTrueType; } set { mTrueType = value; if (value != null) mFont = null; } }
+	UIFont bitmap = new UIFont();
+	Font trueType;
+	public UIFont bitmapFont { get { return bitmap; } set { bitmap = value; if (value != null) trueType = null; } }
+	public Font trueTypeFont { get { return trueType; } set { trueType = value; if (value != null) bitmap = null; } }
 
 	static readonly Regex sMarkup = new Regex(@"\[(?:[0-9A-Fa-f]{6}|[0-9A-Fa-f]{8}|-|/?[a-z]+(?:=[^\]]*)?)\]");
 
@@ -168,8 +168,8 @@ public class UILabel : UIWidget {
 }
 
 public abstract class UIBasicSprite : UIWidget {
-	float mFill = 1f;
-	public float fillAmount { get { return mFill; } set { mFill = Mathf.Clamp01(value); } }
+	float filled = 1f;
+	public float fillAmount { get { return filled; } set { filled = Mathf.Clamp01(value); } }
 }
 
 public class UISprite : UIBasicSprite {
@@ -195,8 +195,8 @@ public class UIPanel : UIRect {
 	public string sortingLayerName;
 	public bool useSortingOrder;
 	public Vector4 baseClipRegion;
-	float mAlpha = 1f;
-	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+	float panelAlpha = 1f;
+	public override float alpha { get { return panelAlpha; } set { panelAlpha = Mathf.Clamp01(value); } }
 	public float height { get { return viewSize.y; } }
 	// The clip region's size, or the screen's when the panel does not clip.
 	internal Vector2 viewSize { get { return baseClipRegion.z > 0f ? new Vector2(baseClipRegion.z, baseClipRegion.w) : new Vector2(Screen.width, Screen.height); } }

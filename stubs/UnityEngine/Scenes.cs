@@ -117,16 +117,16 @@ namespace UnityEngine.UI {
 		}
 
 		public SliderEvent onValueChanged = new SliderEvent();
-		private float mValue;
+		private float amount;
 
 		// A changed value calls the onValueChanged listeners.
 		public float value {
-			get { return mValue; }
+			get { return amount; }
 			set {
-				if (mValue == value) {
+				if (amount == value) {
 					return;
 				}
-				mValue = value;
+				amount = value;
 				onValueChanged.Invoke(value);
 			}
 		}
