@@ -651,6 +651,11 @@ public class AudioController : MonoBehaviour
         int soundFlag = PlayerPrefs.GetInt("soundOnOff", 1);
         if (soundFlag == 1)
         {
+            if (dialogueAudio != null && dialogueAudio.GetComponent<AudioSource>().loop)
+            {
+                dialogueAudio.GetComponent<AudioSource>().Stop();
+            }
+            destroyEffectImmediately(dialogueAudio);
             dialogueAudio = commonScreenObject.createAudioPrefabs("audio_sfx_cutscene");
             string[] nameArray = audioName.Split('@');
             string newAudioName = nameArray[0];
@@ -721,6 +726,10 @@ public class AudioController : MonoBehaviour
     public void stopShowdownAudio(string audioName)
     {
         int soundFlag = PlayerPrefs.GetInt("soundOnOff", 1);
+        if (showdownAudioList == null)
+        {
+            showdownAudioList = new List<GameObject>();
+        }
         foreach (GameObject aObject in showdownAudioList)
         {
             if (aObject != null && aObject.name == "audio_sfx_showdown_" + audioName && soundFlag == 1)
@@ -883,15 +892,19 @@ public class AudioController : MonoBehaviour
         int soundFlag = PlayerPrefs.GetInt("soundOnOff", 1);
         if (soundFlag == 1)
         {
-            // A new loop is spawned when this id is new or when the shared loop is not running. An
+            // The id is added when it is new or when the shared loop is not running, and a new loop
+            // is spawned only in the latter case. An
             // id can therefore enter the list more than once.
             if (!stationMaintenanceIdList.Contains(sId) || stationMaintenanceLoop == null || !stationMaintenanceLoop.GetComponent<AudioSource>().isPlaying)
             {
-                stationMaintenanceLoop = commonScreenObject.createAudioPrefabs("audio_sfx_stationMaintenance");
+                if (stationMaintenanceLoop == null || !stationMaintenanceLoop.GetComponent<AudioSource>().isPlaying)
+                {
+                    stationMaintenanceLoop = commonScreenObject.createAudioPrefabs("audio_sfx_stationMaintenance");
+                    AudioSource loopSource = stationMaintenanceLoop.GetComponent<AudioSource>();
+                    loopSource.loop = true;
+                    loopSource.Play();
+                }
                 stationMaintenanceIdList.Add(sId);
-                AudioSource loopSource = stationMaintenanceLoop.GetComponent<AudioSource>();
-                loopSource.loop = true;
-                loopSource.Play();
             }
             destroyAllEffect();
         }
