@@ -465,6 +465,7 @@ public class CharacterController : MonoBehaviour {
 		bodyCamera.Render();
 		RenderTexture.active = rt;
 		screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
+		screenShot.Apply();
 		
 
 		bodyCamera.targetTexture = oldRT;

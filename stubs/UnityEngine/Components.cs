@@ -152,6 +152,10 @@ namespace UnityEngine {
 		public void ReadPixels(Rect source, int destX, int destY) {
 		}
 
+		// Nothing is drawn, so there is nothing to upload.
+		public void Apply() {
+		}
+
 		// Nothing is drawn, so the renderer's blank placeholder: a black RGB PNG of the texture's size.
 		public byte[] EncodeToPNG() {
 			MemoryStream pixels = new MemoryStream();
