@@ -370,7 +370,8 @@ public class CharacterModelScript : MonoBehaviour {
 			float y = Mathf.SmoothDampAngle(startRot.y, endRot.y, ref yVel, duration);
 			float z = Mathf.SmoothDampAngle(startRot.z, endRot.z, ref zVel, duration);
 			
-			gameObject.transform.localRotation = Quaternion.Euler(xVel, yVel, zVel);
+			startRot = new Vector3(x, y, z);
+			gameObject.transform.localRotation = Quaternion.Euler(startRot);
 			
 			timer += 0.01f;
 			yield return new WaitForSeconds(.01f);
