@@ -236,6 +236,7 @@ public static class CommonAPI {
 
     public static List<int> getWeightedRandomIndexList(List<float> weightList, int selectNum) {
         List<int> selectedIndices = new List<int>();
+        selectNum = Math.Min (selectNum, weightList.Count (w => w > 0));
         while (selectNum > 0 && weightList.Count > 0) {
 			float weightSum = weightList.Sum ();
 			if (weightSum > 0) {
@@ -286,6 +287,7 @@ public static class CommonAPI {
 
     public static List<int> getWeightedRandomIndexList(List<int> weightList, int selectNum) {
         List<int> selectedIndices = new List<int>();
+        selectNum = Math.Min (selectNum, weightList.Count (w => w > 0));
         while (selectNum > 0 && weightList.Count > 0) {
 			int weightSum = weightList.Sum ();
 			if (weightSum > 0) {
@@ -1009,7 +1011,7 @@ public static class CommonAPI {
 		string listString = string.Empty;
 		int currNum = aList.Count;
 		foreach (float item in aList) {
-			listString += item.ToString();
+			listString += item.ToString(CultureInfo.InvariantCulture);
 			if (currNum != 1) {
 				listString += "@";
 			}
@@ -1352,7 +1354,7 @@ public static class CommonAPI {
 		string fontName = string.Empty;
 		string fontPath = string.Empty;
 		for (int i = 0; i < lblList.Count; ++i) {
-			if (lblList [i].bitmapFont != null) {
+			if (languagePath != string.Empty && lblList [i].bitmapFont != null) {
 				fontName = lblList [i].bitmapFont.name.Split (new char[]{ ' ' })[0].Replace (languagePath.Split('/')[2], string.Empty);
 				// Adjust position offset for outline fonts in SimChinese and TradChinese
 				if (Constants.LANGUAGE == LanguageType.kLanguageTypeTradChinese || Constants.LANGUAGE == LanguageType.kLanguageTypeSimChinese) {
@@ -1372,7 +1374,7 @@ public static class CommonAPI {
 				if(replaceFont == null) {
 					Debug.LogError ("bitmap font not found: "+ fontPath);
 				}
-			} else if (lblList [i].trueTypeFont != null) {
+			} else if (languagePath != string.Empty && lblList [i].trueTypeFont != null) {
 				fontName = lblList [i].trueTypeFont.name.Split (new char[]{ ' ' })[0].Replace (languagePath.Split('/')[2], string.Empty);
 				fontPath = languagePath + fontName;
 				Font replaceFont = Resources.Load (fontPath, typeof(Font)) as Font;
