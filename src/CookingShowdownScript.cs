@@ -1505,6 +1505,7 @@ public class CookingShowdownScript : MonoBehaviour {
 		GameObject batModel = commonScreenObject.findChild(currSlideObj, "Minigame_model").gameObject;
 		
 		minigameScore = 0;
+		minigamePenalty = 0;
 		float minigameTimer = 0f;
 		actionTimer = UnityEngine.Random.Range(1.0f, 2.0f);
 		isMinigameAction = false;
@@ -2003,11 +2004,11 @@ public class CookingShowdownScript : MonoBehaviour {
 						chunkDisplayChar++;
 					}
 					// NGUI markup such as "[c][FF4842]" is stepped over whole, so the alpha tag is
-					// never inserted inside a tag. This relies on every "[" having a matching "]".
+					// never inserted inside a tag.
 					while (chunkDisplayChar < displayLineText.Length && displayLineText[chunkDisplayChar].ToString() == "[") {
 						//skip string replace chunks
 						string skipTextCharString = "";
-						while (skipTextCharString != "]"){
+						while (chunkDisplayChar < displayLineText.Length && skipTextCharString != "]"){
 							skipTextCharString = displayLineText[chunkDisplayChar].ToString();
 							chunkDisplayChar++;
 						}
