@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Runs the ending: ending picture and text first, then after a delay the credits roll with a
@@ -15,10 +16,10 @@ public class CreditsScript : MonoBehaviour {
 	private AudioController audioController;
 	private SteamStatsAndAchievements steamStatsController;
 
-	private UnityEngine.Object creditsSectionNameObj;
-	private UnityEngine.Object creditsTitleObj;
-	private UnityEngine.Object creditsTextObj;
-	private UnityEngine.Object creditsEndObj;
+	private Object creditsSectionNameObj;
+	private Object creditsTitleObj;
+	private Object creditsTextObj;
+	private Object creditsEndObj;
 
 	private List<CutsceneModel> cutsceneModelList;
 	private List<ModelAnim> animList;
