@@ -194,7 +194,6 @@ public class Facility {
 	}
 
 	public void addChoiceEventEffect(Hashtable aEffect) {
-		choiceEventEffectList = new List<Hashtable>();
 		choiceEventEffectList.Add(aEffect);
 	}
 

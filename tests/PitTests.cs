@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -167,6 +168,12 @@ public class PitTests {
 	public void choiceEventOnOpeningThePitLeavesItsEffect() {
 		using (GameRun run = toLevel("105")) {
 			PlayerV3 player = run.game.getPlayer();
+			// An effect already held stays beside the new one.
+			Hashtable held = new Hashtable() { { "type", "STATION_QUALITY_UP" }, { "mult", "0" }, { "count", "5" } };
+			player.getFacilityByFacilityType(FacilityType.Range).addChoiceEventEffect(held);
+			for (int i = 1; i <= 5; i++) {
+				station(i).addChoiceEventEffect(held);
+			}
 			string choice = run.run("click StationObj_1 ProtoV3ClickScript", "wait 1", "show ChoiceEventObj");
 			Assert.Equal(GameState.Choice, run.hellGate.getGameState());
 			Assert.Contains("Choice2_button: No", choice);
@@ -174,14 +181,16 @@ public class PitTests {
 			Assert.Contains("ChoiceEvent_title: Result", result);
 			int effects = player.getFacilityByFacilityType(FacilityType.Range).getChoiceEventEffectList().Count
 				+ player.getFacilityByFacilityType(FacilityType.Laboratory).getChoiceEventEffectList().Count;
+			Assert.Contains(held, player.getFacilityByFacilityType(FacilityType.Range).getChoiceEventEffectList());
 			for (int i = 1; i <= 5; i++) {
+				Assert.Contains(held, station(i).getChoiceEventEffectList());
 				effects += station(i).getChoiceEventEffectList().Count;
 				// Each station the effect lands on is named in its own line.
-				if (station(i).getChoiceEventEffectList().Count > 0) {
+				if (station(i).getChoiceEventEffectList().Count > 1) {
 					Assert.Contains(station(i).getName() + ":", result);
 				}
 			}
-			Assert.True(effects > 0, result);
+			Assert.True(effects > 6, result);
 			run.run("click ChoiceEventObj/ChoiceEvent_result/ChoiceContinue_button ProtoV3ClickScript", "wait 1");
 			Assert.Null(GameObject.Find("ChoiceEventObj"));
 			Assert.Equal(GameState.Sort, run.hellGate.getGameState());
