@@ -76,8 +76,8 @@ public class GameV3 : MonoBehaviour {
 					} else {
 						int amt = 0;
 						foreach (DeityV3 d in gameData.getDeityList()) {
-							// Deity "705" is left out of this baseline sum, but the sums in
-							// checkObjectiveComplete and getObjectiveCurrentCount include it.
+							// Deity "705" is left out of this baseline sum, as it is of the sums in
+							// checkObjectiveComplete and getObjectiveCurrentCount.
 							if (d.getRefId () == "705") {
 								continue;
 							}
@@ -146,6 +146,9 @@ public class GameV3 : MonoBehaviour {
 				} else {
 					int amt = 0;
 					foreach (DeityV3 d in gameData.getDeityList()) {
+						if (d.getRefId () == "705") {
+							continue;
+						}
 						amt += d.getCompletedOrderCount ();
 					}
 					if ((amt - initCount) >= reqCount) {
@@ -224,6 +227,9 @@ public class GameV3 : MonoBehaviour {
 				} else {
 					int amt = 0;
 					foreach (DeityV3 d in gameData.getDeityList()) {
+						if (d.getRefId () == "705") {
+							continue;
+						}
 						amt += d.getCompletedOrderCount ();
 					}
 					count = amt;
