@@ -342,7 +342,7 @@ public class GeneralWarningPopupController : MonoBehaviour {
                     title.text = gameData.getTextByRefId("warningMessage01");
 
                     // Set message
-                    messageText = gameData.getTextByRefId("namingPopupUnallowedWord");
+                    messageText = gameData.getTextByRefId("cancelBuffDebuffWarningText");
                     message.text = messageText;
 
                     // Buttons
