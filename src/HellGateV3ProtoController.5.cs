@@ -335,7 +335,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 				infoRootScript.clearCurrentSinner();
 				// The forced next sinner only reaches tryOpenPit here; a forced sinner also skips
 				// the random choice event there.
-				tryOpenPit(false, aForceNextSinner);
+				tryOpenPit(shownEvent, aForceNextSinner);
 			} else {
 				CommonAPI.debug("PIT EMPTY");
 				infoRootScript.closeInfoWindow();
@@ -440,6 +440,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 				infoRootScript.clearCurrentSinner();
 				setGameState(GameState.Idle, true);
 			}
+			setGameState(GameState.Popup, false);
 			updateGameState();
 			return;
 		}
