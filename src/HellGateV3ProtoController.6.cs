@@ -438,7 +438,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
 
                     UILabel placedLabel = itemObj.GetComponent<UILabel>();
                     UIInput placedLabelInput = itemObj.GetComponent<UIInput>();
-                    string[] textProps = itemValue.Split(inSeparator, System.StringSplitOptions.RemoveEmptyEntries);
+                    string[] textProps = itemValue.Split(inSeparator, System.StringSplitOptions.None);
                     placedLabel.text = textProps[0];
                     placedLabelInput.value = textProps[0];
                     
