@@ -177,8 +177,8 @@ public class HudTimerController: MonoBehaviour
             this.phaseNeedleRoot.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -phaseAngle));
             this.shadowNeedle.transform.localRotation = this.phaseNeedleRoot.transform.localRotation;
 
-            // The overlay shrinks as the needle turns, read back from the needle's rotation.
-            this.timerOverlay.fillAmount = 1f - (this.phaseNeedleRoot.transform.localRotation.eulerAngles.z / 360f);
+            // The overlay shrinks as the needle turns, taken from the needle's angle.
+            this.timerOverlay.fillAmount = 1f - (phaseAngle / 360f);
         }
     }
 
