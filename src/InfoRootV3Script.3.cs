@@ -247,10 +247,9 @@ public partial class InfoRootV3Script : MonoBehaviour {
 			int highCount = displayDish.getIngredientQualityCount(IngredientQuality.High);
 			int midCount = displayDish.getIngredientQualityCount(IngredientQuality.Mid);
 			int lowCount = displayDish.getIngredientQualityCount(IngredientQuality.Low);
-			// The quality adjustment starts again from the unadjusted recipe time, not from the
-			// primary-weighted base, so a dish with any quality counts skips the primary surcharge
-			// entirely.
-			researchTime = displayRecipe.getResearchTime();
+			// The quality adjustment starts from the primary-weighted base, so the primary
+			// surcharge stays in the final time.
+			researchTime = baseResearchTime;
 			
 			// With no quality counts at all, the primary-weighted base is used as the research
 			// time.
@@ -283,9 +282,8 @@ public partial class InfoRootV3Script : MonoBehaviour {
 			
 			durationLabel.text = researchTime.ToString();
 
-			// The shown bonus is the final time minus the primary-weighted base, so when quality
-			// counts exist the primary surcharge appears as a saving: base 14, final 10 shows
-			// (-4).
+			// The shown bonus is the final time minus the primary-weighted base, so it holds only
+			// the quality and facility changes: base 14 with 2 high and 0 low shows (-6).
 			changeValue = researchTime - baseResearchTime;
 
 			timeBonusLabel.gameObject.SetActive(true);
@@ -374,7 +372,7 @@ public partial class InfoRootV3Script : MonoBehaviour {
 		int highCount = displayDish.getIngredientQualityCount(IngredientQuality.High);
 		int midCount = displayDish.getIngredientQualityCount(IngredientQuality.Mid);
 		int lowCount = displayDish.getIngredientQualityCount(IngredientQuality.Low);
-		researchTime = displayRecipe.getResearchTime();
+		researchTime = baseResearchTime;
 		
 		if (highCount == midCount && midCount == lowCount && lowCount == 0) {
 			researchTime = baseResearchTime;
@@ -543,10 +541,11 @@ public partial class InfoRootV3Script : MonoBehaviour {
 				PlayBaaleyParticles ();
 			}
 			else {
-				// The remainder fill always resets barAnim, so favor arriving after this point
-				// starts a new coroutine.
-				yield return StartCoroutine (PlayBaaleyMeterAnim (baaleyMeter, barRemainder, animSpeed, true));
+				// The remainder fill is held in barAnim until it ends, so favor arriving during it
+				// joins this loop; favor arriving after it starts a new coroutine.
+				float remainderTarget = barRemainder;
 				barRemainder = 0;
+				yield return barAnim = StartCoroutine (PlayBaaleyMeterAnim (baaleyMeter, remainderTarget, animSpeed, true));
 			}
 		}
 	}

@@ -80,12 +80,13 @@ public class KitchenTests {
 			PlayerV3 player = run.game.getPlayer();
 			string lab = run.run("show " + RESEARCH);
 			Assert.Contains("Name_base/DishName: Brimstone Stew", lab);
-			// 20 turns, two High ingredients cut 40%.
-			Assert.Contains("Duration: 12", lab);
+			// 20 turns, 20% more for each of the two primaries: 28; two High ingredients cut 40%.
+			Assert.Contains("Duration: 16", lab);
+			Assert.Contains("TimeBonus: (-12 )", lab);
 			run.run("click " + RESEARCH + "Kitchen_button ProtoV3ClickScript");
 			Assert.Equal("20001", player.getCurrentResearch().getRecipeRefId());
 			Assert.Equal(0, player.getPlayerIngredientCount("30201", IngredientQuality.None));
-			run.run("wait 13");
+			run.run("wait 17");
 			Assert.True(player.getRecipeByRefId("20001").checkIsResearched());
 			Assert.Equal("", player.getCurrentResearch().getRecipeRefId());
 			Assert.Contains("DishName: Brimstone Stew", run.run(STOVE, "click " + SIDE + "KitchenObj/SideMenu_Top_bg/KitchenItem_5 ProtoV3ClickScript", "show " + KITCHEN));
