@@ -333,6 +333,7 @@ public partial class InfoRootV3Script : MonoBehaviour
 			// Turns the 0-based displayIndex back into a 1-based slot on its page. Example: index
 			// 10 with 8 per page gives slot 3.
 			int aIndex = num % pageItemNum + 1;
+			listPage = num / pageItemNum + 1;
 			if (currDisplay == "TRIBUTE")
 			{
 				// Clears any dish highlight left over from a topping that was picked earlier.
