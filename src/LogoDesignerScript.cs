@@ -124,7 +124,7 @@ public class LogoDesignerScript : MonoBehaviour {
 		itemList = player.getLogoParts();
 		// Rounded up so a partly filled last page still counts. Example: 25 parts at 12 per page
 		// give 3 pages.
-		maxPages = Mathf.CeilToInt((float)itemList.Count / (float)itemsPerPage);
+		maxPages = Mathf.CeilToInt((float)(itemList.Count + 2) / (float)itemsPerPage);
 		
 		SetPage(1);
 		hellGateProto.LoadLogoDesign(logoCanvas, false, 280, null);
@@ -225,7 +225,7 @@ public class LogoDesignerScript : MonoBehaviour {
 		currPage = newPage ;
 		
 		int itemBase = itemsPerPage * (currPage - 1);
-        itemIndexOffset = 0;
+        itemIndexOffset = (currPage > 1) ? 2 : 0;
         int itemIndex = 0;
         for (int i = 0; i < itemsPerPage; i++)
 		{
@@ -550,8 +550,8 @@ public class LogoDesignerScript : MonoBehaviour {
             // page.
             int itemIndex = CommonAPI.parseInt(clickObj.name.Split('_')[1]);
             // Page 1 shows the two text tiles in its first two slots, so itemIndexOffset (2 on
-            // page 1, 0 elsewhere) shifts the tile number back onto itemList. Example: page 1,
-            // tile LogoItem_5 gives 0 + 4 - 2 = 2; page 2, tile LogoItem_1 gives 12 + 0 - 0 = 12.
+            // every page) shifts the tile number back onto itemList. Example: page 1,
+            // tile LogoItem_5 gives 0 + 4 - 2 = 2; page 2, tile LogoItem_1 gives 12 + 0 - 2 = 10.
             int itemPos = ((currPage - 1) * itemsPerPage) + (itemIndex - 1) - itemIndexOffset;
 
 			itemNameIndex++;
