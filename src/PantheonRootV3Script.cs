@@ -890,11 +890,11 @@ public class PantheonRootV3Script : MonoBehaviour {
 	}
 
 	private void updateExpBarDisplay(UISprite barSprite, DeityV3 deity) {
-		float improvement = gameData.getExpPercentage(deity.getExp(), deity.getDeityLevelSetId());
-		// Exp percentage is on a 0 to 100 scale while fillAmount is 0 to 1; it is compared and
-		// assigned raw here but divided by 100 only in the animated path.
+		float improvement = gameData.getExpPercentage(deity.getExp(), deity.getDeityLevelSetId()) / 100f;
+		// Exp percentage is on a 0 to 100 scale while fillAmount is 0 to 1; it is divided by
+		// 100 before it is compared or assigned.
 		if(improvement > barSprite.fillAmount) {
-			StartCoroutine(fillBarDisplay(barSprite, improvement / 100f, 1f));
+			StartCoroutine(fillBarDisplay(barSprite, improvement, 1f));
 		}else{
 			barSprite.fillAmount = improvement;
 		}
