@@ -130,10 +130,15 @@ public class StarchShopScript : MonoBehaviour
 			num = CommonAPI.parseInt(clickObj.transform.parent.name.Split('_')[1]);
 			num2 = getPageFirstIndex(currPage);
 			firstIndex = num2 + num;
+			StarchItem buyItem = gameData.getStarchItemListByType(tabTypeList[currTabIndex], player.getCurrentLevel().getLevelIndex())[firstIndex];
+			bool buyItemWasNew = buyItem.checkIsNew();
 			// Selection must happen before buying because buyCurrentItem acts on currDisplayIndex.
 			selectCurrentItem(firstIndex);
+			buyItem.setIsNew(buyItemWasNew);
 			buyCurrentItem();
-			// buyCurrentItem already refreshes the page; this second refresh repeats it.
+			buyItem.setIsNew(false);
+			// buyCurrentItem already refreshes the page; this second refresh redraws it once the
+			// new flag is cleared.
 			updatePageList(false);
 			break;
 		case "ShopPrev_button":
