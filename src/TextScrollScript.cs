@@ -16,6 +16,7 @@ public class TextScrollScript : MonoBehaviour {
 	bool isScrolling;
 	bool isPaused;
 	bool isForceCancel;
+	bool isRestartPending;
 
 	void Awake () {
 
@@ -34,6 +35,8 @@ public class TextScrollScript : MonoBehaviour {
 		scrollList.Add (aText);
 		if (!isScrolling) {
 			StartCoroutine(showScrollText());
+		} else if (isForceCancel) {
+			isRestartPending = true;
 		}
 	}
 
@@ -71,6 +74,10 @@ public class TextScrollScript : MonoBehaviour {
 		isScrolling = false;
 		// The cancel flag is reset here so later additions can scroll again.
 		isForceCancel = false;
+		if (isRestartPending) {
+			isRestartPending = false;
+			StartCoroutine(showScrollText());
+		}
 	}
 
 	public void pauseText(bool hideDisplay) {
