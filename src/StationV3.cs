@@ -723,8 +723,6 @@ public class StationV3 {
     }
 
     public void addChoiceEventEffect(Hashtable aEffect) {
-        // Replaces the whole list, so a station holds at most one effect added this way.
-        this.choiceEventEffectList = new List<Hashtable>();
         this.choiceEventEffectList.Add(aEffect);
     }
 
