@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
+using System.Globalization;
 
 public class DynamicDataController : MonoBehaviour 
 {
@@ -154,7 +155,7 @@ public class DynamicDataController : MonoBehaviour
 			dynPlayer.sinnerEyeIndex = aSinner.getEyeIndex().ToString();
 			dynPlayer.mouthIndex = aSinner.getMouthIndex().ToString();
 			dynPlayer.faceHairIndex = aSinner.getFaceHairIndex().ToString();
-			dynPlayer.sinnerDirt = aSinner.getDirt().ToString();
+			dynPlayer.sinnerDirt = aSinner.getDirt().ToString(CultureInfo.InvariantCulture);
 			dynPlayer.sinnerCrimeList = aSinner.getCrimeListString();
 			dynPlayer.choiceEventCooldown = player.getChoiceEventCooldown().ToString();
 			dynPlayer.viewedShopItemList = CommonAPI.convertListStringToString(player.getViewedShopItemList());
@@ -276,7 +277,7 @@ public class DynamicDataController : MonoBehaviour
 				dStation.currentDurability = aStation.getDurability().ToString();
 				dStation.underMaintenance = aStation.checkUnderMaintenance().ToString();
 				dStation.durabilityBonus = aStation.getDurabilityBonus().ToString();
-				dStation.buildRealTimeDiscount = aStation.getBuildRealTimeDiscount().ToString();
+				dStation.buildRealTimeDiscount = aStation.getBuildRealTimeDiscount().ToString(CultureInfo.InvariantCulture);
 				dStation.moduleRefId = aStation.getStationModule().getStarchItemRefId();
 				dStation.moduleLifeSpan = aStation.getModuleLifespan().ToString();
 				
@@ -467,7 +468,7 @@ public class DynamicDataController : MonoBehaviour
 					dSinner.sinnerEyeIndex = aStation.getEyeIndex().ToString();
 					dSinner.mouthIndex = aStation.getMouthIndex().ToString();
 					dSinner.faceHairIndex = aStation.getFaceHairIndex().ToString();
-					dSinner.sinnerDirt = aStation.getDirt().ToString();
+					dSinner.sinnerDirt = aStation.getDirt().ToString(CultureInfo.InvariantCulture);
 					dSinner.sinnerCrimeList = aStation.getCrimeListString();
 					dSinner.sinnerAssignedStation = aStation.getStationId();
 					
@@ -495,7 +496,7 @@ public class DynamicDataController : MonoBehaviour
 				dDebugSinner.sinnerEyeIndex = debugSinner.getEyeIndex().ToString();
 				dDebugSinner.mouthIndex = debugSinner.getMouthIndex().ToString();
 				dDebugSinner.faceHairIndex = debugSinner.getFaceHairIndex().ToString();
-				dDebugSinner.sinnerDirt = debugSinner.getDirt().ToString();
+				dDebugSinner.sinnerDirt = debugSinner.getDirt().ToString(CultureInfo.InvariantCulture);
 				dDebugSinner.sinnerCrimeList = debugSinner.getCrimeListString();
 				dDebugSinner.sinnerAssignedStation = "999";
 				dynSinnerList.Add(dDebugSinner);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial class HellGateV3ProtoController : MonoBehaviour {
 
@@ -283,8 +284,8 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
         //Background
         Color canvasColor = canvas.GetComponent<UIWidget>().color;
         tempLogoDesign.Add("background" + separator + "null" + separator
-                           + canvasColor.r + inSeparator
-                           + canvasColor.g + inSeparator + canvasColor.b);
+                           + canvasColor.r.ToString(CultureInfo.InvariantCulture) + inSeparator
+                           + canvasColor.g.ToString(CultureInfo.InvariantCulture) + inSeparator + canvasColor.b.ToString(CultureInfo.InvariantCulture));
 
         //Stickers/Text Items
         Transform item;
@@ -334,11 +335,11 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
             //Set Values
             itemColor = item.GetComponent<UIWidget>().color;
             // Only the x scale is saved, so the loader applies the same scale on all three axes.
-            tempLogoDesignString = itemType + separator + itemValue + separator + item.localPosition.x
-                            + inSeparator + item.localPosition.y + inSeparator
-                            + item.localEulerAngles.z + inSeparator
-                            + item.localScale.x + inSeparator + itemColor.r
-                            + inSeparator + itemColor.g + inSeparator + itemColor.b;
+            tempLogoDesignString = itemType + separator + itemValue + separator + item.localPosition.x.ToString(CultureInfo.InvariantCulture)
+                            + inSeparator + item.localPosition.y.ToString(CultureInfo.InvariantCulture) + inSeparator
+                            + item.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + inSeparator
+                            + item.localScale.x.ToString(CultureInfo.InvariantCulture) + inSeparator + itemColor.r.ToString(CultureInfo.InvariantCulture)
+                            + inSeparator + itemColor.g.ToString(CultureInfo.InvariantCulture) + inSeparator + itemColor.b.ToString(CultureInfo.InvariantCulture);
             tempLogoDesign.Add(tempLogoDesignString);
         }
 

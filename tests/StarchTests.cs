@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -175,8 +176,12 @@ public class StarchTests {
 			Assert.False(GameObject.Find(LOGO + "LogoSave_button").GetComponent<UIButton>().isEnabled);
 			Assert.Empty(player.getLogoDesign().FindAll(s => s.StartsWith("image")));
 
+			// Saved on a system that writes decimals with a comma.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			run.run("type " + CANVAS + "/LogoPlacedText_3 Hot Pot", "click " + CANVAS + "/LogoPlacedText_3 LogoDesignClickScript",
 				"click " + LOGO + "LogoSave_button LogoDesignClickScript", "wait 1");
+			CultureInfo.CurrentCulture = culture;
 			Assert.Null(GameObject.Find("LogoDesignObj"));
 			string[] image = player.getLogoDesign().Find(s => s.StartsWith("image~logo-pan~")).Split('~')[2].Split('#');
 			// Moved off the centre, turned 45 degrees right, at the largest scale, in red.
