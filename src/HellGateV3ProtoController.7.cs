@@ -271,22 +271,22 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
         StartCoroutine(animateStat(commonScreenObject.findChild(statRoot, "StatStarch_title/StatStarch_label").GetComponent<UILabel>(), starchGain, "+"));
 
         UISprite stamp = commonScreenObject.findChild(resultObj, "Result_bg/Complete_stamp").GetComponent<UISprite>();
-        bool enableContinue = true;
-        bool enableComplete = false;
+        bool enableComplete = true;
+        bool enableContinue = false;
         bool enableMenu = false;
         continueObjectiveButton.isEnabled = false;
         continueButton.isEnabled = false;
         mainMenuButton.gameObject.SetActive(false);
         audioController.fadeoutBGM(0f);        
         // With an empty objective id, no time passes on the objective and no stamp is shown.
-        // Continue stays on and the others stay off.
+        // The complete-objective button stays on and the others stay off.
         if (objective.getObjectiveRefId() != string.Empty) {
             // The returned flag decides the failure outcome. Without it, an incomplete objective
-            // ends the game; with it, the complete-objective path is offered instead.
+            // ends the game; with it, the continue button is offered instead.
             bool hasinsurance = player.passTimeOnMainObjective();
             continueButton.GetComponentInChildren<UILabel>().text = gameData.getTextByRefId("dailyReportUI010");
             if (!game.checkObjectiveComplete(objective)) {
-                enableContinue = false;
+                enableComplete = false;
                 if (!hasinsurance) {
                     setGameState(GameState.GameOver, true);
                     stamp.spriteName = "dayend-gameover";
@@ -298,15 +298,15 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
                     audioController.playObjectiveGameOverAudio();
                     commonScreenObject.playTween(stamp.GetComponent<TweenAlpha>());
                     commonScreenObject.playTween(stamp.GetComponent<TweenScale>());
-                    enableComplete = false;
+                    enableContinue = false;
                     enableMenu = true;
                 } else {
                     stamp.alpha = 0f;
                     audioController.playStageEndAudio();
-                    enableComplete = true;
+                    enableContinue = true;
                 }
             } else {
-                enableContinue = true;
+                enableComplete = true;
                 stamp.spriteName = "dayend-complete";
                 stamp.GetComponentInChildren<UILabel>().text = CommonAPI.toUpper(gameData.getTextByRefId("complete"));
                 chromaController.loopChromaAnim("Fanfare", false);
@@ -315,21 +315,19 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
                 continueObjectiveButton.GetComponentInChildren<UILabel>().text = gameData.getTextByRefId("dailyReportUI011");
                 audioController.playObjectiveCompleteAudio();
                 // With no flag, the reward sprite is hidden and the label is widened and centred,
-                // and the complete-objective button stays disabled.
+                // and the continue button stays disabled.
                 if (!hasinsurance) {
                     commonScreenObject.findChild(continueObjectiveButton.gameObject, "CompleteObjective_reward").GetComponent<UISprite>().alpha = 0f;
                     UILabel completeLabel = commonScreenObject.findChild(continueObjectiveButton.gameObject, "CompleteObjective_label").GetComponent<UILabel>();
                     completeLabel.width = 200;
                     completeLabel.transform.localPosition = new Vector3(0f, completeLabel.transform.localPosition.y, completeLabel.transform.localPosition.z);
-                    enableComplete = false;
+                    enableContinue = false;
                 } else {
-                    enableComplete = true;
+                    enableContinue = true;
                 }  
             }
         } 
-        // The first two arguments are swapped relative to the parameter names. enableComplete
-        // lands in showContinue and enableContinue in showComplete.
-        StartCoroutine(showResultButtons(enableComplete, enableContinue, enableMenu, continueButton, continueObjectiveButton, mainMenuButton));
+        StartCoroutine(showResultButtons(enableContinue, enableComplete, enableMenu, continueButton, continueObjectiveButton, mainMenuButton));
     }
 
     /// <summary>
