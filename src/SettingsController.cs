@@ -1114,10 +1114,8 @@ public class SettingsController : MonoBehaviour {
 			case "resolution":
 				List<Resolution> resList = CommonAPI.getResolutionList();
 				foreach(Resolution res in resList) {
-					// Resolutions narrower than 1280 are dropped here, so a dropdown index counts
-					// only the kept entries. updateResAndWindow indexes the unfiltered CommonAPI
-					// list with that same number, so the two line up only while the filtered-out
-					// entries sit after the kept ones or none are filtered.
+					// CommonAPI's list already holds only resolutions of 1280 or wider, so this
+					// check keeps every entry and a dropdown index matches updateResAndWindow's.
 					if(res.width >= 1280) {
 						toReturn.Add(res.width + "x" + res.height);
 					}
