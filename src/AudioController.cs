@@ -893,8 +893,7 @@ public class AudioController : MonoBehaviour
         if (soundFlag == 1)
         {
             // The id is added when it is new or when the shared loop is not running, and a new loop
-            // is spawned only in the latter case. An
-            // id can therefore enter the list more than once.
+            // is spawned only in the latter case. An id can therefore enter the list more than once.
             if (!stationMaintenanceIdList.Contains(sId) || stationMaintenanceLoop == null || !stationMaintenanceLoop.GetComponent<AudioSource>().isPlaying)
             {
                 if (stationMaintenanceLoop == null || !stationMaintenanceLoop.GetComponent<AudioSource>().isPlaying)
