@@ -70,36 +70,36 @@ public class StartInputPopupScript : MonoBehaviour
 	/// </summary>
 	public string inputValidation(UIInput inputField)
 	{
-		string text = inputField.label.text;
-		if (text == string.Empty)
+		string inputText = inputField.label.text;
+		if (inputText == string.Empty)
 		{
-			text = inputField.defaultText;
+			inputText = inputField.defaultText;
 		}
-		string text2 = text.Trim();
-		bool flag = !text2.Trim().Contains("\\");
-		flag &= !text2.Trim().Contains("[");
-		flag &= !text2.Trim().Contains("]");
-		flag &= !text2.Trim().Contains("(");
-		flag &= !text2.Trim().Contains(")");
-		flag &= !text2.Trim().Contains("\"");
-		flag &= !text2.Trim().Contains("'");
-		flag &= !text2.Trim().Contains("<");
-		flag &= !text2.Trim().Contains(">");
-		flag &= !text2.Trim().Contains("#");
-		flag &= !text2.Trim().Contains(",");
-		flag &= !text2.Trim().Contains(";");
-		flag &= !text2.Trim().Contains("|");
-		flag &= !text2.Trim().Contains("{");
-		flag &= !text2.Trim().Contains("}");
-		flag &= !text2.Trim().Contains("/");
-		flag &= !text2.Trim().Contains("+");
+		string trimmedText = inputText.Trim();
+		bool hasNoInvalidChars = !trimmedText.Trim().Contains("\\");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("[");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("]");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("(");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains(")");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("\"");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("'");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("<");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains(">");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("#");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains(",");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains(";");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("|");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("{");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("}");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("/");
+		hasNoInvalidChars &= !trimmedText.Trim().Contains("+");
 		// The empty check runs after the character checks but takes priority, so a blank name
 		// reports "EMPTY" and not "FAIL".
-		if (text2.Length == 0)
+		if (trimmedText.Length == 0)
 		{
 			return "EMPTY";
 		}
-		if (flag)
+		if (hasNoInvalidChars)
 		{
 			return "PASS";
 		}
@@ -108,28 +108,28 @@ public class StartInputPopupScript : MonoBehaviour
 
 	public void checkInput()
 	{
-		UILabel component = commonScreenObject.findChild(nameInput.gameObject, "warningText").GetComponent<UILabel>();
-		string text = inputValidation(nameInput);
-		UILabel component2 = commonScreenObject.findChild(restaurantInput.gameObject, "warningText").GetComponent<UILabel>();
-		string text2 = inputValidation(restaurantInput);
+		UILabel nameWarningLabel = commonScreenObject.findChild(nameInput.gameObject, "warningText").GetComponent<UILabel>();
+		string nameValidation = inputValidation(nameInput);
+		UILabel restaurantWarningLabel = commonScreenObject.findChild(restaurantInput.gameObject, "warningText").GetComponent<UILabel>();
+		string restaurantValidation = inputValidation(restaurantInput);
 		// A blank field shows no warning but still keeps the confirm button disabled below.
-		if (text == "EMPTY" || text == "PASS")
+		if (nameValidation == "EMPTY" || nameValidation == "PASS")
 		{
-			component.text = string.Empty;
+			nameWarningLabel.text = string.Empty;
 		}
 		else
 		{
-			component.text = gameData.getTextByRefId("namingPopupWarning");
+			nameWarningLabel.text = gameData.getTextByRefId("namingPopupWarning");
 		}
-		if (text2 == "EMPTY" || text2 == "PASS")
+		if (restaurantValidation == "EMPTY" || restaurantValidation == "PASS")
 		{
-			component2.text = string.Empty;
+			restaurantWarningLabel.text = string.Empty;
 		}
 		else
 		{
-			component2.text = gameData.getTextByRefId("namingPopupWarning");
+			restaurantWarningLabel.text = gameData.getTextByRefId("namingPopupWarning");
 		}
-		if (text == "PASS" && text2 == "PASS")
+		if (nameValidation == "PASS" && restaurantValidation == "PASS")
 		{
 			confirmButton.isEnabled = true;
 		}
@@ -141,11 +141,11 @@ public class StartInputPopupScript : MonoBehaviour
 
 	public void ProcessConfirmation()
 	{
-		string text = inputValidation(nameInput);
-		string text2 = inputValidation(restaurantInput);
+		string nameValidation = inputValidation(nameInput);
+		string restaurantValidation = inputValidation(restaurantInput);
 		// Validation is repeated here so the names are saved only if both still pass when
 		// confirmed.
-		if (text == "PASS" && text2 == "PASS")
+		if (nameValidation == "PASS" && restaurantValidation == "PASS")
 		{
 			audioController.playClickAudio();
 			// The trimmed label text is saved, not the default fallback used during validation.
@@ -190,8 +190,8 @@ public class StartInputPopupScript : MonoBehaviour
 			case "playerName_InputField":
 			case "restaurantName_InputField":
 			{
-				TweenAlpha component = commonScreenObject.findChild(clickObj, "inputField_overlay").GetComponent<TweenAlpha>();
-				commonScreenObject.tweenAlpha(component, 0f, 0.25f, 0.25f, 0f, UITweener.Style.Once);
+				TweenAlpha inputOverlay = commonScreenObject.findChild(clickObj, "inputField_overlay").GetComponent<TweenAlpha>();
+				commonScreenObject.tweenAlpha(inputOverlay, 0f, 0.25f, 0.25f, 0f, UITweener.Style.Once);
 				break;
 			}
 			}
@@ -205,8 +205,8 @@ public class StartInputPopupScript : MonoBehaviour
 		case "playerName_InputField":
 		case "restaurantName_InputField":
 		{
-			TweenAlpha component2 = commonScreenObject.findChild(clickObj, "inputField_overlay").GetComponent<TweenAlpha>();
-			commonScreenObject.tweenAlpha(component2, 0.25f, 0f, 0.25f, 0f, UITweener.Style.Once);
+			TweenAlpha inputOverlay = commonScreenObject.findChild(clickObj, "inputField_overlay").GetComponent<TweenAlpha>();
+			commonScreenObject.tweenAlpha(inputOverlay, 0.25f, 0f, 0.25f, 0f, UITweener.Style.Once);
 			break;
 		}
 		}
@@ -214,22 +214,22 @@ public class StartInputPopupScript : MonoBehaviour
 
 	public void showStartInputPopup()
 	{
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, new Vector3(0f, -1200f, 0f), Vector3.zero, 0.5f, 0f, UITweener.Style.Once);
+		TweenPosition popupBgPos = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(popupBgPos, new Vector3(0f, -1200f, 0f), Vector3.zero, 0.5f, 0f, UITweener.Style.Once);
 	}
 
 	public void hideStartInputPopup()
 	{
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, Vector3.zero, new Vector3(0f, -1200f, 0f), 0.5f, 0f, UITweener.Style.Once);
+		TweenPosition popupBgPos = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(popupBgPos, Vector3.zero, new Vector3(0f, -1200f, 0f), 0.5f, 0f, UITweener.Style.Once);
 	}
 
 	private void dismissStartInputPopup()
 	{
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
+		TweenPosition popupBgPos = commonScreenObject.findChild(base.gameObject, "startInput_bg").GetComponent<TweenPosition>();
 		// Slides the popup out upward, where hiding slides it downward, and closes it after the
 		// same 0.5 s as the tween.
-		commonScreenObject.tweenPosition(component, new Vector3(0f, 1200f, 0f), Vector3.zero, 0.5f, 0f, UITweener.Style.Once, null, string.Empty, false);
+		commonScreenObject.tweenPosition(popupBgPos, new Vector3(0f, 1200f, 0f), Vector3.zero, 0.5f, 0f, UITweener.Style.Once, null, string.Empty, false);
 		viewController.closeStartInputPopup(0.5f);
 	}
 }

@@ -196,7 +196,7 @@ public class StartScreenScript : MonoBehaviour {
     }
 
     public void startGame() {
-        Dictionary<string, string> dictionary = 
+        Dictionary<string, string> saveFileDir = 
                 jsonFileController.loadSaveFileDir(GameObject.Find("Game").GetComponent<GameV3>());
 
         GameObject.Find("AudioController").GetComponent<AudioController>().playClickAudio();
@@ -204,7 +204,7 @@ public class StartScreenScript : MonoBehaviour {
         // Only slot 0 is checked here, not the four slots checkSaveFile scans, because a new game
         // writes to slot 0. If the slot exists, the warning popup takes over and the game starts
         // only through startingGame.
-        if(dictionary.ContainsKey("save0Load")) {
+        if(saveFileDir.ContainsKey("save0Load")) {
             GameObject.Find("ViewController").GetComponent<ViewController>().showGeneralWarningPopup(
                     GeneralWarningPopupType.newGameSaveOverwrite, string.Empty, null);
             return;
@@ -269,12 +269,12 @@ public class StartScreenScript : MonoBehaviour {
     }
 
     private bool checkSaveFile () {
-		Dictionary<string, string> dictionary = GameObject.Find("JsonFileController")
+		Dictionary<string, string> saveFileDir = GameObject.Find("JsonFileController")
 				.GetComponent<JsonFileController>().loadSaveFileDir(GameObject.Find("Game").GetComponent<GameV3>());
 		// Slots are numbered 0 to 3, giving keys "save0Load" to "save3Load". An empty directory
 		// returns false, which leaves Continue disabled.
 		for(int i = 0 ; i < 4 ; i++){
-			if(dictionary.ContainsKey ("save"+i+"Load")){
+			if(saveFileDir.ContainsKey ("save"+i+"Load")){
 				return true;
 			}
 		}
