@@ -97,10 +97,10 @@ public class StarchShopScript : MonoBehaviour
 			aValueList.Add(player.getCurrentStage().getStageLevel().ToString());
 			stageLabel.text = gameData.getTextByRefIdWithDynTextList("chapterInfo", aKeyList, aValueList);
 		}
-		Material material = Resources.Load("Models/Gods/Common/Materials/potatogod-eyes_mat") as Material;
-		Material material2 = Resources.Load("Models/Gods/Common/Materials/potatogod-mouth_mat") as Material;
-		Material material3 = Resources.Load("Models/Gods/Common/Materials/potatogod-facialhair_mat") as Material;
-		shopkeeperModel.setModel("Shopkeeper", gameData.getCutsceneModelByRefId("70507"), shopkeeperAnimator, material, material2, material3);
+		Material eyesMaterial = Resources.Load("Models/Gods/Common/Materials/potatogod-eyes_mat") as Material;
+		Material mouthMaterial = Resources.Load("Models/Gods/Common/Materials/potatogod-mouth_mat") as Material;
+		Material facialHairMaterial = Resources.Load("Models/Gods/Common/Materials/potatogod-facialhair_mat") as Material;
+		shopkeeperModel.setModel("Shopkeeper", gameData.getCutsceneModelByRefId("70507"), shopkeeperAnimator, eyesMaterial, mouthMaterial, facialHairMaterial);
 		// The background coroutine runs for the life of this component; it has no exit condition.
 		StartCoroutine(doBgAnimation());
 		// Tabs must be built before the welcome message only in the sense that makeTabList selects
@@ -115,11 +115,11 @@ public class StarchShopScript : MonoBehaviour
 	/// </summary>
 	public void processClick(GameObject clickObj)
 	{
-		string[] array;
-		int num;
-		int num2;
+		string[] nameParts;
+		int buySlot;
+		int pageFirstIndex;
 		int firstIndex;
-		int num3;
+		int nameIndex;
 		switch (clickObj.name)
 		{
 		case "Buy_button":
@@ -127,9 +127,9 @@ public class StarchShopScript : MonoBehaviour
 			// The buy button's parent is named "ShopItem_<slot>", so the suffix is the slot 0-2 on
 			// the current page; adding the page's first index gives the absolute item index (page
 			// 2, slot 1 gives 3 + 1 = 4).
-			num = CommonAPI.parseInt(clickObj.transform.parent.name.Split('_')[1]);
-			num2 = getPageFirstIndex(currPage);
-			firstIndex = num2 + num;
+			buySlot = CommonAPI.parseInt(clickObj.transform.parent.name.Split('_')[1]);
+			pageFirstIndex = getPageFirstIndex(currPage);
+			firstIndex = pageFirstIndex + buySlot;
 			StarchItem buyItem = gameData.getStarchItemListByType(tabTypeList[currTabIndex], player.getCurrentLevel().getLevelIndex())[firstIndex];
 			bool buyItemWasNew = buyItem.checkIsNew();
 			// Selection must happen before buying because buyCurrentItem acts on currDisplayIndex.
@@ -154,23 +154,23 @@ public class StarchShopScript : MonoBehaviour
 			dismissShop();
 			break;
 		default:
-			// Names without an underscore leave array[1] absent, but only the "ShopItem" and "Tab"
+			// Names without an underscore leave nameParts[1] absent, but only the "ShopItem" and "Tab"
 			// branches read it.
-			array = clickObj.name.Split('_');
-			switch (array[0])
+			nameParts = clickObj.name.Split('_');
+			switch (nameParts[0])
 			{
 			case "ShopItem":
 				audioController.playClickAudio();
-				num3 = CommonAPI.parseInt(array[1]);
-				num2 = getPageFirstIndex(currPage);
-				firstIndex = num2 + num3;
+				nameIndex = CommonAPI.parseInt(nameParts[1]);
+				pageFirstIndex = getPageFirstIndex(currPage);
+				firstIndex = pageFirstIndex + nameIndex;
 				selectCurrentItem(firstIndex);
 				updatePageList(false);
 				break;
 			case "Tab":
 				audioController.playClickAudio();
-				num3 = CommonAPI.parseInt(array[1]);
-				selectStarchShopTab(num3);
+				nameIndex = CommonAPI.parseInt(nameParts[1]);
+				selectStarchShopTab(nameIndex);
 				break;
 			}
 			break;
@@ -179,17 +179,17 @@ public class StarchShopScript : MonoBehaviour
 
 	public void processTooltip(GameObject hoverObj)
 	{
-		string[] array = hoverObj.name.Split('_');
-		switch (array[0])
+		string[] nameParts = hoverObj.name.Split('_');
+		switch (nameParts[0])
 		{
 		case "ShopItem":
 		{
 			// The list is fetched fresh for the current tab and level; a slot past the end of the
 			// list, as on a partly filled last page, shows no tooltip.
 			List<StarchItem> starchItemListByType = gameData.getStarchItemListByType(tabTypeList[currTabIndex], player.getCurrentLevel().getLevelIndex());
-			int num = CommonAPI.parseInt(array[1]);
-			int num2 = getPageFirstIndex(currPage);
-			int firstIndex = num2 + num;
+			int slot = CommonAPI.parseInt(nameParts[1]);
+			int pageFirstIndex = getPageFirstIndex(currPage);
+			int firstIndex = pageFirstIndex + slot;
 			if (starchItemListByType.Count > firstIndex)
 			{
 				StarchItem starchItem = starchItemListByType[firstIndex];
@@ -236,22 +236,22 @@ public class StarchShopScript : MonoBehaviour
 	{
 		if (gameData.getStarchItemListByType(aType, player.getCurrentLevel().getLevelIndex()).Count > 0)
 		{
-			GameObject gameObject = commonScreenObject.findChild(tabRoot, "Tab_" + aIndex).gameObject;
-			if (gameObject != null)
+			GameObject tabObject = commonScreenObject.findChild(tabRoot, "Tab_" + aIndex).gameObject;
+			if (tabObject != null)
 			{
-				gameObject.SetActive(true);
-				gameObject.GetComponentInChildren<UILabel>().text = aText;
-				gameObject.transform.parent = tabRoot.transform;
-				tabList.Add(aIndex, gameObject.GetComponent<UIButton>());
+				tabObject.SetActive(true);
+				tabObject.GetComponentInChildren<UILabel>().text = aText;
+				tabObject.transform.parent = tabRoot.transform;
+				tabList.Add(aIndex, tabObject.GetComponent<UIButton>());
 				tabTypeList.Add(aIndex, aType);
 			}
 			return;
 		}
 		// Tabs with no items for this level are deactivated rather than removed.
-		GameObject gameObject2 = commonScreenObject.findChild(tabRoot, "Tab_" + aIndex).gameObject;
-		if (gameObject2 != null)
+		GameObject hiddenTabObject = commonScreenObject.findChild(tabRoot, "Tab_" + aIndex).gameObject;
+		if (hiddenTabObject != null)
 		{
-			gameObject2.SetActive(false);
+			hiddenTabObject.SetActive(false);
 		}
 	}
 
@@ -261,32 +261,32 @@ public class StarchShopScript : MonoBehaviour
 	/// </summary>
 	public void updateTabList()
 	{
-		Dictionary<int, UIButton>.KeyCollection.Enumerator enumerator = tabList.Keys.GetEnumerator();
-		while (enumerator.MoveNext())
+		Dictionary<int, UIButton>.KeyCollection.Enumerator tabEnumerator = tabList.Keys.GetEnumerator();
+		while (tabEnumerator.MoveNext())
 		{
-			int current = enumerator.Current;
-			List<StarchItem> starchItemListByType = gameData.getStarchItemListByType(tabTypeList[current], player.getCurrentLevel().getLevelIndex());
-			UISprite component = commonScreenObject.findChild(tabList[current].gameObject, "Tab_new").GetComponent<UISprite>();
-			component.alpha = 0f;
+			int tabIndex = tabEnumerator.Current;
+			List<StarchItem> starchItemListByType = gameData.getStarchItemListByType(tabTypeList[tabIndex], player.getCurrentLevel().getLevelIndex());
+			UISprite tabNewBadge = commonScreenObject.findChild(tabList[tabIndex].gameObject, "Tab_new").GetComponent<UISprite>();
+			tabNewBadge.alpha = 0f;
 			foreach (StarchItem item in starchItemListByType)
 			{
 				if (item.checkIsNew())
 				{
-					component.alpha = 1f;
+					tabNewBadge.alpha = 1f;
 					break;
 				}
 			}
-			if (current == currTabIndex)
+			if (tabIndex == currTabIndex)
 			{
-				tabList[current].isEnabled = false;
-				commonScreenObject.findChild(tabList[current].gameObject, "Tab_label").transform.localPosition = new Vector3(-108f, 0f, 0f);
-				component.transform.localPosition = new Vector3(-204f, 36f, 0f);
+				tabList[tabIndex].isEnabled = false;
+				commonScreenObject.findChild(tabList[tabIndex].gameObject, "Tab_label").transform.localPosition = new Vector3(-108f, 0f, 0f);
+				tabNewBadge.transform.localPosition = new Vector3(-204f, 36f, 0f);
 			}
 			else
 			{
-				tabList[current].isEnabled = true;
-				commonScreenObject.findChild(tabList[current].gameObject, "Tab_label").transform.localPosition = new Vector3(-96f, 0f, 0f);
-				component.transform.localPosition = new Vector3(-150f, 36f, 0f);
+				tabList[tabIndex].isEnabled = true;
+				commonScreenObject.findChild(tabList[tabIndex].gameObject, "Tab_label").transform.localPosition = new Vector3(-96f, 0f, 0f);
+				tabNewBadge.transform.localPosition = new Vector3(-150f, 36f, 0f);
 			}
 		}
 	}
@@ -312,16 +312,16 @@ public class StarchShopScript : MonoBehaviour
 		}
 		for (int i = 0; i < 3; i++)
 		{
-			UIButton component = commonScreenObject.findChild(pageRoot.gameObject, "ShopItem_" + i).GetComponent<UIButton>();
-			UILabel component2 = commonScreenObject.findChild(component.gameObject, "ShopItem_name").GetComponent<UILabel>();
-			UILabel component3 = commonScreenObject.findChild(component.gameObject, "ShopItem_desc").GetComponent<UILabel>();
-			UISprite component4 = commonScreenObject.findChild(component.gameObject, "ShopItem_new").GetComponent<UISprite>();
-			UISprite component5 = commonScreenObject.findChild(component.gameObject, "ShopItem_imageBg").GetComponent<UISprite>();
-			UISprite component6 = commonScreenObject.findChild(component5.gameObject, "ShopItem_image").GetComponent<UISprite>();
-			UISprite component7 = commonScreenObject.findChild(component.gameObject, "ShopItem_image_logo").GetComponent<UISprite>();
-			UISprite component8 = commonScreenObject.findChild(component5.gameObject, "ShopItem_ownedBg").GetComponent<UISprite>();
-			UILabel componentInChildren = component8.GetComponentInChildren<UILabel>();
-			UIButton component9 = commonScreenObject.findChild(component.gameObject, "Buy_button").GetComponent<UIButton>();
+			UIButton itemButton = commonScreenObject.findChild(pageRoot.gameObject, "ShopItem_" + i).GetComponent<UIButton>();
+			UILabel nameLabel = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_name").GetComponent<UILabel>();
+			UILabel descLabel = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_desc").GetComponent<UILabel>();
+			UISprite newBadge = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_new").GetComponent<UISprite>();
+			UISprite imageBg = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_imageBg").GetComponent<UISprite>();
+			UISprite itemImage = commonScreenObject.findChild(imageBg.gameObject, "ShopItem_image").GetComponent<UISprite>();
+			UISprite logoImage = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_image_logo").GetComponent<UISprite>();
+			UISprite ownedBg = commonScreenObject.findChild(imageBg.gameObject, "ShopItem_ownedBg").GetComponent<UISprite>();
+			UILabel ownCountLabel = ownedBg.GetComponentInChildren<UILabel>();
+			UIButton buyButton = commonScreenObject.findChild(itemButton.gameObject, "Buy_button").GetComponent<UIButton>();
 			// Slots past the end of the list are blanked and disabled so a partial last page shows
 			// empty frames.
 			if (pageFirstIndex + i < starchItemListByType.Count)
@@ -331,137 +331,137 @@ public class StarchShopScript : MonoBehaviour
 				// and have no own-count badge.
 				if (starchItem.getItemType() == "LOGO")
 				{
-					component2.text = starchItem.getName();
-					component3.text = starchItem.getDesc();
-					component5.alpha = 1f;
-					component6.alpha = 0f;
-					componentInChildren.text = string.Empty;
-					component8.alpha = 0f;
+					nameLabel.text = starchItem.getName();
+					descLabel.text = starchItem.getDesc();
+					imageBg.alpha = 1f;
+					itemImage.alpha = 0f;
+					ownCountLabel.text = string.Empty;
+					ownedBg.alpha = 0f;
 					LogoPart logoPartByRefId = gameData.getLogoPartByRefId(starchItem.getAssetName());
-					component7.alpha = 1f;
-					component7.spriteName = logoPartByRefId.getAssetName();
+					logoImage.alpha = 1f;
+					logoImage.spriteName = logoPartByRefId.getAssetName();
 					int unlockValue = logoPartByRefId.getUnlockValue();
 					// An owned logo part keeps its buy button visible but disabled with the
 					// "purchased" caption.
 					if (player.CheckOwnLogoPart(logoPartByRefId))
 					{
-						component4.alpha = 0f;
-						component9.gameObject.SetActive(true);
-						component9.isEnabled = false;
-						UILabel[] componentsInChildren = component9.GetComponentsInChildren<UILabel>();
-						foreach (UILabel uILabel in componentsInChildren)
+						newBadge.alpha = 0f;
+						buyButton.gameObject.SetActive(true);
+						buyButton.isEnabled = false;
+						UILabel[] buyLabels = buyButton.GetComponentsInChildren<UILabel>();
+						foreach (UILabel buyLabel in buyLabels)
 						{
-							uILabel.text = gameData.getTextByRefId("purchased");
+							buyLabel.text = gameData.getTextByRefId("purchased");
 						}
-						component9.normalSprite = "button-inactive";
+						buyButton.normalSprite = "button-inactive";
 					}
 					else
 					{
-						component4.alpha = ((!starchItem.checkIsNew()) ? 0f : 1f);
-						component9.gameObject.SetActive(true);
-						component9.isEnabled = true;
-						UILabel[] componentsInChildren = component9.GetComponentsInChildren<UILabel>();
-						foreach (UILabel uILabel2 in componentsInChildren)
+						newBadge.alpha = ((!starchItem.checkIsNew()) ? 0f : 1f);
+						buyButton.gameObject.SetActive(true);
+						buyButton.isEnabled = true;
+						UILabel[] buyLabels = buyButton.GetComponentsInChildren<UILabel>();
+						foreach (UILabel priceLabel in buyLabels)
 						{
-							uILabel2.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(unlockValue));
+							priceLabel.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(unlockValue));
 						}
 						// The buy button is disabled when the price exceeds the player's current
 						// starch.
 						if (unlockValue > starch)
 						{
-							component9.isEnabled = false;
-							component9.normalSprite = "button-inactive";
+							buyButton.isEnabled = false;
+							buyButton.normalSprite = "button-inactive";
 						}
 						else
 						{
-							component9.isEnabled = true;
-							component9.normalSprite = "button-active";
+							buyButton.isEnabled = true;
+							buyButton.normalSprite = "button-active";
 						}
-						component9.UpdateColor(true);
+						buyButton.UpdateColor(true);
 					}
-					component.normalSprite = "starchbucks-itembase";
-					component.hoverSprite = "starchbucks-itembaseselect";
-					component.pressedSprite = "starchbucks-itembaseselect";
-					component.disabledSprite = "starchbucks-itembaseselect";
-					component.isEnabled = true;
+					itemButton.normalSprite = "starchbucks-itembase";
+					itemButton.hoverSprite = "starchbucks-itembaseselect";
+					itemButton.pressedSprite = "starchbucks-itembaseselect";
+					itemButton.disabledSprite = "starchbucks-itembaseselect";
+					itemButton.isEnabled = true;
 					if (currDisplayIndex == pageFirstIndex + i)
 					{
-						component.transform.localScale = Vector3.one;
-						component.normalSprite = "starchbucks-itembaseselect";
+						itemButton.transform.localScale = Vector3.one;
+						itemButton.normalSprite = "starchbucks-itembaseselect";
 					}
 					else
 					{
-						component.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
-						component.normalSprite = "starchbucks-itembase";
+						itemButton.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
+						itemButton.normalSprite = "starchbucks-itembase";
 					}
-					component9.UpdateColor(true);
+					buyButton.UpdateColor(true);
 					continue;
 				}
-				component2.text = starchItem.getName();
-				component3.text = starchItem.getDesc();
-				component7.alpha = 0f;
-				component5.alpha = 1f;
-				component8.alpha = 1f;
-				component6.alpha = 1f;
-				component6.spriteName = starchItem.getAssetName();
+				nameLabel.text = starchItem.getName();
+				descLabel.text = starchItem.getDesc();
+				logoImage.alpha = 0f;
+				imageBg.alpha = 1f;
+				ownedBg.alpha = 1f;
+				itemImage.alpha = 1f;
+				itemImage.spriteName = starchItem.getAssetName();
 				// Non-logo items can be bought repeatedly; the owned count is shown on the image.
-				componentInChildren.text = starchItem.getOwnCount().ToString();
+				ownCountLabel.text = starchItem.getOwnCount().ToString();
 				if (starchItem.checkIsNew())
 				{
-					component4.alpha = 1f;
+					newBadge.alpha = 1f;
 				}
 				else
 				{
-					component4.alpha = 0f;
+					newBadge.alpha = 0f;
 				}
-				component.normalSprite = "starchbucks-itembase";
-				component.hoverSprite = "starchbucks-itembaseselect";
-				component.pressedSprite = "starchbucks-itembaseselect";
-				component.disabledSprite = "starchbucks-itembaseselect";
-				component.isEnabled = true;
+				itemButton.normalSprite = "starchbucks-itembase";
+				itemButton.hoverSprite = "starchbucks-itembaseselect";
+				itemButton.pressedSprite = "starchbucks-itembaseselect";
+				itemButton.disabledSprite = "starchbucks-itembaseselect";
+				itemButton.isEnabled = true;
 				if (currDisplayIndex == pageFirstIndex + i)
 				{
-					component.transform.localScale = Vector3.one;
-					component.normalSprite = "starchbucks-itembaseselect";
+					itemButton.transform.localScale = Vector3.one;
+					itemButton.normalSprite = "starchbucks-itembaseselect";
 				}
 				else
 				{
-					component.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
-					component.normalSprite = "starchbucks-itembase";
+					itemButton.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
+					itemButton.normalSprite = "starchbucks-itembase";
 				}
-				component9.gameObject.SetActive(true);
+				buyButton.gameObject.SetActive(true);
 				if (starchItem.getPrice() > starch)
 				{
-					component9.isEnabled = false;
-					component9.normalSprite = "button-inactive";
+					buyButton.isEnabled = false;
+					buyButton.normalSprite = "button-inactive";
 				}
 				else
 				{
-					component9.isEnabled = true;
-					component9.normalSprite = "button-active";
+					buyButton.isEnabled = true;
+					buyButton.normalSprite = "button-active";
 				}
-				component9.UpdateColor(true);
-				UILabel[] priceLabels = component9.GetComponentsInChildren<UILabel>();
-				foreach (UILabel uILabel3 in priceLabels)
+				buyButton.UpdateColor(true);
+				UILabel[] priceLabels = buyButton.GetComponentsInChildren<UILabel>();
+				foreach (UILabel priceLabel in priceLabels)
 				{
-					uILabel3.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(starchItem.getPrice()));
+					priceLabel.text = gameData.getTextByRefIdWithDynText("starchUnit", "[starch]", CommonAPI.formatNumber(starchItem.getPrice()));
 				}
 			}
 			else
 			{
-				component2.text = string.Empty;
-				component3.text = string.Empty;
-				component5.alpha = 0f;
-				component7.alpha = 0f;
-				component4.alpha = 0f;
-				component.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
-				component.normalSprite = "starchbucks-itembase";
-				component.hoverSprite = "starchbucks-itembase";
-				component.pressedSprite = "starchbucks-itembase";
-				component.disabledSprite = "starchbucks-itembase";
-				component.GetComponent<UISprite>().spriteName = "starchbucks-itembase";
-				component.isEnabled = false;
-				component9.gameObject.SetActive(false);
+				nameLabel.text = string.Empty;
+				descLabel.text = string.Empty;
+				imageBg.alpha = 0f;
+				logoImage.alpha = 0f;
+				newBadge.alpha = 0f;
+				itemButton.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
+				itemButton.normalSprite = "starchbucks-itembase";
+				itemButton.hoverSprite = "starchbucks-itembase";
+				itemButton.pressedSprite = "starchbucks-itembase";
+				itemButton.disabledSprite = "starchbucks-itembase";
+				itemButton.GetComponent<UISprite>().spriteName = "starchbucks-itembase";
+				itemButton.isEnabled = false;
+				buyButton.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -475,12 +475,12 @@ public class StarchShopScript : MonoBehaviour
 	{
 		currDisplayIndex = selectedIndex;
 		List<StarchItem> starchItemListByType = gameData.getStarchItemListByType(tabTypeList[currTabIndex], player.getCurrentLevel().getLevelIndex());
-		int num = starchItemListByType[currDisplayIndex].getPrice();
+		int itemPrice = starchItemListByType[currDisplayIndex].getPrice();
 		if (starchItemListByType[currDisplayIndex].getItemType() == "LOGO")
 		{
-			num = gameData.getLogoPartByRefId(starchItemListByType[currDisplayIndex].getAssetName()).getUnlockValue();
+			itemPrice = gameData.getLogoPartByRefId(starchItemListByType[currDisplayIndex].getAssetName()).getUnlockValue();
 		}
-		if (num > player.getStarch())
+		if (itemPrice > player.getStarch())
 		{
 			showShopkeeperMessage(gameData.getRandomTextFromSet("STARCH_SHOP_NOTENOUGH"));
 		}
@@ -491,18 +491,18 @@ public class StarchShopScript : MonoBehaviour
 		starchItemListByType[currDisplayIndex].setIsNew(false);
 		// The slot is found as index mod 3, which matches the on-screen slot because pages hold
 		// three items (index 7 is slot 1).
-		UISprite component = commonScreenObject.findChild(pageRoot, "ShopItem_" + currDisplayIndex % 3 + "/ShopItem_new").GetComponent<UISprite>();
-		component.alpha = 0f;
-		UISprite component2 = commonScreenObject.findChild(tabList[currTabIndex].gameObject, "Tab_new").GetComponent<UISprite>();
+		UISprite slotNewBadge = commonScreenObject.findChild(pageRoot, "ShopItem_" + currDisplayIndex % 3 + "/ShopItem_new").GetComponent<UISprite>();
+		slotNewBadge.alpha = 0f;
+		UISprite tabNewBadge = commonScreenObject.findChild(tabList[currTabIndex].gameObject, "Tab_new").GetComponent<UISprite>();
 		// The tab badge is only rechecked when lit, since clearing one item can only turn it off.
-		if (component2.alpha != 0f)
+		if (tabNewBadge.alpha != 0f)
 		{
-			component2.alpha = 0f;
+			tabNewBadge.alpha = 0f;
 			foreach (StarchItem item in starchItemListByType)
 			{
 				if (item.checkIsNew())
 				{
-					component2.alpha = 1f;
+					tabNewBadge.alpha = 1f;
 					break;
 				}
 			}
@@ -620,15 +620,15 @@ public class StarchShopScript : MonoBehaviour
 	{
 		// Rounds up so a partial page counts: 7 items give ceil(7 / 3) = 3 pages; 0 items give 0
 		// pages.
-		int num = Mathf.CeilToInt((float)listItemNum / 3f);
-		return num;
+		int listPageTotal = Mathf.CeilToInt(listItemNum / 3f);
+		return listPageTotal;
 	}
 
 	public int getPageFirstIndex(int page)
 	{
 		// Pages are 1-based: page 1 starts at 0, page 3 at 6.
-		int num = (page - 1) * 3;
-		return num;
+		int pageFirstIndex = (page - 1) * 3;
+		return pageFirstIndex;
 	}
 
 	public void showShopkeeperMessage(string aText)
@@ -661,43 +661,43 @@ public class StarchShopScript : MonoBehaviour
 		bgStripList = new List<GameObject>();
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(bgStripBase) as GameObject;
-			gameObject.name = "bgStrip_" + i;
-			gameObject.transform.parent = bgRoot.transform;
-			gameObject.transform.localPosition = new Vector3(0f, (float)i * 500f - 1000f, 0f);
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = Vector3.one;
-			bgStripList.Add(gameObject);
+			GameObject bgStrip = UnityEngine.Object.Instantiate(bgStripBase) as GameObject;
+			bgStrip.name = "bgStrip_" + i;
+			bgStrip.transform.parent = bgRoot.transform;
+			bgStrip.transform.localPosition = new Vector3(0f, i * 500f - 1000f, 0f);
+			bgStrip.transform.localRotation = Quaternion.identity;
+			bgStrip.transform.localScale = Vector3.one;
+			bgStripList.Add(bgStrip);
 		}
 		while (true)
 		{
 			yield return new WaitForSeconds(0.02f);
 			foreach (GameObject bgStrip in bgStripList)
 			{
-				float num = bgStrip.transform.localPosition.y;
-				if (num >= 1500f)
+				float stripY = bgStrip.transform.localPosition.y;
+				if (stripY >= 1500f)
 				{
-					num = -1500f;
+					stripY = -1500f;
 				}
-				bgStrip.transform.localPosition = new Vector3(0f, num + 1f, 0f);
+				bgStrip.transform.localPosition = new Vector3(0f, stripY + 1f, 0f);
 				// Each strip has four silhouette pairs scrolling in opposite directions; each
 				// wraps once past 3920 units to the other side.
 				for (int j = 1; j <= 4; j++)
 				{
-					GameObject gameObject2 = commonScreenObject.findChild(bgStrip, "Bg_silhouette" + j).gameObject;
-					float num2 = gameObject2.transform.localPosition.x;
-					if (num2 <= -3920f)
+					GameObject silhouette = commonScreenObject.findChild(bgStrip, "Bg_silhouette" + j).gameObject;
+					float silhouetteX = silhouette.transform.localPosition.x;
+					if (silhouetteX <= -3920f)
 					{
-						num2 = 2000f;
+						silhouetteX = 2000f;
 					}
-					gameObject2.transform.localPosition = new Vector3(num2 - 1f, 0f, 0f);
-					GameObject gameObject3 = commonScreenObject.findChild(bgStrip, "Bg_offSilhouette" + j).gameObject;
-					float num3 = gameObject3.transform.localPosition.x;
-					if (num3 >= 3920f)
+					silhouette.transform.localPosition = new Vector3(silhouetteX - 1f, 0f, 0f);
+					GameObject offSilhouette = commonScreenObject.findChild(bgStrip, "Bg_offSilhouette" + j).gameObject;
+					float offSilhouetteX = offSilhouette.transform.localPosition.x;
+					if (offSilhouetteX >= 3920f)
 					{
-						num3 = -2000f;
+						offSilhouetteX = -2000f;
 					}
-					gameObject3.transform.localPosition = new Vector3(num3 + 1f, -250f, 0f);
+					offSilhouette.transform.localPosition = new Vector3(offSilhouetteX + 1f, -250f, 0f);
 				}
 			}
 		}
