@@ -9,34 +9,34 @@ public partial class InfoRootV3Script : MonoBehaviour
 	{
 		PlayerV3 player = this.game.getPlayer();
 		List<Recipe> filteredRecipeList = player.getFilteredRecipeList(this.filterList, true, false, true);
-		UILabel component = this.commonScreenObject.findChild(this.currDetailObj, "Name_base/DishName").GetComponent<UILabel>();
-		UILabel component2 = this.commonScreenObject.findChild(this.currDetailObj, "Duration").GetComponent<UILabel>();
-		UILabel label = this.commonScreenObject.findChild(this.currDetailObj, "Rank_base/RankLow").GetComponent<UILabel>();
-		UILabel component5 = this.commonScreenObject.findChild(label.gameObject, "RankLow_superscript").GetComponent<UILabel>();
-		UILabel label2 = this.commonScreenObject.findChild(this.currDetailObj, "Rank_base/RankHigh").GetComponent<UILabel>();
-		UILabel component6 = this.commonScreenObject.findChild(label2.gameObject, "RankHigh_superscript").GetComponent<UILabel>();
-		UILabel component3 = this.commonScreenObject.findChild(this.currDetailObj, "Stock").GetComponent<UILabel>();
-		UISprite component4 = this.commonScreenObject.findChild(this.currDetailObj, "ItemPanel/PhaseIcon").GetComponent<UISprite>();
-		GameObject gameObject3 = this.commonScreenObject.findChild(this.currDetailObj, "ItemPanel/ModelRoot").gameObject;
-		gameObject3.GetComponent<TweenRotation>().ResetToBeginning();
-		GameObject gameObject4 = this.commonScreenObject.findChild(this.currDetailObj, "QualitySelect_root").gameObject;
-		gameObject4.SetActive(true);
-		GameObject gameObject5 = this.commonScreenObject.findChild(this.currDetailObj, "Secondary_root").gameObject;
-		gameObject5.SetActive(true);
+		UILabel dishName = this.commonScreenObject.findChild(this.currDetailObj, "Name_base/DishName").GetComponent<UILabel>();
+		UILabel durationLabel = this.commonScreenObject.findChild(this.currDetailObj, "Duration").GetComponent<UILabel>();
+		UILabel dishLowScore = this.commonScreenObject.findChild(this.currDetailObj, "Rank_base/RankLow").GetComponent<UILabel>();
+		UILabel dishLowScoreSup = this.commonScreenObject.findChild(dishLowScore.gameObject, "RankLow_superscript").GetComponent<UILabel>();
+		UILabel dishHighScore = this.commonScreenObject.findChild(this.currDetailObj, "Rank_base/RankHigh").GetComponent<UILabel>();
+		UILabel dishHighScoreSup = this.commonScreenObject.findChild(dishHighScore.gameObject, "RankHigh_superscript").GetComponent<UILabel>();
+		UILabel stockLabel = this.commonScreenObject.findChild(this.currDetailObj, "Stock").GetComponent<UILabel>();
+		UISprite phaseIcon = this.commonScreenObject.findChild(this.currDetailObj, "ItemPanel/PhaseIcon").GetComponent<UISprite>();
+		GameObject itemRoot = this.commonScreenObject.findChild(this.currDetailObj, "ItemPanel/ModelRoot").gameObject;
+		itemRoot.GetComponent<TweenRotation>().ResetToBeginning();
+		GameObject qualityRoot = this.commonScreenObject.findChild(this.currDetailObj, "QualitySelect_root").gameObject;
+		qualityRoot.SetActive(true);
+		GameObject secRoot = this.commonScreenObject.findChild(this.currDetailObj, "Secondary_root").gameObject;
+		secRoot.SetActive(true);
 		// The filtered list is rebuilt on every call, so displayIndex can point past its end after
 		// a filter change; that case falls to the warning-only branch below.
 		if (filteredRecipeList.Count > this.displayIndex)
 		{
 			for (int i = 0; i < this.currDetailObj.transform.childCount; i++)
 			{
-				GameObject gameObject6 = this.currDetailObj.transform.GetChild(i).gameObject;
-				if (gameObject6.name == "WarningLabel")
+				GameObject childObj = this.currDetailObj.transform.GetChild(i).gameObject;
+				if (childObj.name == "WarningLabel")
 				{
-					gameObject6.SetActive(false);
+					childObj.SetActive(false);
 				}
 				else
 				{
-					gameObject6.SetActive(true);
+					childObj.SetActive(true);
 				}
 			}
 			// Only the slot at displayIndex modulo pageItemNum is highlighted, so displayIndex is
@@ -63,101 +63,101 @@ public partial class InfoRootV3Script : MonoBehaviour
 			// recipe never carry over.
 			this.displayDish = new Dish(player.getNextDishId(), recipe.getRecipeRefId(), recipe.getRecipeName(), recipe.getRecipeDesc());
 			this.displayDish.setIngredientListFromRecipe(recipe.getIngredientList());
-			this.makeIngredientQualityList(gameObject4, gameObject5);
-			component.text = recipe.getRecipeName();
-			component2.text = recipe.getCookTime().ToString();
-			component3.text = player.getRecipeFilteredDishList(recipe.getRecipeRefId(), false).Count.ToString();
+			this.makeIngredientQualityList(qualityRoot, secRoot);
+			dishName.text = recipe.getRecipeName();
+			durationLabel.text = recipe.getCookTime().ToString();
+			stockLabel.text = player.getRecipeFilteredDishList(recipe.getRecipeRefId(), false).Count.ToString();
 			// The upgrade value is treated as a bonus fraction added on top of the base score,
-			// e.g. scoreMin 100 with a 0.15 upgrade gives num 15 and a shown low rank of 115
+			// e.g. scoreMin 100 with a 0.15 upgrade gives upgradeBonus 15 and a shown low rank of 115
 			// before event effects.
-			int num = Mathf.RoundToInt((float)recipe.getScoreMin() * player.getUpgradeValueByType(UpgradeType.RecipeScore));
+			int upgradeBonus = Mathf.RoundToInt(recipe.getScoreMin() * player.getUpgradeValueByType(UpgradeType.RecipeScore));
 			float choiceEventEffect = player.getFacilityByFacilityType(FacilityType.Range).getChoiceEventEffect("COOK_SCORE");
-			int num2 = 0;
+			int eventBonus = 0;
 			// Rounding away from zero keeps a small event effect visible in both directions, e.g.
 			// 100 * -0.025 floors to -3 and 100 * 0.025 ceils to 3, where plain rounding could
 			// give 0 or -2.
 			if (choiceEventEffect < 0f)
 			{
-				num2 = Mathf.FloorToInt((float)recipe.getScoreMin() * choiceEventEffect);
+				eventBonus = Mathf.FloorToInt(recipe.getScoreMin() * choiceEventEffect);
 			}
 			else
 			{
-				num2 = Mathf.CeilToInt((float)recipe.getScoreMin() * choiceEventEffect);
+				eventBonus = Mathf.CeilToInt(recipe.getScoreMin() * choiceEventEffect);
 			}
 			// The low and high ranks are computed the same way from scoreMin and scoreMax, so any
 			// change to the formula must be made in both places.
-			this.commonScreenObject.SetRankText(recipe.getScoreMin() + num + num2, label, component5);
+			this.commonScreenObject.SetRankText(recipe.getScoreMin() + upgradeBonus + eventBonus, dishLowScore, dishLowScoreSup);
 			// Colours are looked up from the rendered rank text, so SetRankText must run first or
 			// the gradient matches the previous recipe.
-			Dictionary<string, Color> dictionary = CommonAPI.convertRankToEffectColor(label.text);
-			label.gradientTop = dictionary["gradTop"];
-			label.gradientBottom = dictionary["gradBot"];
-			label.effectColor = dictionary["effect"];
-			component5.gradientTop = dictionary["gradTop"];
-			component5.gradientBottom = dictionary["gradBot"];
-			component5.effectColor = dictionary["effect"];
-			num = Mathf.RoundToInt((float)recipe.getScoreMax() * player.getUpgradeValueByType(UpgradeType.RecipeScore));
+			Dictionary<string, Color> lowRankColors = CommonAPI.convertRankToEffectColor(dishLowScore.text);
+			dishLowScore.gradientTop = lowRankColors["gradTop"];
+			dishLowScore.gradientBottom = lowRankColors["gradBot"];
+			dishLowScore.effectColor = lowRankColors["effect"];
+			dishLowScoreSup.gradientTop = lowRankColors["gradTop"];
+			dishLowScoreSup.gradientBottom = lowRankColors["gradBot"];
+			dishLowScoreSup.effectColor = lowRankColors["effect"];
+			upgradeBonus = Mathf.RoundToInt(recipe.getScoreMax() * player.getUpgradeValueByType(UpgradeType.RecipeScore));
 			if (choiceEventEffect < 0f)
 			{
-				num2 = Mathf.FloorToInt((float)recipe.getScoreMax() * choiceEventEffect);
+				eventBonus = Mathf.FloorToInt(recipe.getScoreMax() * choiceEventEffect);
 			}
 			else
 			{
-				num2 = Mathf.CeilToInt((float)recipe.getScoreMax() * choiceEventEffect);
+				eventBonus = Mathf.CeilToInt(recipe.getScoreMax() * choiceEventEffect);
 			}
-			this.commonScreenObject.SetRankText(recipe.getScoreMax() + num + num2, label2, component6);
-			Dictionary<string, Color> dictionary2 = CommonAPI.convertRankToEffectColor(label2.text);
-			label2.gradientTop = dictionary2["gradTop"];
-			label2.gradientBottom = dictionary2["gradBot"];
-			label2.effectColor = dictionary2["effect"];
-			component6.gradientTop = dictionary2["gradTop"];
-			component6.gradientBottom = dictionary2["gradBot"];
-			component6.effectColor = dictionary2["effect"];
+			this.commonScreenObject.SetRankText(recipe.getScoreMax() + upgradeBonus + eventBonus, dishHighScore, dishHighScoreSup);
+			Dictionary<string, Color> highRankColors = CommonAPI.convertRankToEffectColor(dishHighScore.text);
+			dishHighScore.gradientTop = highRankColors["gradTop"];
+			dishHighScore.gradientBottom = highRankColors["gradBot"];
+			dishHighScore.effectColor = highRankColors["effect"];
+			dishHighScoreSup.gradientTop = highRankColors["gradTop"];
+			dishHighScoreSup.gradientBottom = highRankColors["gradBot"];
+			dishHighScoreSup.effectColor = highRankColors["effect"];
 			List<DayPhase> mealPreference = recipe.getMealPreference();
-			component4.gameObject.SetActive(true);
+			phaseIcon.gameObject.SetActive(true);
 			// Only zero, one or two meal phases are expected; with a single phase other than Lunch
 			// or Dinner the icon keeps whatever sprite it last had.
 			if (mealPreference.Count == 0)
 			{
-				component4.gameObject.SetActive(false);
+				phaseIcon.gameObject.SetActive(false);
 			}
 			else if (mealPreference.Count == 2)
 			{
-				component4.spriteName = "lunchdinner-icon";
+				phaseIcon.spriteName = "lunchdinner-icon";
 			}
 			else
 			{   
 				switch (mealPreference[0])
 				{
 					case DayPhase.Lunch:
-						component4.spriteName = "lunch-icon";
+						phaseIcon.spriteName = "lunch-icon";
 						break;
 					case DayPhase.Dinner:
-						component4.spriteName = "dinner-icon";
+						phaseIcon.spriteName = "dinner-icon";
 						break;
 				}
 			}
 			// Only one ItemModel is kept under the model root; the old one is destroyed
 			// immediately so the new prefab is not found by name in its place.
-			if (gameObject3.transform.childCount != 0)
+			if (itemRoot.transform.childCount != 0)
 			{
-				this.commonScreenObject.destroyPrefabImmediate(this.commonScreenObject.findChild(gameObject3, "ItemModel").gameObject);
+				this.commonScreenObject.destroyPrefabImmediate(this.commonScreenObject.findChild(itemRoot, "ItemModel").gameObject);
 			}
-			this.commonScreenObject.createPrefab(gameObject3, "ItemModel", "Models/Dishes/" + recipe.getAssetName());
+			this.commonScreenObject.createPrefab(itemRoot, "ItemModel", "Models/Dishes/" + recipe.getAssetName());
 		}
 		else
 		{
 			for (int k = 0; k < this.currDetailObj.transform.childCount; k++)
 			{
-				GameObject gameObject7 = this.currDetailObj.transform.GetChild(k).gameObject;
-				if (gameObject7.name == "WarningLabel")
+				GameObject childObj = this.currDetailObj.transform.GetChild(k).gameObject;
+				if (childObj.name == "WarningLabel")
 				{
-					gameObject7.SetActive(true);
-					gameObject7.GetComponent<UILabel>().text = this.gameData.getTextByRefId("filterWarningText");
+					childObj.SetActive(true);
+					childObj.GetComponent<UILabel>().text = this.gameData.getTextByRefId("filterWarningText");
 				}
 				else
 				{
-					gameObject7.SetActive(false);
+					childObj.SetActive(false);
 				}
 			}
 		}
@@ -165,33 +165,33 @@ public partial class InfoRootV3Script : MonoBehaviour
 
 	public void updateDishQualityCheck()
 	{
-		UIButton component = this.commonScreenObject.findChild(this.currDetailObj, "Kitchen_button").GetComponent<UIButton>();
-		UILabel component2 = this.commonScreenObject.findChild(this.currDetailObj, "WarningLabel").GetComponent<UILabel>();
-		string text = this.checkQualityList();
-		if (text == "INCOMPLETE")
+		UIButton cookButton = this.commonScreenObject.findChild(this.currDetailObj, "Kitchen_button").GetComponent<UIButton>();
+		UILabel warningText = this.commonScreenObject.findChild(this.currDetailObj, "WarningLabel").GetComponent<UILabel>();
+		string checkString = this.checkQualityList();
+		if (checkString == "INCOMPLETE")
 		{
-			component.gameObject.SetActive(false);
-			component2.gameObject.SetActive(true);
-			component2.text = this.gameData.getTextByRefId("notEnoughIngWarningText");
+			cookButton.gameObject.SetActive(false);
+			warningText.gameObject.SetActive(true);
+			warningText.text = this.gameData.getTextByRefId("notEnoughIngWarningText");
 		}
-		else if (text == "INSUFFICIENT")
+		else if (checkString == "INSUFFICIENT")
 		{
-			component.gameObject.SetActive(false);
-			component2.gameObject.SetActive(true);
-			component2.text = this.gameData.getTextByRefId("notEnoughIngWarningText");
+			cookButton.gameObject.SetActive(false);
+			warningText.gameObject.SetActive(true);
+			warningText.text = this.gameData.getTextByRefId("notEnoughIngWarningText");
 		}
 		else if (this.game.getPlayer().getCookDishInSlot(this.currTabIndex - 1).getDishId() != string.Empty)
 		{
-			component.gameObject.SetActive(false);
-			component2.gameObject.SetActive(true);
+			cookButton.gameObject.SetActive(false);
+			warningText.gameObject.SetActive(true);
 			Dish dish = this.game.getPlayer().getRangeList()[this.currTabIndex - 1].getDish();
-			component2.text = this.gameData.getTextByRefIdWithDynText("stoveInProgressText", "[recipeName]", dish.getDishName());
+			warningText.text = this.gameData.getTextByRefIdWithDynText("stoveInProgressText", "[recipeName]", dish.getDishName());
 		}
 		else
 		{
-			component.GetComponentInChildren<UILabel>().text = this.gameData.getTextByRefId("cook");
-			component.gameObject.SetActive(true);
-			component2.gameObject.SetActive(false);
+			cookButton.GetComponentInChildren<UILabel>().text = this.gameData.getTextByRefId("cook");
+			cookButton.gameObject.SetActive(true);
+			warningText.gameObject.SetActive(false);
 		}
 	}
 
@@ -206,148 +206,148 @@ public partial class InfoRootV3Script : MonoBehaviour
 		// leave child 0 in place and loop forever.
 		while (aQualitySelectRoot.transform.childCount > 0)
 		{
-			GameObject gameObject = aQualitySelectRoot.transform.GetChild(0).gameObject;
-			if (gameObject != null)
+			GameObject childObj = aQualitySelectRoot.transform.GetChild(0).gameObject;
+			if (childObj != null)
 			{
-				UnityEngine.Object.DestroyImmediate(gameObject);
+				UnityEngine.Object.DestroyImmediate(childObj);
 			}
 		}
 		while (aSecondaryRoot.transform.childCount > 0)
 		{
-			GameObject gameObject2 = aSecondaryRoot.transform.GetChild(0).gameObject;
-			if (gameObject2 != null)
+			GameObject childObj = aSecondaryRoot.transform.GetChild(0).gameObject;
+			if (childObj != null)
 			{
-				UnityEngine.Object.DestroyImmediate(gameObject2);
+				UnityEngine.Object.DestroyImmediate(childObj);
 			}
 		}
-		Dictionary<int, Hashtable> dictionary = new Dictionary<int, Hashtable>();
-		dictionary = this.displayDish.getIngredientList();
+		Dictionary<int, Hashtable> ingredientList = new Dictionary<int, Hashtable>();
+		ingredientList = this.displayDish.getIngredientList();
 		this.ingredientQualityObjList = new Dictionary<int, GameObject>();
-		int num = 0;
-		int num2 = 0;
-		Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
-		foreach (int current in dictionary.Keys)
+		int primaryCount = 0;
+		int secondaryCount = 0;
+		Dictionary<string, int> secondaryUseCount = new Dictionary<string, int>();
+		foreach (int current in ingredientList.Keys)
 		{
-			Hashtable hashtable = dictionary[current];
-			string text = hashtable["refId"].ToString();
-			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(text);
+			Hashtable ingredientEntry = ingredientList[current];
+			string ingredientRefId = ingredientEntry["refId"].ToString();
+			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(ingredientRefId);
             if (ingredientByRefId.getIngredientType() == "PRIMARY")
             {
-                num++;
-                GameObject gameObject;
-                gameObject = (UnityEngine.Object.Instantiate(this.baseQualityButtonUIObj) as GameObject);
+                primaryCount++;
+                GameObject qualityButton;
+                qualityButton = (UnityEngine.Object.Instantiate(this.baseQualityButtonUIObj) as GameObject);
                 // The ingredient-list key is appended after an underscore;
                 // openIngredientQualityList parses it back from the name, so names must keep
                 // exactly this form.
-                gameObject.name = "PrimaryQuality_" + current;
-                gameObject.transform.parent = aQualitySelectRoot.transform;
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.transform.localPosition = Vector3.zero;
-                CommonAPI.ReplaceAllFonts(gameObject);
-                commonScreenObject.findChild(gameObject, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
-                commonScreenObject.findChild(gameObject, "Quality_bg").GetComponent<UISprite>().spriteName = "item-box";
-                commonScreenObject.findChild(gameObject, "Quality_base").gameObject.SetActive(false);
-                commonScreenObject.findChild(gameObject, "Quality_overlay").gameObject.SetActive(true);
-                commonScreenObject.findChild(gameObject, "None_img").gameObject.SetActive(false);
+                qualityButton.name = "PrimaryQuality_" + current;
+                qualityButton.transform.parent = aQualitySelectRoot.transform;
+                qualityButton.transform.localScale = Vector3.one;
+                qualityButton.transform.localPosition = Vector3.zero;
+                CommonAPI.ReplaceAllFonts(qualityButton);
+                commonScreenObject.findChild(qualityButton, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
+                commonScreenObject.findChild(qualityButton, "Quality_bg").GetComponent<UISprite>().spriteName = "item-box";
+                commonScreenObject.findChild(qualityButton, "Quality_base").gameObject.SetActive(false);
+                commonScreenObject.findChild(qualityButton, "Quality_overlay").gameObject.SetActive(true);
+                commonScreenObject.findChild(qualityButton, "None_img").gameObject.SetActive(false);
 
-                this.ingredientQualityObjList.Add(current, gameObject);
+                this.ingredientQualityObjList.Add(current, qualityButton);
                 // An empty list of taken ingredients is passed, so availability here ignores what
                 // other slots of the same dish already claim; checkAvailability applies that
                 // adjustment.
-                List<IngredientQuality> list = player.getIngredientAvailableQuality(text, new Dictionary<int, Hashtable>());
-                if (list.Count > 0)
+                List<IngredientQuality> availableQualities = player.getIngredientAvailableQuality(ingredientRefId, new Dictionary<int, Hashtable>());
+                if (availableQualities.Count > 0)
                 {
-                    gameObject.GetComponent<UIButton>().isEnabled = true;
-                    commonScreenObject.findChild(gameObject, "Quality_bg").GetComponent<UISprite>().color = Color.white;
-                    GameObject gameObject3 = commonScreenObject.findChild(gameObject, "QualityList/QLv_Epic").gameObject;
+                    qualityButton.GetComponent<UIButton>().isEnabled = true;
+                    commonScreenObject.findChild(qualityButton, "Quality_bg").GetComponent<UISprite>().color = Color.white;
+                    GameObject qualityOption = commonScreenObject.findChild(qualityButton, "QualityList/QLv_Epic").gameObject;
                     // Sub-buttons are renamed with the slot key so checkAvailability can find them
                     // by "QLv_Epic_" plus the index.
-                    gameObject3.name = gameObject3.name + "_" + current;
-                    gameObject3 = commonScreenObject.findChild(gameObject, "QualityList/QLv_Good").gameObject;
-                    gameObject3.name = gameObject3.name + "_" + current;
-                    gameObject3 = commonScreenObject.findChild(gameObject, "QualityList/QLv_Okay").gameObject;
-                    gameObject3.name = gameObject3.name + "_" + current;
+                    qualityOption.name = qualityOption.name + "_" + current;
+                    qualityOption = commonScreenObject.findChild(qualityButton, "QualityList/QLv_Good").gameObject;
+                    qualityOption.name = qualityOption.name + "_" + current;
+                    qualityOption = commonScreenObject.findChild(qualityButton, "QualityList/QLv_Okay").gameObject;
+                    qualityOption.name = qualityOption.name + "_" + current;
                     checkAvailability(current, true);
                 }
                 else
                 {
-                    gameObject.GetComponent<UIButton>().isEnabled = true;
+                    qualityButton.GetComponent<UIButton>().isEnabled = true;
                 }
             }
             else
             {
-				num2++;
-				GameObject gameObject;
-				gameObject = (UnityEngine.Object.Instantiate(this.baseSecondaryButtonUIObj) as GameObject);
-				gameObject.name = "SecondaryIng_" + current;
-				gameObject.transform.parent = aSecondaryRoot.transform;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = Vector3.zero;
-				commonScreenObject.findChild(gameObject, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
-				CommonAPI.ReplaceAllFonts(gameObject);
+				secondaryCount++;
+				GameObject secondaryButton;
+				secondaryButton = (UnityEngine.Object.Instantiate(this.baseSecondaryButtonUIObj) as GameObject);
+				secondaryButton.name = "SecondaryIng_" + current;
+				secondaryButton.transform.parent = aSecondaryRoot.transform;
+				secondaryButton.transform.localScale = Vector3.one;
+				secondaryButton.transform.localPosition = Vector3.zero;
+				commonScreenObject.findChild(secondaryButton, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
+				CommonAPI.ReplaceAllFonts(secondaryButton);
 				// Counts how many times each secondary ingredient appears in this dish, so a dish
 				// needing the same item twice greys the second icon out unless the player holds at
 				// least two.
-				if (dictionary2.ContainsKey(text))
+				if (secondaryUseCount.ContainsKey(ingredientRefId))
 				{
-					dictionary2[text]++;
+					secondaryUseCount[ingredientRefId]++;
 				}
 				else
 				{
-					dictionary2.Add(text, 1);
+					secondaryUseCount.Add(ingredientRefId, 1);
 				}
-				if (player.getPlayerIngredientCount(text, IngredientQuality.None) >= dictionary2[text])
+				if (player.getPlayerIngredientCount(ingredientRefId, IngredientQuality.None) >= secondaryUseCount[ingredientRefId])
 				{
-					commonScreenObject.findChild(gameObject, "Secondary_bg").GetComponent<UISprite>().color = Color.white;
-					commonScreenObject.findChild(gameObject, "Quality_overlay").gameObject.SetActive(false);
+					commonScreenObject.findChild(secondaryButton, "Secondary_bg").GetComponent<UISprite>().color = Color.white;
+					commonScreenObject.findChild(secondaryButton, "Quality_overlay").gameObject.SetActive(false);
 				}
 				else
 				{
-					commonScreenObject.findChild(gameObject, "Quality_overlay").gameObject.SetActive(true);
+					commonScreenObject.findChild(secondaryButton, "Quality_overlay").gameObject.SetActive(true);
 				}
 				if (this.currDisplay == "RESEARCH2")
 				{
-					commonScreenObject.findChild(gameObject, "Secondary_bg").GetComponent<UISprite>().width = 68;
+					commonScreenObject.findChild(secondaryButton, "Secondary_bg").GetComponent<UISprite>().width = 68;
 				}
             }
 		}
 		// Empty placeholder slots are named with -1, which never matches a real ingredient key,
 		// and are kept out of ingredientQualityObjList.
-		while (num < 3)
+		while (primaryCount < 3)
 		{
-			num++;
-			GameObject gameObject;
-			gameObject = (UnityEngine.Object.Instantiate(this.baseQualityButtonUIObj) as GameObject);
-			gameObject.name = "PrimaryQuality_-1";
-            gameObject.transform.parent = aQualitySelectRoot.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = Vector3.zero;
-            CommonAPI.ReplaceAllFonts(gameObject);
-			gameObject.GetComponent<UIButton>().isEnabled = false;
-			commonScreenObject.findChild(gameObject, "Quality_Icon").GetComponent<UISprite>().spriteName = string.Empty;
-			commonScreenObject.findChild(gameObject, "Quality_bg").GetComponent<UISprite>().spriteName = "item-box";
+			primaryCount++;
+			GameObject placeholderButton;
+			placeholderButton = (UnityEngine.Object.Instantiate(this.baseQualityButtonUIObj) as GameObject);
+			placeholderButton.name = "PrimaryQuality_-1";
+            placeholderButton.transform.parent = aQualitySelectRoot.transform;
+            placeholderButton.transform.localScale = Vector3.one;
+            placeholderButton.transform.localPosition = Vector3.zero;
+            CommonAPI.ReplaceAllFonts(placeholderButton);
+			placeholderButton.GetComponent<UIButton>().isEnabled = false;
+			commonScreenObject.findChild(placeholderButton, "Quality_Icon").GetComponent<UISprite>().spriteName = string.Empty;
+			commonScreenObject.findChild(placeholderButton, "Quality_bg").GetComponent<UISprite>().spriteName = "item-box";
 
-			commonScreenObject.findChild(gameObject, "Quality_base").gameObject.SetActive(false);
-			commonScreenObject.findChild(gameObject, "Quality_overlay").gameObject.SetActive(true);
-			commonScreenObject.findChild(gameObject, "None_img").gameObject.SetActive(true);
+			commonScreenObject.findChild(placeholderButton, "Quality_base").gameObject.SetActive(false);
+			commonScreenObject.findChild(placeholderButton, "Quality_overlay").gameObject.SetActive(true);
+			commonScreenObject.findChild(placeholderButton, "None_img").gameObject.SetActive(true);
 		}
-		UIGrid component = aQualitySelectRoot.GetComponent<UIGrid>();
-		component.enabled = true;
-		component.Reposition();
-		UIGrid component2 = aSecondaryRoot.GetComponent<UIGrid>();
-		component2.enabled = true;
-		component2.Reposition();
+		UIGrid qualityGrid = aQualitySelectRoot.GetComponent<UIGrid>();
+		qualityGrid.enabled = true;
+		qualityGrid.Reposition();
+		UIGrid secondaryGrid = aSecondaryRoot.GetComponent<UIGrid>();
+		secondaryGrid.enabled = true;
+		secondaryGrid.Reposition();
         // The primary grid is shifted right when there are no secondary ingredients so the row
         // stays centred.
         if (this.currDisplay == "KITCHEN")
         {
             if (aSecondaryRoot.transform.childCount == 0)
             {
-				component.transform.localPosition = new Vector3(88, -190, 0);
+				qualityGrid.transform.localPosition = new Vector3(88, -190, 0);
             }
 			else
 			{
-				component.transform.localPosition = new Vector3(25, -190, 0);
+				qualityGrid.transform.localPosition = new Vector3(25, -190, 0);
 			}
 		}    
 		this.updateIngredientQualityList();
@@ -358,9 +358,9 @@ public partial class InfoRootV3Script : MonoBehaviour
 		Dictionary<int, Hashtable> ingredientList = this.displayDish.getIngredientList();
 		if (ingredientList.ContainsKey(aIndex))
 		{
-			Hashtable hashtable = ingredientList[aIndex];
-			string text = hashtable["refId"].ToString();
-			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(text);
+			Hashtable ingredientEntry = ingredientList[aIndex];
+			string ingredientRefId = ingredientEntry["refId"].ToString();
+			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(ingredientRefId);
 			return ingredientByRefId;
 		}
 		return new IngredientV3();
@@ -372,21 +372,21 @@ public partial class InfoRootV3Script : MonoBehaviour
 		{
 			foreach (GameObject current in this.ingredientQualityObjList.Values)
 			{
-				QualityListTweenController component = this.commonScreenObject.findChild(current, "QualityList").GetComponent<QualityListTweenController>();
+				QualityListTweenController qualityListTween = this.commonScreenObject.findChild(current, "QualityList").GetComponent<QualityListTweenController>();
 				if (CommonAPI.parseInt(current.name.Split(new char[]
 				{
 					'_'
 				})[1]) == tIndex)
 				{
-					if (!component.isShown())
+					if (!qualityListTween.isShown())
 					{
 						this.checkAvailability(tIndex, false);
 					}
-					component.toggleTween();
+					qualityListTween.toggleTween();
 				}
-				else if (component.isShown())
+				else if (qualityListTween.isShown())
 				{
-					component.toggleTween();
+					qualityListTween.toggleTween();
 				}
 			}
 		}
@@ -402,27 +402,27 @@ public partial class InfoRootV3Script : MonoBehaviour
 		Dictionary<int, Hashtable> ingredientList = this.displayDish.getIngredientList();
 		// The key is read before the ContainsKey check, so a missing tIndex throws here rather
 		// than being skipped.
-		string text = ingredientList[tIndex]["refId"].ToString();
+		string ingredientRefId = ingredientList[tIndex]["refId"].ToString();
 		if (ingredientList.ContainsKey(tIndex))
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
+			int highClaimed = 0;
+			int midClaimed = 0;
+			int lowClaimed = 0;
 			foreach (Hashtable current in ingredientList.Values)
 			{
-				if (current["refId"].ToString() == text && CommonAPI.parseInt(current["index"].ToString()) != tIndex)
+				if (current["refId"].ToString() == ingredientRefId && CommonAPI.parseInt(current["index"].ToString()) != tIndex)
 				{
 					IngredientQuality ingredientQuality = CommonAPI.convertStringToIngredientQuality(current["quality"].ToString());
 					switch (ingredientQuality)
 					{
 					case IngredientQuality.High:
-						num++;
+						highClaimed++;
 						break;
 					case IngredientQuality.Mid:
-						num2++;
+						midClaimed++;
 						break;
 					case IngredientQuality.Low:
-						num3++;
+						lowClaimed++;
 						break;
 					}
 				}
@@ -430,50 +430,50 @@ public partial class InfoRootV3Script : MonoBehaviour
 			PlayerV3 player = this.game.getPlayer();
 			// Strictly greater than the count claimed by other slots means at least one unit is
 			// left for this slot.
-			bool isEnabled = player.getPlayerIngredientCount(text, IngredientQuality.High) > num;
-			bool isEnabled2 = player.getPlayerIngredientCount(text, IngredientQuality.Mid) > num2;
-			bool isEnabled3 = player.getPlayerIngredientCount(text, IngredientQuality.Low) > num3;
-			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Epic_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = isEnabled;
-			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Good_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = isEnabled2;
-			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Okay_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = isEnabled3;
+			bool highEnabled = player.getPlayerIngredientCount(ingredientRefId, IngredientQuality.High) > highClaimed;
+			bool midEnabled = player.getPlayerIngredientCount(ingredientRefId, IngredientQuality.Mid) > midClaimed;
+			bool lowEnabled = player.getPlayerIngredientCount(ingredientRefId, IngredientQuality.Low) > lowClaimed;
+			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Epic_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = highEnabled;
+			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Good_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = midEnabled;
+			this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "QualityList/QLv_Okay_" + tIndex.ToString()).GetComponent<UIButton>().isEnabled = lowEnabled;
 			if (autoChoose)
 			{
 				this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").gameObject.SetActive(true);
 				this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_overlay").gameObject.SetActive(false);
-				UISprite component = this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").GetComponent<UISprite>();
-				UILabel component2 = this.commonScreenObject.findChild(component.gameObject, "Quality_label").GetComponent<UILabel>();
-				if (isEnabled)
+				UISprite ingQBaseBg = this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").GetComponent<UISprite>();
+				UILabel ingQLabel = this.commonScreenObject.findChild(ingQBaseBg.gameObject, "Quality_label").GetComponent<UILabel>();
+				if (highEnabled)
 				{
 					ingredientList[tIndex]["quality"] = IngredientQuality.High;
-					component.spriteName = "qualitybase-epic";
-					component2.color = CommonAPI.getIngredientQualityColor(IngredientQuality.High);
-					component2.text = this.gameData.getTextByRefId("qualityHigh");
+					ingQBaseBg.spriteName = "qualitybase-epic";
+					ingQLabel.color = CommonAPI.getIngredientQualityColor(IngredientQuality.High);
+					ingQLabel.text = this.gameData.getTextByRefId("qualityHigh");
 					this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_bg").GetComponent<UISprite>().spriteName = "item-box-selected";
 				}
-				else if (isEnabled2)
+				else if (midEnabled)
 				{
 					ingredientList[tIndex]["quality"] = IngredientQuality.Mid;
-					component.spriteName = "qualitybase-good";
-					component2.color = CommonAPI.getIngredientQualityColor(IngredientQuality.Mid);
-					component2.text = this.gameData.getTextByRefId("qualityMid");
+					ingQBaseBg.spriteName = "qualitybase-good";
+					ingQLabel.color = CommonAPI.getIngredientQualityColor(IngredientQuality.Mid);
+					ingQLabel.text = this.gameData.getTextByRefId("qualityMid");
 					this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_bg").GetComponent<UISprite>().spriteName = "item-box-selected";
 				}
-				else if (isEnabled3)
+				else if (lowEnabled)
 				{
 					ingredientList[tIndex]["quality"] = IngredientQuality.Low;
-					component.spriteName = "qualitybase-okay";
-					component2.color = CommonAPI.getIngredientQualityColor(IngredientQuality.Low);
-					component2.text = this.gameData.getTextByRefId("qualityLow");
+					ingQBaseBg.spriteName = "qualitybase-okay";
+					ingQLabel.color = CommonAPI.getIngredientQualityColor(IngredientQuality.Low);
+					ingQLabel.text = this.gameData.getTextByRefId("qualityLow");
 					this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_bg").GetComponent<UISprite>().spriteName = "item-box-selected";
 				}
 				else
 				{
-					component2.text = string.Empty;
+					ingQLabel.text = string.Empty;
 					this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").gameObject.SetActive(false);
 					this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_overlay").gameObject.SetActive(true);
 				}
-				component2.gameObject.SetActive(true);
-				this.commonScreenObject.tweenAlpha(component2.GetComponent<TweenAlpha>(), 0f, 1f, 0.2f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				ingQLabel.gameObject.SetActive(true);
+				this.commonScreenObject.tweenAlpha(ingQLabel.GetComponent<TweenAlpha>(), 0f, 1f, 0.2f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 		}
 	}
@@ -526,50 +526,50 @@ public partial class InfoRootV3Script : MonoBehaviour
 	{
 		while (aQualitySelectRoot.transform.childCount > 0)
 		{
-			GameObject gameObject = aQualitySelectRoot.transform.GetChild(0).gameObject;
-			if (gameObject != null)
+			GameObject childObj = aQualitySelectRoot.transform.GetChild(0).gameObject;
+			if (childObj != null)
 			{
-				UnityEngine.Object.DestroyImmediate(gameObject);
+				UnityEngine.Object.DestroyImmediate(childObj);
 			}
 		}
-		Dictionary<int, Hashtable> dictionary = new Dictionary<int, Hashtable>();
-		dictionary = this.displayDish.getIngredientList();
+		Dictionary<int, Hashtable> ingredientList = new Dictionary<int, Hashtable>();
+		ingredientList = this.displayDish.getIngredientList();
 		this.ingredientQualityObjList = new Dictionary<int, GameObject>();
-		foreach (int current in dictionary.Keys)
+		foreach (int current in ingredientList.Keys)
 		{
-			Hashtable hashtable = dictionary[current];
-			string text = hashtable["refId"].ToString();
-			string text2 = hashtable["quality"].ToString();
-			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(text);
+			Hashtable ingredientEntry = ingredientList[current];
+			string ingredientRefId = ingredientEntry["refId"].ToString();
+			string qualityString = ingredientEntry["quality"].ToString();
+			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(ingredientRefId);
 			if (ingredientByRefId.getIngredientType() == "PRIMARY")
 			{
-				IngredientQuality ingredientQuality = CommonAPI.convertStringToIngredientQuality(text2);
-				bool flag = false;
+				IngredientQuality ingredientQuality = CommonAPI.convertStringToIngredientQuality(qualityString);
+				bool qualityLocked = false;
 				if (ingredientQuality != IngredientQuality.None)
 				{
-					flag = true;
+					qualityLocked = true;
 				}
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.baseQualityButtonObj) as GameObject;
-				gameObject.name = "IngredientQualityObj_" + current;
-				gameObject.transform.parent = aQualitySelectRoot.transform;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = Vector3.zero;
-				CommonAPI.ReplaceAllFonts(gameObject);
-				commonScreenObject.findChild(gameObject, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
-				if (flag)
+				GameObject qualityButton = UnityEngine.Object.Instantiate(this.baseQualityButtonObj) as GameObject;
+				qualityButton.name = "IngredientQualityObj_" + current;
+				qualityButton.transform.parent = aQualitySelectRoot.transform;
+				qualityButton.transform.localScale = Vector3.one;
+				qualityButton.transform.localPosition = Vector3.zero;
+				CommonAPI.ReplaceAllFonts(qualityButton);
+				commonScreenObject.findChild(qualityButton, "Quality_Icon").GetComponent<UISprite>().spriteName = ingredientByRefId.getAssetName();
+				if (qualityLocked)
 				{
-					gameObject.GetComponent<UIButton>().isEnabled = false;
+					qualityButton.GetComponent<UIButton>().isEnabled = false;
 				}
 				else
 				{
-					gameObject.GetComponent<UIButton>().isEnabled = true;
+					qualityButton.GetComponent<UIButton>().isEnabled = true;
 				}
-				this.ingredientQualityObjList.Add(current, gameObject);
+				this.ingredientQualityObjList.Add(current, qualityButton);
 			}
 		}
-		UIGrid component = aQualitySelectRoot.GetComponent<UIGrid>();
-		component.enabled = true;
-		component.Reposition();
+		UIGrid qualityGrid = aQualitySelectRoot.GetComponent<UIGrid>();
+		qualityGrid.enabled = true;
+		qualityGrid.Reposition();
 		this.updateIngredientQualityList();
 	}
 
@@ -591,8 +591,8 @@ public partial class InfoRootV3Script : MonoBehaviour
 			{
 				if (this.ingredientQualityObjList.ContainsKey(current))
 				{
-					GameObject gameObject = this.ingredientQualityObjList[current];
-					this.commonScreenObject.findChild(gameObject, "Quality_label").GetComponent<UILabel>().text = ingredientList[current]["quality"].ToString();
+					GameObject qualityButton = this.ingredientQualityObjList[current];
+					this.commonScreenObject.findChild(qualityButton, "Quality_label").GetComponent<UILabel>().text = ingredientList[current]["quality"].ToString();
 				}
 			}
 			updateLabQualityCheck();
@@ -612,55 +612,55 @@ public partial class InfoRootV3Script : MonoBehaviour
 			Dictionary<int, Hashtable> ingredientList = this.displayDish.getIngredientList();
 			if (ingredientList.ContainsKey(tIndex))
 			{
-				IngredientQuality ingredientQuality = CommonAPI.convertStringToIngredientQuality(ingredientList[tIndex]["quality"].ToString());
-				Dictionary<int, Hashtable> dictionary = new Dictionary<int, Hashtable>();
+				IngredientQuality currentQuality = CommonAPI.convertStringToIngredientQuality(ingredientList[tIndex]["quality"].ToString());
+				Dictionary<int, Hashtable> otherIngredients = new Dictionary<int, Hashtable>();
 				foreach (int current in ingredientList.Keys)
 				{
 					if (current != tIndex)
 					{
-						dictionary.Add(current, ingredientList[current]);
+						otherIngredients.Add(current, ingredientList[current]);
 					}
 				}
-				List<IngredientQuality> list = this.game.getPlayer().getIngredientAvailableQuality(ingredientList[tIndex]["refId"].ToString(), dictionary);
+				List<IngredientQuality> availableQualities = this.game.getPlayer().getIngredientAvailableQuality(ingredientList[tIndex]["refId"].ToString(), otherIngredients);
 				// When no quality is available the stored quality is kept and still redrawn as
 				// selected.
-				if (list.Count > 0)
+				if (availableQualities.Count > 0)
 				{
-					if (list.Contains(ingredientQuality))
+					if (availableQualities.Contains(currentQuality))
 					{
-						int num = list.IndexOf(ingredientQuality) + 1;
-						if (num < list.Count)
+						int nextIndex = availableQualities.IndexOf(currentQuality) + 1;
+						if (nextIndex < availableQualities.Count)
 						{
-							ingredientList[tIndex]["quality"] = list[num];
+							ingredientList[tIndex]["quality"] = availableQualities[nextIndex];
 						}
 						else
 						{
-							ingredientList[tIndex]["quality"] = list[0];
+							ingredientList[tIndex]["quality"] = availableQualities[0];
 						}
 					}
 					else
 					{
-						ingredientList[tIndex]["quality"] = list[0];
+						ingredientList[tIndex]["quality"] = availableQualities[0];
 					}
 				}
-				IngredientQuality ingredientQuality2 = CommonAPI.convertStringToIngredientQuality(ingredientList[tIndex]["quality"].ToString());
+				IngredientQuality newQuality = CommonAPI.convertStringToIngredientQuality(ingredientList[tIndex]["quality"].ToString());
 				this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_bg").GetComponent<UISprite>().spriteName = "item-box-selected";
-				UISprite component = this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").GetComponent<UISprite>();
-				UILabel component2 = this.commonScreenObject.findChild(component.gameObject, "Quality_label").GetComponent<UILabel>();
-				switch (ingredientQuality2)
+				UISprite ingQBaseBg = this.commonScreenObject.findChild(this.ingredientQualityObjList[tIndex], "Quality_base").GetComponent<UISprite>();
+				UILabel ingQLabel = this.commonScreenObject.findChild(ingQBaseBg.gameObject, "Quality_label").GetComponent<UILabel>();
+				switch (newQuality)
 				{
 				case IngredientQuality.High:
-					component.spriteName = "qualitybase-epic";
+					ingQBaseBg.spriteName = "qualitybase-epic";
 					break;
 				case IngredientQuality.Mid:
-					component.spriteName = "qualitybase-good";
+					ingQBaseBg.spriteName = "qualitybase-good";
 					break;
 				case IngredientQuality.Low:
-					component.spriteName = "qualitybase-okay";
+					ingQBaseBg.spriteName = "qualitybase-okay";
 					break;
 				}
-				component2.color = CommonAPI.getIngredientQualityColor(ingredientQuality2);
-				component2.text = this.gameData.getTextByRefId(CommonAPI.getIngredientQualityTextRefId(ingredientQuality2));
+				ingQLabel.color = CommonAPI.getIngredientQualityColor(newQuality);
+				ingQLabel.text = this.gameData.getTextByRefId(CommonAPI.getIngredientQualityTextRefId(newQuality));
 			}
 			this.updateIngredientQualityList();
 		}
@@ -673,29 +673,29 @@ public partial class InfoRootV3Script : MonoBehaviour
 	public string checkQualityList()
 	{
 		List<Hashtable> playerIngredientCheckList = this.displayDish.getPlayerIngredientCheckList();
-		List<Hashtable> list = new List<Hashtable>();
-		List<Hashtable> list2 = new List<Hashtable>();
+		List<Hashtable> primaryList = new List<Hashtable>();
+		List<Hashtable> secondaryList = new List<Hashtable>();
 		foreach (Hashtable current in playerIngredientCheckList)
 		{
-			string text = current["refId"].ToString();
-			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(text);
+			string ingredientRefId = current["refId"].ToString();
+			IngredientV3 ingredientByRefId = this.gameData.getIngredientByRefId(ingredientRefId);
 			if (ingredientByRefId.getIngredientType() == "PRIMARY")
 			{
-				list.Add(current);
+				primaryList.Add(current);
 			}
 			else
 			{
-				list2.Add(current);
+				secondaryList.Add(current);
 			}
 		}
 		PlayerV3 player = this.game.getPlayer();
-		string result = player.checkPlayerHasIngredients(list, false);
-		string result2 = player.checkPlayerHasIngredients(list2, true);
-		if (result != "PASS")
+		string primaryResult = player.checkPlayerHasIngredients(primaryList, false);
+		string secondaryResult = player.checkPlayerHasIngredients(secondaryList, true);
+		if (primaryResult != "PASS")
 		{
-			return result;
+			return primaryResult;
 		}
-		return result2;
+		return secondaryResult;
 	}
 
 	public Recipe getSelectedRecipe()

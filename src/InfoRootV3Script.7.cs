@@ -11,72 +11,72 @@ public partial class InfoRootV3Script : MonoBehaviour
 	/// </summary>
 	public void showHideHUDElements(string aElem, bool isShow)
 	{
-		string text = aElem;
-		switch (text)
+		string elemName = aElem;
+		switch (elemName)
 		{
 		case "CHAPTER":
 		{
-			TweenPosition component3 = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
+			TweenPosition chapterPanelTween = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
 			if (isShow)
 			{
-				commonScreenObject.tweenPosition(component3, component3.transform.localPosition, Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(chapterPanelTween, chapterPanelTween.transform.localPosition, Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			else
 			{
-				commonScreenObject.tweenPosition(component3, component3.transform.localPosition, new Vector3(-500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(chapterPanelTween, chapterPanelTween.transform.localPosition, new Vector3(-500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			break;
 		}
 		case "INGREDIENT":
 		{
-			TweenPosition component = ingListObj.GetComponent<TweenPosition>();
+			TweenPosition ingListTween = ingListObj.GetComponent<TweenPosition>();
 			if (isShow)
 			{
-				commonScreenObject.tweenPosition(component, ingListObj.transform.localPosition, Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(ingListTween, ingListObj.transform.localPosition, Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			else
 			{
-				commonScreenObject.tweenPosition(component, ingListObj.transform.localPosition, new Vector3(0f, 100f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(ingListTween, ingListObj.transform.localPosition, new Vector3(0f, 100f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			break;
 		}
 		case "TIMER":
 		{
-			TweenPosition component5 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
+			TweenPosition timerTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
 			if (isShow)
 			{
-				commonScreenObject.tweenPosition(component5, component5.transform.localPosition, new Vector3(-35f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(timerTween, timerTween.transform.localPosition, new Vector3(-35f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			else
 			{
-				commonScreenObject.tweenPosition(component5, component5.transform.localPosition, new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(timerTween, timerTween.transform.localPosition, new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			break;
 		}
 		case "OBJECTIVE":
 		{
-			TweenPosition component2 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
+			TweenPosition objectiveTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
 			if (isShow)
 			{
-				commonScreenObject.tweenPosition(component2, component2.transform.localPosition, new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(objectiveTween, objectiveTween.transform.localPosition, new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			else
 			{
-				commonScreenObject.tweenPosition(component2, component2.transform.localPosition, new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(objectiveTween, objectiveTween.transform.localPosition, new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			break;
 		}
 		case "PANTHEON":
 		{
-			TweenPosition component4 = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
+			TweenPosition pantheonTween = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
 			if (isShow)
 			{
 				// The pantheon grid moves only along y and keeps its current x.
-				commonScreenObject.tweenPosition(component4, component4.transform.localPosition, new Vector3(component4.transform.localPosition.x, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(pantheonTween, pantheonTween.transform.localPosition, new Vector3(pantheonTween.transform.localPosition.x, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			else
 			{
-				commonScreenObject.tweenPosition(component4, component4.transform.localPosition, new Vector3(component4.transform.localPosition.x, -300f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+				commonScreenObject.tweenPosition(pantheonTween, pantheonTween.transform.localPosition, new Vector3(pantheonTween.transform.localPosition.x, -300f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 			}
 			break;
 		}
@@ -91,16 +91,16 @@ public partial class InfoRootV3Script : MonoBehaviour
 	public void clearHud(string instruction)
 	{
 		closeInfoWindow();
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
-		TweenPosition component2 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
-		TweenPosition component3 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
-		TweenPosition component4 = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
-		TweenPosition component5 = ingListObj.GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, Vector3.zero, new Vector3(-500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component2, new Vector3(-35f, 0f, 0f), new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component3, new Vector3(0f, 0f, 0f), new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component4, new Vector3(component4.transform.localPosition.x, 0f, 0f), new Vector3(component4.transform.localPosition.x, -300f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component5, new Vector3(0f, 0f, 0f), new Vector3(0f, 100f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		TweenPosition chapterPanelTween = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
+		TweenPosition timerTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
+		TweenPosition objectiveTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
+		TweenPosition pantheonTween = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
+		TweenPosition ingListTween = ingListObj.GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(chapterPanelTween, Vector3.zero, new Vector3(-500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(timerTween, new Vector3(-35f, 0f, 0f), new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(objectiveTween, new Vector3(0f, 0f, 0f), new Vector3(500f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(pantheonTween, new Vector3(pantheonTween.transform.localPosition.x, 0f, 0f), new Vector3(pantheonTween.transform.localPosition.x, -300f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(ingListTween, new Vector3(0f, 0f, 0f), new Vector3(0f, 100f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 		// Text scrolling stays paused until showHud unpauses it.
 		textScrollScript.pauseText(true);
 		commonScreenObject.findChild(base.gameObject, "GlobalWarningLabel").GetComponent<UILabel>().text = instruction;
@@ -113,30 +113,30 @@ public partial class InfoRootV3Script : MonoBehaviour
 	public void showHud()
 	{
 		closeInfoWindow();
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
-		TweenPosition component2 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
-		TweenPosition component3 = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
-		TweenPosition component4 = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
-		TweenPosition component5 = ingListObj.GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, new Vector3(-500f, 0f, 0f), Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component2, new Vector3(500f, 0f, 0f), new Vector3(-35f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component3, new Vector3(500f, 0f, 0f), new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component4, new Vector3(component4.transform.localPosition.x, -300f, 0f), new Vector3(component4.transform.localPosition.x, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
-		commonScreenObject.tweenPosition(component5, new Vector3(0f, 100f, 0f), Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		TweenPosition chapterPanelTween = commonScreenObject.findChild(base.gameObject, "ChapterInfo_root/ChapterPanel").GetComponent<TweenPosition>();
+		TweenPosition timerTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Timer_root/Timer_panel").GetComponent<TweenPosition>();
+		TweenPosition objectiveTween = commonScreenObject.findChild(GameObject.Find("Event_root"), "Objective_root/Objective_panel").GetComponent<TweenPosition>();
+		TweenPosition pantheonTween = commonScreenObject.findChild(GameObject.Find("Pantheon_root"), "PantheonGrid").GetComponent<TweenPosition>();
+		TweenPosition ingListTween = ingListObj.GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(chapterPanelTween, new Vector3(-500f, 0f, 0f), Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(timerTween, new Vector3(500f, 0f, 0f), new Vector3(-35f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(objectiveTween, new Vector3(500f, 0f, 0f), new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(pantheonTween, new Vector3(pantheonTween.transform.localPosition.x, -300f, 0f), new Vector3(pantheonTween.transform.localPosition.x, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		commonScreenObject.tweenPosition(ingListTween, new Vector3(0f, 100f, 0f), Vector3.zero, 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 		textScrollScript.unpauseText();
 		commonScreenObject.findChild(base.gameObject, "GlobalWarningLabel").GetComponent<UILabel>().text = string.Empty;
 	}
 
 	public void showGlobalCloseButton()
 	{
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "GlobalClose_root/GlobalCloseButton").GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, new Vector3(200f, 0f, 0f), new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		TweenPosition closeButtonTween = commonScreenObject.findChild(base.gameObject, "GlobalClose_root/GlobalCloseButton").GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(closeButtonTween, new Vector3(200f, 0f, 0f), new Vector3(0f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 	}
 
 	public void hideGlobalCloseButton()
 	{
-		TweenPosition component = commonScreenObject.findChild(base.gameObject, "GlobalClose_root/GlobalCloseButton").GetComponent<TweenPosition>();
-		commonScreenObject.tweenPosition(component, new Vector3(0f, 0f, 0f), new Vector3(200f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
+		TweenPosition closeButtonTween = commonScreenObject.findChild(base.gameObject, "GlobalClose_root/GlobalCloseButton").GetComponent<TweenPosition>();
+		commonScreenObject.tweenPosition(closeButtonTween, new Vector3(0f, 0f, 0f), new Vector3(200f, 0f, 0f), 0.4f, 0f, UITweener.Style.Once, null, string.Empty, true);
 	}
 
 	/// <summary>
@@ -147,89 +147,89 @@ public partial class InfoRootV3Script : MonoBehaviour
 	public string getListItemTooltip(int aIndex)
 	{
 		PlayerV3 player = game.getPlayer();
-		int num = (listPage - 1) * pageItemNum;
-		int num2 = num + aIndex - 1;
+		int startIndex = (listPage - 1) * pageItemNum;
+		int listIndex = startIndex + aIndex - 1;
 		switch (currDisplay)
 		{
 		case "KITCHEN":
 		{
-			List<Recipe> filteredRecipeList3 = player.getFilteredRecipeList(filterList, true, false, true);
-			if (filteredRecipeList3.Count <= num2)
+			List<Recipe> filteredRecipeList = player.getFilteredRecipeList(filterList, true, false, true);
+			if (filteredRecipeList.Count <= listIndex)
 			{
 				break;
 			}
-			Recipe recipe = filteredRecipeList3[num2];
+			Recipe recipe = filteredRecipeList[listIndex];
 			return recipe.getRecipeName();
 		}
 		case "TRIBUTE":
 		{
-			List<Dish> dishList3 = player.getDishList(false, true);
-			if (dishList3.Count <= num2)
+			List<Dish> dishList = player.getDishList(false, true);
+			if (dishList.Count <= listIndex)
 			{
 				break;
 			}
-			Dish dish = dishList3[num2];
+			Dish dish = dishList[listIndex];
 			return dish.getDishName();
 		}
 		case "STATION_SHOP":
 			if (tabList[currTabIndex] == "FACILITIES")
 			{
 				List<string> shopFacilityList = player.getCurrentLevel().getShopFacilityList();
-				if (shopFacilityList.Count > num2)
+				if (shopFacilityList.Count > listIndex)
 				{
 					Dictionary<string, Facility> facilityListByRefId = gameData.getFacilityListByRefId(shopFacilityList);
-					Facility facility = facilityListByRefId[shopFacilityList[num2]];
+					Facility facility = facilityListByRefId[shopFacilityList[listIndex]];
 					return facility.getName();
 				}
 			}
 			else
 			{
 				List<string> shopStationList = player.getCurrentLevel().getShopStationList();
-				if (shopStationList.Count > num2)
+				if (shopStationList.Count > listIndex)
 				{
 					Dictionary<string, BaseStationV3> stationListByRefId = gameData.getStationListByRefId(shopStationList);
-					BaseStationV3 baseStationV = stationListByRefId[shopStationList[num2]];
-					return baseStationV.getName();
+					BaseStationV3 baseStation = stationListByRefId[shopStationList[listIndex]];
+					return baseStation.getName();
 				}
 			}
 			break;
 		case "RESEARCH2":
 		{
 			List<Recipe> filteredRecipeList = player.getFilteredRecipeList(filterList, false, true, true);
-			if (filteredRecipeList.Count <= num2)
+			if (filteredRecipeList.Count <= listIndex)
 			{
 				break;
 			}
-			Recipe recipe2 = filteredRecipeList[num2];
-			return recipe2.getRecipeName();
+			Recipe recipe = filteredRecipeList[listIndex];
+			return recipe.getRecipeName();
 		}
 		case "BAR":
 		{
 			List<Dish> dishList = player.getDishList(false, true);
-			if (dishList.Count <= num2)
+			if (dishList.Count <= listIndex)
 			{
 				break;
 			}
-			Dish dish2 = dishList[num2];
-			return dish2.getDishName();
+			Dish dish = dishList[listIndex];
+			return dish.getDishName();
 		}
 		case "INVENTORY":
 			if (tabList[currTabIndex] == "BOOST")
 			{
 				List<StarchItem> starchItemListByType = gameData.getStarchItemListByType("FACILITY", player.getCurrentLevel().getLevelIndex(), true, false);
-				if (starchItemListByType.Count > num2)
+				if (starchItemListByType.Count > listIndex)
 				{
-					StarchItem starchItem = starchItemListByType[num2];
+					StarchItem starchItem = starchItemListByType[listIndex];
 					return starchItem.getName();
 				}
 			}
 			else if (tabList[currTabIndex] == "POWER UPS")
 			{
-				List<StarchItem> starchItemListByType2 = gameData.getStarchItemListByType("STATION", player.getCurrentLevel().getLevelIndex(), true, false);
-				if (starchItemListByType2.Count > num2)
+				List<StarchItem> starchItemListByType = gameData.getStarchItemListByType("STATION", player.getCurrentLevel().getLevelIndex(), true, false);
+				if (starchItemListByType.Count > listIndex)
 				{
-					StarchItem starchItem2 = starchItemListByType2[num2];
-					return starchItem2.getName();
+					StarchItem starchItem = starchItemListByType[listIndex];
+					return starchItem.getName();
 				}
 			}
 			else
@@ -238,11 +238,11 @@ public partial class InfoRootV3Script : MonoBehaviour
 				// reads key "11". Unlike the other cases, there is no count check here, so every
 				// key on the page must exist in the dictionary.
 				Dictionary<string, StationV3> stationList = player.getStationList();
-				StationV3 stationV = stationList[(num2 + 1).ToString()];
+				StationV3 currStation = stationList[(listIndex + 1).ToString()];
 				// A station with an empty ref id counts as an empty slot and gives no tooltip.
-				if (stationV.getRefId() != string.Empty)
+				if (currStation.getRefId() != string.Empty)
 				{
-					return stationV.getName();
+					return currStation.getName();
 				}
 			}
 			break;
@@ -256,8 +256,8 @@ public partial class InfoRootV3Script : MonoBehaviour
 	/// </summary>
 	public void selectListItem(int aIndex)
 	{
-		int num = (listPage - 1) * pageItemNum;
-		displayIndex = num + aIndex - 1;
+		int startIndex = (listPage - 1) * pageItemNum;
+		displayIndex = startIndex + aIndex - 1;
 		switch (currDisplay)
 		{
 		case "KITCHEN":
@@ -301,8 +301,8 @@ public partial class InfoRootV3Script : MonoBehaviour
 
 	public void selectToppingListItem(int aIndex)
 	{
-		int num = (listToppingPage - 1) * pageToppingItemNum;
-		currToppingIndex = num + aIndex - 1;
+		int startIndex = (listToppingPage - 1) * pageToppingItemNum;
+		currToppingIndex = startIndex + aIndex - 1;
 		switch (currDisplay)
 		{
 		case "TRIBUTE":
@@ -313,7 +313,7 @@ public partial class InfoRootV3Script : MonoBehaviour
 			// plus its flat effect. Example: score 45 and 0.1 give ceil(4.5) = 5, plus an int
 			// effect of 2, for 7.
 			StarchItem starchItem = getPlayerToppingList()[currToppingIndex];
-			int scoreBonus = Mathf.CeilToInt(starchItem.getEffectFloat() * (float)getSelectedDish().getDishScore()) + starchItem.getEffectInt();
+			int scoreBonus = Mathf.CeilToInt(starchItem.getEffectFloat() * getSelectedDish().getDishScore()) + starchItem.getEffectInt();
 			CreateDishHighlightList(scoreBonus);
 			showDishDetails(true);
 			break;
@@ -329,11 +329,11 @@ public partial class InfoRootV3Script : MonoBehaviour
 	{
 		if (currDisplay == "KITCHEN" || currDisplay == "TRIBUTE" || currDisplay == "RESEARCH2" || currDisplay == "BAR")
 		{
-			int num = displayIndex;
+			int savedDisplayIndex = displayIndex;
 			// Turns the 0-based displayIndex back into a 1-based slot on its page. Example: index
 			// 10 with 8 per page gives slot 3.
-			int aIndex = num % pageItemNum + 1;
-			listPage = num / pageItemNum + 1;
+			int aIndex = savedDisplayIndex % pageItemNum + 1;
+			listPage = savedDisplayIndex / pageItemNum + 1;
 			if (currDisplay == "TRIBUTE")
 			{
 				// Clears any dish highlight left over from a topping that was picked earlier.
@@ -405,8 +405,8 @@ public partial class InfoRootV3Script : MonoBehaviour
 
 	private void updatePageNum(int aPage, int aMax)
 	{
-		UILabel component = commonScreenObject.findChild(currInfoObj, "PageNum_label").GetComponent<UILabel>();
-		component.text = Mathf.Max(1, aPage) + "/" + Mathf.Max(1, aMax);
+		UILabel pageNumLabel = commonScreenObject.findChild(currInfoObj, "PageNum_label").GetComponent<UILabel>();
+		pageNumLabel.text = Mathf.Max(1, aPage) + "/" + Mathf.Max(1, aMax);
 	}
 
 	public void navigateToppingList(int aFlip)
@@ -437,12 +437,12 @@ public partial class InfoRootV3Script : MonoBehaviour
 	{
 		// Rounds up so a partial last page still counts as a page. Example: 17 items with 8 per
 		// page gives 3 pages. Zero items gives 0 pages.
-		return Mathf.CeilToInt((float)listItemNum / (float)pageItemNum);
+		return Mathf.CeilToInt((float)listItemNum / pageItemNum);
 	}
 
 	public int getToppingListPageTotal()
 	{
-		return Mathf.CeilToInt((float)listToppingItemNum / (float)pageToppingItemNum);
+		return Mathf.CeilToInt((float)listToppingItemNum / pageToppingItemNum);
 	}
 
 	/// <summary>
@@ -469,8 +469,8 @@ public partial class InfoRootV3Script : MonoBehaviour
 		hasWash = player.checkLevel(gameData.getIntConstantByRefID("WASH_UNLOCK"));
 		if (refreshSinner)
 		{
-			CharacterController component = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
-			component.setReferenceAbsolute(currSinner);
+			CharacterController sinnerController = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
+			sinnerController.setReferenceAbsolute(currSinner);
 		}
 		if (currSinner.getId() == string.Empty || aForceSinnerRefId != string.Empty)
 		{
@@ -488,53 +488,53 @@ public partial class InfoRootV3Script : MonoBehaviour
 				// The window starts at x -500, the same place the HUD panels slide out to.
 				currInfoObj.transform.localPosition = new Vector3(-500f, 0f, 0f);
 				CommonAPI.ReplaceAllFonts(currInfoObj);
-				UILabel component2 = commonScreenObject.findChild(currInfoObj, "Title_bg/Kitchen_title").GetComponent<UILabel>();
-				component2.text = gameData.getTextByRefId("pitTitle");
+				UILabel titleLabel = commonScreenObject.findChild(currInfoObj, "Title_bg/Kitchen_title").GetComponent<UILabel>();
+				titleLabel.text = gameData.getTextByRefId("pitTitle");
 				commonScreenObject.findChild(currInfoObj, "SinnerPortrait/Report_button/Report_label").GetComponent<UILabel>().text = gameData.getTextByRefId("sendToGodButton1");
 				commonScreenObject.findChild(currInfoObj, "SinnerPortrait/Report_button/Report_label_1").GetComponent<UILabel>().text = gameData.getTextByRefId("sendToGodButton2");
-				GameObject gameObject = commonScreenObject.findChild(currInfoObj, "Toolbar_root").gameObject;
-				List<GameObject> list = new List<GameObject>();
+				GameObject toolbar = commonScreenObject.findChild(currInfoObj, "Toolbar_root").gameObject;
+				List<GameObject> activeTools = new List<GameObject>();
 				if (hasWash)
 				{
-					GameObject gameObject2 = commonScreenObject.findChild(gameObject, "Tool_1").gameObject;
-					gameObject2.SetActive(true);
+					GameObject washTool = commonScreenObject.findChild(toolbar, "Tool_1").gameObject;
+					washTool.SetActive(true);
 					// The wash button is usable only while the sinner has dirt above zero.
 					// updateSinnerDirt keeps to the same rule.
 					if (currSinner.getDirt() > 0f)
 					{
-						gameObject2.GetComponent<UIButton>().isEnabled = true;
+						washTool.GetComponent<UIButton>().isEnabled = true;
 					}
 					else
 					{
-						gameObject2.GetComponent<UIButton>().isEnabled = false;
+						washTool.GetComponent<UIButton>().isEnabled = false;
 					}
-					list.Add(gameObject2);
+					activeTools.Add(washTool);
 				}
 				else
 				{
-					commonScreenObject.findChild(gameObject, "Tool_1").gameObject.SetActive(false);
+					commonScreenObject.findChild(toolbar, "Tool_1").gameObject.SetActive(false);
 				}
 				if (player.checkLevel(gameData.getIntConstantByRefID("HEAVEN_UNLOCK")))
 				{
-					GameObject gameObject3 = commonScreenObject.findChild(gameObject, "Tool_2").gameObject;
-					gameObject3.SetActive(true);
-					list.Add(gameObject3);
+					GameObject heavenTool = commonScreenObject.findChild(toolbar, "Tool_2").gameObject;
+					heavenTool.SetActive(true);
+					activeTools.Add(heavenTool);
 				}
 				else
 				{
-					commonScreenObject.findChild(gameObject, "Tool_2").gameObject.SetActive(false);
+					commonScreenObject.findChild(toolbar, "Tool_2").gameObject.SetActive(false);
 				}
 				// When both tools are unlocked they sit at x 90 and x -90, a single tool is
 				// centred, and with neither tool the toolbar is hidden and the background is
 				// shortened to 575.
-				if (list.Count > 1)
+				if (activeTools.Count > 1)
 				{
-					list[0].transform.localPosition = new Vector3(90f, 0f, 0f);
-					list[1].transform.localPosition = new Vector3(-90f, 0f, 0f);
+					activeTools[0].transform.localPosition = new Vector3(90f, 0f, 0f);
+					activeTools[1].transform.localPosition = new Vector3(-90f, 0f, 0f);
 				}
-				else if (list.Count > 0)
+				else if (activeTools.Count > 0)
 				{
-					list[0].transform.localPosition = Vector3.zero;
+					activeTools[0].transform.localPosition = Vector3.zero;
 				}
 				else
 				{
@@ -553,10 +553,10 @@ public partial class InfoRootV3Script : MonoBehaviour
 		PlayerV3 player = game.getPlayer();
 		commonScreenObject.findChild(currInfoObj, "SinnerName").GetComponent<UILabel>().text = currSinner.getName();
 		commonScreenObject.findChild(currInfoObj, "SpeechBubble/SinnerText").GetComponent<UILabel>().text = currSinner.getDesc();
-		GameObject gameObject = commonScreenObject.findChild(currInfoObj, "SinnerPhysStats").gameObject;
+		GameObject physStats = commonScreenObject.findChild(currInfoObj, "SinnerPhysStats").gameObject;
 		if (player.checkLevel(gameData.getIntConstantByRefID("PHYS_STAT_UNLOCK")))
 		{
-			gameObject.SetActive(true);
+			physStats.SetActive(true);
 			commonScreenObject.findChild(currInfoObj, "SinnerPhysStats/Height_icon/Stat_label").GetComponent<UILabel>().text = currSinner.getHeight().ToString();
 			commonScreenObject.findChild(currInfoObj, "SinnerPhysStats/Weight_icon/Stat_label").GetComponent<UILabel>().text = currSinner.getWeight().ToString();
 			commonScreenObject.findChild(currInfoObj, "SinnerPhysStats/Age_icon/Stat_label").GetComponent<UILabel>().text = currSinner.getAge().ToString();
@@ -566,7 +566,7 @@ public partial class InfoRootV3Script : MonoBehaviour
 		}
 		else
 		{
-			gameObject.SetActive(false);
+			physStats.SetActive(false);
 			// Without physical stats, the sin stats and the toolbar move up into the freed space,
 			// and the background is set to 660. That height applies only while the toolbar is
 			// still active, so the 575 height from showSinnerInfo is not overwritten.
@@ -596,13 +596,13 @@ public partial class InfoRootV3Script : MonoBehaviour
 		commonScreenObject.findChild(currInfoObj, "SinnerStat/Malice/value").GetComponent<UILabel>().text = currSinner.getMalice().ToString();
 		// Each stat bar fills in proportion to the stat out of 100. Example: a malice of 35 gives
 		// a fill of 0.35.
-		commonScreenObject.findChild(currInfoObj, "SinnerStat/Malice/fill").GetComponent<UISprite>().fillAmount = (float)currSinner.getMalice() / 100f;
+		commonScreenObject.findChild(currInfoObj, "SinnerStat/Malice/fill").GetComponent<UISprite>().fillAmount = currSinner.getMalice() / 100f;
 		commonScreenObject.findChild(currInfoObj, "SinnerStat/Pride/value").GetComponent<UILabel>().text = currSinner.getPride().ToString();
-		commonScreenObject.findChild(currInfoObj, "SinnerStat/Pride/fill").GetComponent<UISprite>().fillAmount = (float)currSinner.getPride() / 100f;
+		commonScreenObject.findChild(currInfoObj, "SinnerStat/Pride/fill").GetComponent<UISprite>().fillAmount = currSinner.getPride() / 100f;
 		commonScreenObject.findChild(currInfoObj, "SinnerStat/Greed/value").GetComponent<UILabel>().text = currSinner.getGreed().ToString();
-		commonScreenObject.findChild(currInfoObj, "SinnerStat/Greed/fill").GetComponent<UISprite>().fillAmount = (float)currSinner.getGreed() / 100f;
+		commonScreenObject.findChild(currInfoObj, "SinnerStat/Greed/fill").GetComponent<UISprite>().fillAmount = currSinner.getGreed() / 100f;
 		commonScreenObject.findChild(currInfoObj, "SinnerStat/Apathy/value").GetComponent<UILabel>().text = currSinner.getApathy().ToString();
-		commonScreenObject.findChild(currInfoObj, "SinnerStat/Apathy/fill").GetComponent<UISprite>().fillAmount = (float)currSinner.getApathy() / 100f;
+		commonScreenObject.findChild(currInfoObj, "SinnerStat/Apathy/fill").GetComponent<UISprite>().fillAmount = currSinner.getApathy() / 100f;
 	}
 
 	/// <summary>
@@ -613,49 +613,49 @@ public partial class InfoRootV3Script : MonoBehaviour
 	private void showNewSinner(string aForceSinnerRefId = "")
 	{
 		PlayerV3 player = game.getPlayer();
-		CharacterController component = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
+		CharacterController sinnerController = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
 		if (player.passSinnerEventDuration())
 		{
 			currSinner = player.getEventSinner();
-			component.setReferenceAbsolute(currSinner);
+			sinnerController.setReferenceAbsolute(currSinner);
 		}
 		else
 		{
 			currSinner = generateSinner(aForceSinnerRefId);
 			if (player.getCurrSinnerEvent().getSinnerEventRefId() != string.Empty)
 			{
-				bool flag = true;
+				bool isMatch = true;
 				SinnerV3 eventSinner = player.getEventSinner();
 				List<string> displayDataList = player.getCurrSinnerEvent().getDisplayDataList();
 				using (List<string>.Enumerator enumerator = displayDataList.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
-						string current = enumerator.Current;
-						switch (current)
+						string displayData = enumerator.Current;
+						switch (displayData)
 						{
 						case "NAME":
 							if (eventSinner.getName() != currSinner.getName())
 							{
-								flag = false;
+								isMatch = false;
 							}
 							break;
 						case "DESC":
 							if (eventSinner.getDesc() != currSinner.getDesc())
 							{
-								flag = false;
+								isMatch = false;
 							}
 							break;
 						case "SIN_STATS":
 							if (eventSinner.getMalice() != currSinner.getMalice() || eventSinner.getPride() != currSinner.getPride() || eventSinner.getGreed() != currSinner.getGreed() || eventSinner.getApathy() != currSinner.getApathy())
 							{
-								flag = false;
+								isMatch = false;
 							}
 							break;
 						case "PHYS_STATS":
 							if (eventSinner.getHeight() != currSinner.getHeight() || eventSinner.getWeight() != currSinner.getWeight() || eventSinner.getAge() != currSinner.getAge())
 							{
-								flag = false;
+								isMatch = false;
 							}
 							break;
 						case "IMAGE":
@@ -663,36 +663,36 @@ public partial class InfoRootV3Script : MonoBehaviour
 							// value, as well as the physical stats.
 							if (eventSinner.getHeight() != currSinner.getHeight() || eventSinner.getWeight() != currSinner.getWeight() || eventSinner.getAge() != currSinner.getAge() || eventSinner.getHair().getHairRefId() != currSinner.getHair().getHairRefId() || eventSinner.getEyeIndex() != currSinner.getEyeIndex() || eventSinner.getMouthIndex() != currSinner.getMouthIndex() || eventSinner.getFaceHairIndex() != currSinner.getFaceHairIndex() || eventSinner.getDirt() != currSinner.getDirt())
 							{
-								flag = false;
+								isMatch = false;
 							}
 							break;
 						}
 					}
 				}
-				if (flag)
+				if (isMatch)
 				{
 					currSinner = eventSinner;
 				}
 			}
-			component.setReferenceAbsolute(currSinner);
+			sinnerController.setReferenceAbsolute(currSinner);
 		}
 	}
 
 	public void updateSinnerDirt()
 	{
-		CharacterController component = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
-		component.updateDirt(false, currSinner.getDirt());
-		GameObject gameObject = commonScreenObject.findChild(currInfoObj, "Toolbar_root").gameObject;
+		CharacterController sinnerController = commonScreenObject.findChild(GameObject.Find("SinnerRoom").gameObject, "Common Potato").GetComponent<CharacterController>();
+		sinnerController.updateDirt(false, currSinner.getDirt());
+		GameObject toolbar = commonScreenObject.findChild(currInfoObj, "Toolbar_root").gameObject;
 		if (hasWash)
 		{
-			UIButton component2 = commonScreenObject.findChild(gameObject, "Tool_1").GetComponent<UIButton>();
+			UIButton washButton = commonScreenObject.findChild(toolbar, "Tool_1").GetComponent<UIButton>();
 			if (currSinner.getDirt() <= 0f)
 			{
-				component2.isEnabled = false;
+				washButton.isEnabled = false;
 			}
 			else
 			{
-				component2.isEnabled = true;
+				washButton.isEnabled = true;
 			}
 		}
 	}
