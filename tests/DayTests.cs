@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The day (J11), objectives and progression (J12), game over, credits and game end (J32).
+// The day, objectives and progression, game over, credits and game end.
 // Favor and dishes come from other jobs' flows: here they are added by the calls those flows make.
 public class DayTests {
 	private const string TIMER = "Event_root/Timer_root/Timer_panel/";

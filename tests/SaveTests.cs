@@ -1,4 +1,4 @@
-// Save, load and Continue, achievements (J07, J08, J33).
+// Save, load and Continue, achievements.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Settings, language, quit and links from the start screen (J05, J06, J09, J10).
+// Settings, language, quit and links from the start screen.
 using UnityEngine;
 using Xunit;
 

@@ -2,8 +2,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Stations and the field: maintenance (J23), the station shop (J24), the inventory (J25), the
-// layout (J26) and the camera (J27). The shop opens after stage 10101: a later stage or level is
+// Stations and the field: maintenance, the station shop, the inventory, the
+// layout and the camera. The shop opens after stage 10101: a later stage or level is
 // set with the game's own setters.
 public class ShopTests {
 	private const string POPUP = "Panel_GeneralWarningPopup/PopupBase/";

@@ -2,8 +2,8 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Between days and the ending: the starch shop (J28), the progression view (J29), the logo
-// designer (J30) and the cooking showdown (J31), and the rules they rest on.
+// Between days and the ending: the starch shop, the progression view, the logo
+// designer and the cooking showdown, and the rules they rest on.
 public class StarchTests {
 	const string SHOP = "StarchShopObj/";
 	const string LOGO = "LogoDesignObj/Logo_root/Logo_bg/";
@@ -101,7 +101,7 @@ public class StarchTests {
 			"click ProgressionObj/Progression_root/ShopName_label/Progression_banner/Progression_logoCanvas ProtoV3ClickScript", "wait 1");
 	}
 
-	// J28: at a day start after the unlock the shop opens on its first tab; tabs and pages change
+	// At a day start after the unlock the shop opens on its first tab; tabs and pages change
 	// the items shown; a selected item is bought for its price; continue goes back to the day.
 	[Fact]
 	public void starchShopOpensAtDayStartSellsByTabAndPageAndContinuesTheDay() {
@@ -133,7 +133,7 @@ public class StarchTests {
 		}
 	}
 
-	// J29: the chapter panel shows the progression figures; its logo opens the designer.
+	// The chapter panel shows the progression figures; its logo opens the designer.
 	[Fact]
 	public void chapterPanelShowsProgressionAndOpensTheLogoDesigner() {
 		using (GameRun run = GameRun.toFirstDay()) {
@@ -156,7 +156,7 @@ public class StarchTests {
 		}
 	}
 
-	// J30: a part and a text are placed, coloured, rotated, scaled, moved and deleted; a text the
+	// A part and a text are placed, coloured, rotated, scaled, moved and deleted; a text the
 	// check refuses blocks the save; the saved design reloads on revert; Esc closes.
 	[Fact]
 	public void logoDesignerPlacesEditsSavesRevertsAndCloses() {
@@ -201,7 +201,7 @@ public class StarchTests {
 		}
 	}
 
-	// J31: the last level's end starts the showdown; a well cooked show (best dishes, five hits a
+	// The last level's end starts the showdown; a well cooked show (best dishes, five hits a
 	// round) is won: the starch cheque and the showdown's logo part, then cutscene set 30 and the
 	// credits.
 	[Fact]
