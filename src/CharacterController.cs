@@ -74,7 +74,7 @@ public class CharacterController : MonoBehaviour {
 		faceHairRow = 4;
 		faceHairColor = Color.white;
 
-        fps = 8;
+        fps = Constants.FPS;
         hair = new Hair();
 
 		foreach (SkinnedMeshRenderer smr in this.GetComponentsInChildren<SkinnedMeshRenderer>()) {
@@ -177,11 +177,11 @@ public class CharacterController : MonoBehaviour {
 	private void randomizeFaceHair(int aAge) {
 		// Older characters are more likely to have facial hair: age 100 gives a 50 percent chance.
 		if (UnityEngine.Random.Range(0, 200) < aAge) {
-			faceHairIndex = UnityEngine.Random.Range(0, faceCount);
+			faceHairIndex = UnityEngine.Random.Range(0, faceHairCount);
 		} else {
-			// An index of faceCount means no facial hair, and applyFaceHair hides the renderer for
-			// it.
-			faceHairIndex = faceCount;
+			// An index of faceHairCount means no facial hair, and applyFaceHair hides the renderer
+			// for it.
+			faceHairIndex = faceHairCount;
 		}
 		
 		applyFaceHair();
@@ -217,7 +217,7 @@ public class CharacterController : MonoBehaviour {
 	}
 	
 	private void applyFaceHair() {
-		if (faceHairIndex >= faceCount) {
+		if (faceHairIndex >= faceHairCount) {
 			faceHairRenderer.enabled = false;
 		} else {
 			faceHairRenderer.enabled = true;

@@ -132,8 +132,8 @@ public class CharacterCustomizeScript : MonoBehaviour {
 
     IEnumerator randomizeCharacteristic()
     {
-        eyeIndex = UnityEngine.Random.Range(0, 16);
-        mouthIndex = UnityEngine.Random.Range(0, 16);
+        eyeIndex = UnityEngine.Random.Range(0, Constants.FACE_COUNT);
+        mouthIndex = UnityEngine.Random.Range(0, Constants.FACE_COUNT);
         faceHairIndex = UnityEngine.Random.Range(0, 100);
         AgeSlider.value = UnityEngine.Random.Range(50, 150);
 

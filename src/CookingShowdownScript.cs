@@ -2033,7 +2033,7 @@ public class CookingShowdownScript : MonoBehaviour {
 				}	
 				// The wait scales with textSpeedMult. Setting 0 never reaches here, because
 				// showEmceeText goes through showTextWithoutTypewriter instead.
-				yield return new WaitForSeconds(0.05f * textSpeedMult);
+				yield return new WaitForSeconds(Constants.TEXT_SPEED * textSpeedMult);
 			}
 		}
 		

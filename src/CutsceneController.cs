@@ -1039,9 +1039,9 @@ public class CutsceneController : MonoBehaviour
 		{
 			// Time is taken off at the tick rate scaled by text speed. With text speed 0 the wait
 			// is zero-length and each frame counts as a tick.
-			aTimer -= 0.05f * textSpeedMult;
+			aTimer -= Constants.TEXT_SPEED * textSpeedMult;
 
-			yield return new WaitForSeconds(0.05f * textSpeedMult);
+			yield return new WaitForSeconds(Constants.TEXT_SPEED * textSpeedMult);
 		}
 
 		yield return new WaitForSeconds(1.5f * autoProceedMult);
@@ -1097,7 +1097,7 @@ public class CutsceneController : MonoBehaviour
 						// waitTime is not set above zero in this method, so this branch only runs
 						// if that changes. The decrement is scaled by textSpeedMult so pauses keep
 						// pace with the tick length.
-						waitTime -= 0.05f * textSpeedMult;
+						waitTime -= Constants.TEXT_SPEED * textSpeedMult;
 						if (waitTime <= 0f)
 						{
 							audioController.playTextTypeAudio();
@@ -1163,7 +1163,7 @@ public class CutsceneController : MonoBehaviour
 					// Each tick is 0.05 s times textSpeedMult. With setting 1 (1.4) a tick is 0.07
 					// s; with setting 3 (0.6) it is 0.03 s. Setting 0 (0) never comes here because
 					// showLine then uses showTextWithoutTypewriter.
-					yield return new WaitForSeconds(0.05f * textSpeedMult);
+					yield return new WaitForSeconds(Constants.TEXT_SPEED * textSpeedMult);
 				}
 				linesEnded++;
 			}
@@ -1172,7 +1172,7 @@ public class CutsceneController : MonoBehaviour
 			// the whole line is on screen.
 			while (!checkLineDisplayComplete())
 			{
-				yield return new WaitForSeconds(0.05f * textSpeedMult);
+				yield return new WaitForSeconds(Constants.TEXT_SPEED * textSpeedMult);
 			}
 
 			audioController.stopTextTypeAudio();

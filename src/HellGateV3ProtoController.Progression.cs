@@ -967,12 +967,12 @@ public partial class HellGateV3ProtoController : MonoBehaviour {
         if (paused)
         {
             audioController.stopPitLoopAudio();
-            audioController.setBgmLowPassFilter(750f);
+            audioController.setBgmLowPassFilter(Constants.LOW_PASS_ON);
         }
         else
         {
             audioController.playPitLoopAudio();
-            audioController.setBgmLowPassFilter(10000f);
+            audioController.setBgmLowPassFilter(Constants.LOW_PASS_OFF);
         }
 
         //upgrades

@@ -460,10 +460,10 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 		// running games open it to 10000.
 		if (this.paused) {
 			audioController.stopPitLoopAudio ();
-			audioController.setBgmLowPassFilter (750f);
+			audioController.setBgmLowPassFilter (Constants.LOW_PASS_ON);
 		} else {
 			audioController.playPitLoopAudio();
-			audioController.setBgmLowPassFilter (10000f);
+			audioController.setBgmLowPassFilter (Constants.LOW_PASS_OFF);
 		}
 
 		WorldEvent currWorldEvent = this.player.getCurrWorldEvent ();
@@ -524,7 +524,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 	private void addExpToCurrDeity ()
 	{
 		int deityIndex = pantheonRootScript.getDeityIndex(currentDeity);
-        pantheonRootScript.addExpToDeity(deityIndex, 200);
+        pantheonRootScript.addExpToDeity(deityIndex, Constants.DEBUG_GODEXP);
     }
 
 	private void addCompleteOrderCountToCurrDeity ()

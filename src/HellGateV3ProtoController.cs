@@ -776,7 +776,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
         {
             audioController.stopStoveLoopAudio();
             audioController.stopPitLoopAudio();
-            audioController.fadeBgmLowPassFilter(750);
+            audioController.fadeBgmLowPassFilter(Constants.LOW_PASS_ON);
             audioController.stopTimerOutLoopAudio();
         }
         else {
@@ -790,7 +790,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
                 audioController.stopStoveLoopAudio();
             }
             audioController.playPitLoopAudio();
-            audioController.fadeBgmLowPassFilter(10000);
+            audioController.fadeBgmLowPassFilter(Constants.LOW_PASS_OFF);
 
             // The timer warning loop starts once 5 or fewer units are left in the current phase.
             // For example, 6 left stays silent and 5 left starts it.

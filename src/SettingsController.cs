@@ -786,9 +786,9 @@ public class SettingsController : MonoBehaviour {
 			// Outside the audio and general tabs, the music is muffled with a 750 Hz low-pass
 			// filter. 10000 Hz leaves it about open.
 			if(currTabType == "settingsAudio" || currTabType == "settingsGeneral") {
-				audioController.fadeBgmLowPassFilter(10000f);
+				audioController.fadeBgmLowPassFilter(Constants.LOW_PASS_OFF);
 			} else {
-				audioController.fadeBgmLowPassFilter(750f);
+				audioController.fadeBgmLowPassFilter(Constants.LOW_PASS_ON);
 			}
             
             int headingCounter = 1;

@@ -310,7 +310,7 @@ public class StarchShopScript : MonoBehaviour
 			// only created when their list is non-empty.
 			selectCurrentItem(pageFirstIndex);
 		}
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < pageItemNum; i++)
 		{
 			UIButton itemButton = commonScreenObject.findChild(pageRoot.gameObject, "ShopItem_" + i).GetComponent<UIButton>();
 			UILabel nameLabel = commonScreenObject.findChild(itemButton.gameObject, "ShopItem_name").GetComponent<UILabel>();
@@ -491,7 +491,7 @@ public class StarchShopScript : MonoBehaviour
 		starchItemListByType[currDisplayIndex].setIsNew(false);
 		// The slot is found as index mod 3, which matches the on-screen slot because pages hold
 		// three items (index 7 is slot 1).
-		UISprite slotNewBadge = commonScreenObject.findChild(pageRoot, "ShopItem_" + currDisplayIndex % 3 + "/ShopItem_new").GetComponent<UISprite>();
+		UISprite slotNewBadge = commonScreenObject.findChild(pageRoot, "ShopItem_" + currDisplayIndex % pageItemNum + "/ShopItem_new").GetComponent<UISprite>();
 		slotNewBadge.alpha = 0f;
 		UISprite tabNewBadge = commonScreenObject.findChild(tabList[currTabIndex].gameObject, "Tab_new").GetComponent<UISprite>();
 		// The tab badge is only rechecked when lit, since clearing one item can only turn it off.
@@ -620,15 +620,13 @@ public class StarchShopScript : MonoBehaviour
 	{
 		// Rounds up so a partial page counts: 7 items give ceil(7 / 3) = 3 pages; 0 items give 0
 		// pages.
-		int listPageTotal = Mathf.CeilToInt(listItemNum / 3f);
-		return listPageTotal;
+		return Mathf.CeilToInt((float)listItemNum / pageItemNum);
 	}
 
 	public int getPageFirstIndex(int page)
 	{
 		// Pages are 1-based: page 1 starts at 0, page 3 at 6.
-		int pageFirstIndex = (page - 1) * 3;
-		return pageFirstIndex;
+		return (page - 1) * pageItemNum;
 	}
 
 	public void showShopkeeperMessage(string aText)

@@ -618,7 +618,7 @@ public class TutorialScript : MonoBehaviour {
 				}
 				// For example, with a multiplier of 1.4 each step waits 0.07s, so 100 visible
 				// characters take about 7s.
-				yield return new WaitForSeconds (0.05f * textSpeedMult);
+				yield return new WaitForSeconds (Constants.TEXT_SPEED * textSpeedMult);
 			}
 		}
 		finishTypewriter (aCurrTutorial);
