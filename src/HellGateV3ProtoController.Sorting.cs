@@ -593,7 +593,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 		temp_cher.addResultCount(temp_index);
 		bool temp_sort = temp_cher.getResultSortSinner(temp_index);
 		string temp_choice_txt = string.Empty;
-		bool isNegativeDynamic = false;
+		bool isPositiveEffect = false;
 		List<Hashtable> rewards = temp_cher.getResultRewardList(temp_index);
 		foreach(Hashtable rewardObj in rewards) {
 			// Each reward is copied before storing it as an effect, so the event data keeps its
@@ -648,7 +648,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 					textValueList.Add(tempFacCookSt.getName());
 					if(temp_mult > 0) {
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectDishScoreTextUp", textAttrList, textValueList);
-						isNegativeDynamic = true;
+						isPositiveEffect = true;
 					} else if(temp_mult < 0) {
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectDishScoreTextDown", textAttrList, textValueList);
 					}
@@ -664,7 +664,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectCookDurationText", textAttrList, textValueList);
 					} else if(temp_mult < 0) {
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectCookDurationText", textAttrList, textValueList);
-						isNegativeDynamic = true;
+						isPositiveEffect = true;
 					}
 					break;
 				case "RESEARCH_TIME":
@@ -678,7 +678,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectLabDurationText", textAttrList, textValueList);
 					} else if(temp_mult < 0) {
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectLabDurationText", textAttrList, textValueList);
-						isNegativeDynamic = true;
+						isPositiveEffect = true;
 					}
 					break;
 				case "STATION_TIME":
@@ -698,7 +698,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 							temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectProcessDurationText", textAttrList, textValueList);
 						} else if(temp_mult < 0) {
 							temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectProcessDurationText", textAttrList, textValueList);
-							isNegativeDynamic = true;
+							isPositiveEffect = true;
 						}
 					}
 					break;
@@ -713,7 +713,7 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 						}
 						textValueList.Insert(2, tempEqpListQu[tempStInt].getName());
 						temp_choice_txt += gameData.getTextByRefIdWithDynTextList("sinnerEffectQualityIncText", textAttrList, textValueList);
-						isNegativeDynamic = true;
+						isPositiveEffect = true;
 					}
 					break;
 				case "STATION_QUALITY_DOWN":
@@ -734,9 +734,8 @@ public partial class HellGateV3ProtoController : MonoBehaviour
 		UILabel resultText3 = commonScreenObject.findChild(resultObj, "ChoiceEvent_effect").GetComponent<UILabel>();
 		if(temp_choice_txt != string.Empty) {
 			resultText3.text = temp_choice_txt;
-			// isNegativeDynamic selects the blue colour; it is set for some upward and some
-			// downward effects, so the name does not match every case.
-			if(isNegativeDynamic) {
+			// isPositiveEffect, set for the effects that help the player, selects the blue colour.
+			if(isPositiveEffect) {
 				resultText3.color = new Color(28/255f, 82/255f, 161/255f, 1f);
 			}
 		} else {
