@@ -251,11 +251,7 @@ public partial class InfoRootV3Script : MonoBehaviour {
 			// surcharge stays in the final time.
 			researchTime = baseResearchTime;
 			
-			// With no quality counts at all, the primary-weighted base is used as the research
-			// time.
-			if (highCount == midCount && midCount == lowCount && lowCount == 0) {
-				researchTime = baseResearchTime;
-			} else if (highCount != lowCount) {
+			if (highCount != lowCount) {
 				// Each high ingredient more than low ones cuts 20%, each low one more adds 20%: 2
 				// high and 0 low on a time of 10 gives -0.4, floor(-4) = -4, so 6.
 				float comparisonValue = (highCount-lowCount) * -1f * 0.2f;
@@ -374,9 +370,7 @@ public partial class InfoRootV3Script : MonoBehaviour {
 		int lowCount = displayDish.getIngredientQualityCount(IngredientQuality.Low);
 		researchTime = baseResearchTime;
 		
-		if (highCount == midCount && midCount == lowCount && lowCount == 0) {
-			researchTime = baseResearchTime;
-		} else if (highCount != lowCount) {
+		if (highCount != lowCount) {
 			float comparisonValue = (highCount-lowCount) * -1 * 0.2f;
 			if (comparisonValue > 0) {
 				changeValue = Mathf.CeilToInt(researchTime * comparisonValue);
