@@ -80,6 +80,7 @@ public class CutsceneController : MonoBehaviour
 	private int logOffset;
 
 	private Coroutine camFlash;
+	private List<Coroutine> typewriterList = new List<Coroutine>();
 	private bool veggilAlive;
 
 	private void Awake()
@@ -742,7 +743,7 @@ public class CutsceneController : MonoBehaviour
 					}
 					if (textSpeedMult > 0f && !isSkippedLine)
 					{
-						StartCoroutine(typewriterText(modelObj, anim));
+						typewriterList.Add(StartCoroutine(typewriterText(modelObj, anim)));
 					}
 					else
 					{
@@ -1755,9 +1756,12 @@ public class CutsceneController : MonoBehaviour
 		if (checkCanSkip(currentLine))
 		{
 			forceTypewriterEnd();
-			// Typewriters still running print their full text on their next tick, because
-			// isForceJump was set just above.
-			StopCoroutine("typewriterText");
+			// Typewriters still running are stopped, so none writes an old line over the new one.
+			foreach (Coroutine typewriter in typewriterList)
+			{
+				StopCoroutine(typewriter);
+			}
+			typewriterList.Clear();
 
 			bool finishedSkipping = false;
 			bool cutsceneCutoff = false;

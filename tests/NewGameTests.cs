@@ -5,9 +5,9 @@ public class NewGameTests {
 	private const string NEXT = "click Panel_Tutorial/TutorialNext_button TutorialClickScript";
 
 	// From the start screen through the intro comic (Close key skips) into the stage cutscene.
-	private static GameRun toStageCutscene() {
+	private static GameRun toStageCutscene(string aWait = "wait 5") {
 		GameRun run = GameRun.toStartScreen();
-		run.run("send Panel_StartScreen startGame", "wait 5", "key Escape", "wait 5");
+		run.run("send Panel_StartScreen startGame", "wait 5", "key Escape", aWait);
 		return run;
 	}
 
@@ -81,12 +81,17 @@ public class NewGameTests {
 
 	[Fact]
 	public void cutsceneSkipsOnlySkippableLinesAndAChoiceLeadsItsWay() {
-		using (GameRun run = toStageCutscene()) {
+		// Skipped while the first line still types.
+		using (GameRun run = toStageCutscene("wait 2")) {
 			PlayerPrefs.SetInt("tutorialCompletedIndex", 8);
 			// The first line sets the level's lights: a directional one and a point light.
 			Assert.Equal(1.2f, GameObject.Find("Directional light").GetComponent<Light>().intensity);
 			Assert.NotNull(GameObject.Find("point_102"));
-			run.run("click CameraTargetDialogue/Skip_button CutsceneClickScript", "wait 2");
+			run.run("click CameraTargetDialogue/Skip_button CutsceneClickScript");
+			// No typewriter of a skipped line writes on over the line stopped on.
+			for (int i = 0; i < 20; i++) {
+				Assert.DoesNotContain("Welcome", run.run("wait 0.1", "show CameraTargetDialogue/modelRoot"));
+			}
 			Assert.NotNull(GameObject.Find("Panel_StartInputPopup"));
 			// The skipped lines are in the log once each, the line stopped on too.
 			string log = run.run("click CameraTargetDialogue/Log_button CutsceneClickScript", "wait 1", "show Panel_CutsceneLog");
