@@ -235,15 +235,14 @@ public class StationV3 {
     }
 
     public void forceBuildFinish() {
-        // Sets the timer to the undiscounted real-time duration, which is also the target that
-        // buildComplete compares against.
+        // Sets the timer to the undiscounted real-time duration, which also covers the discounted
+        // target that buildComplete compares against.
         this.buildTimer = this.buildDurationRealTime;
     }
 
     public bool buildComplete() {
-        // Completion ignores buildDurationDiscount, while the percent and duration getters below
-        // subtract it. The two can disagree while a discount is set.
-        return this.buildTimer >= this.buildDurationRealTime;
+        // Completion takes off buildDurationDiscount, as the percent and duration getters below do.
+        return this.buildTimer >= this.getBuildDurationRealTime();
     }
 
     public float getBuildDuration() {

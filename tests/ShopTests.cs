@@ -44,6 +44,7 @@ public class ShopTests {
 	public void shopSellsAStationToPlaceAndTheFacilities() {
 		using (GameRun run = toLevel2()) {
 			PlayerV3 player = run.game.getPlayer();
+			player.addUpgrade(run.game.getGameData().getUpgradeByRefId("U7054"));
 			string shop = run.run("click ShopButton ProtoV3ClickScript", "show StationShopObj");
 			Assert.Contains("ItemName: Heavy Roller", shop);
 			Assert.Contains("FavorIcon/Favor: 40", shop);
@@ -69,6 +70,9 @@ public class ShopTests {
 			Assert.Equal("1002", player.getFacilityByFacilityType(FacilityType.Range).getFacilityRefId());
 			Assert.Equal("4002", player.getFacilityByFacilityType(FacilityType.Pit).getFacilityRefId());
 			Assert.Contains("KitchenItem_4/Active_base/Active_label: Purchased", run.run("show StationShopObj"));
+			// With the build-time upgrade (a fifth off) the roller is built after 4 of its 5 turns.
+			run.run("click GlobalCloseButton ProtoV3ClickScript", "click BackgroundCollider", "wait 10");
+			Assert.Equal(4f, slot(run, 6).getBuildTimer());
 		}
 	}
 
