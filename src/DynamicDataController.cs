@@ -915,7 +915,10 @@ public class DynamicDataController : MonoBehaviour
 				string[] objList = aPlayer.completedMainObjectiveList.Split('@');
 				foreach(string aObjective in objList)
 				{
-					completedMainObjectiveList.Add(gameData.getObjectiveByRefId(aObjective));
+					if(aObjective != string.Empty)
+					{
+						completedMainObjectiveList.Add(gameData.getObjectiveByRefId(aObjective));
+					}
 				}
 			}
 			
@@ -925,7 +928,7 @@ public class DynamicDataController : MonoBehaviour
 				string[] stageList = aPlayer.completedStageList.Split('@');
 				foreach(string aStageRefId in stageList)
 				{
-					if(!completedStageList.Contains(aStageRefId))
+					if(aStageRefId != string.Empty && !completedStageList.Contains(aStageRefId))
 					{
 						completedStageList.Add(aStageRefId);
 					}
@@ -938,7 +941,7 @@ public class DynamicDataController : MonoBehaviour
 				string[] completedTutorialArray = aPlayer.completedTutorialList.Split('@');
 				foreach(string aTutorialRefId in completedTutorialArray)
 				{
-					if(!completedTutorialList.Contains(aTutorialRefId))
+					if(aTutorialRefId != string.Empty && !completedTutorialList.Contains(aTutorialRefId))
 					{
 						completedTutorialList.Add(aTutorialRefId);
 					}

@@ -68,6 +68,7 @@ public class SaveTests {
 			lines.Add("deity " + d.getRefId() + " exp " + d.getExp() + " order " + d.getOrder().getDeityOrderId() + " " + string.Join(",", d.getOrder().getOrderList()));
 		}
 		lines.Add("pit sinner " + sinner(aRun.hellGate.infoRootScript.getCurrentSinner()));
+		lines.Add("completed objectives, stages, tutorials " + p.getCompletedMainObjectiveList().Count + " " + p.getCompletedStageList().Count + " " + p.getCompletedTutorialList().Count);
 		lines.Sort();
 		return string.Join("\n", lines);
 	}
