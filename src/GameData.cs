@@ -447,9 +447,8 @@ public class IngredientV3 {
 	}
 
 	/// <summary>
-	/// Takes aAmt from stock if there is enough, or always when useAnyway is set. Only the
-	/// per-quality path returns true. The PRIMARY/None path and the not-enough case both return
-	/// false.
+	/// Takes aAmt from stock if there is enough, or always when useAnyway is set, and returns true.
+	/// The not-enough case returns false.
 	/// </summary>
 	public bool useStockAmt(IngredientQuality aQuality, int aAmt, bool clampToZero, bool useAnyway) {
 		if (checkStockAmt (aQuality, aAmt) || useAnyway) {
@@ -496,6 +495,7 @@ public class IngredientV3 {
 						}
 					}
 				}
+				return true;
 			}
 		}
 		return false;
