@@ -358,7 +358,7 @@ public class EventController : MonoBehaviour {
 
         if (inputString != string.Empty)
         {
-            string[] inputArray = inputString.Split(';');
+            string[] inputArray = inputString.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 
             foreach (string str in inputArray)
             {

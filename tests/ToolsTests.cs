@@ -55,7 +55,8 @@ public class ToolsTests {
 	[Fact]
 	public void eventPicksTheHeaviestPartAndBuildsACrimeAroundIt() {
 		using (GameRun run = tools("tab_event")) {
-			run.run("type ActionInput debauchery@100000", "type TargetInput object@0", "type MotiveInput malice@0", "click Panel_Event/EventButton EventClickScript");
+			// A closing ';' adds no entry.
+			run.run("type ActionInput debauchery@100000;", "type TargetInput object@0", "type MotiveInput malice@0", "click Panel_Event/EventButton EventClickScript");
 			Assert.StartsWith("Partied all night at the town library\nBecause it was Tuesday", result().text);
 		}
 	}
